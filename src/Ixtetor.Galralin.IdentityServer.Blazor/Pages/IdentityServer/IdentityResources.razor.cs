@@ -1,0 +1,13 @@
+using Microsoft.AspNetCore.Authorization;
+using System.Collections.Generic;
+using Ixtetor.Galralin.IdentityServer.Blazor.Components;
+
+namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer;
+
+[Authorize("IdentityServer.IdentityResource")]
+public partial class IdentityResourcesManagement
+{
+    protected List<AssignTabPanelItem> AllIdentityClaimTypes;
+    protected List<AssignTabPanelItem> OwnedIdentityClaimTypes;
+    protected bool IsEditModalOpened { get; set; }
+}
