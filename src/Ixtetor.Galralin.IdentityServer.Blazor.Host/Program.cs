@@ -1,7 +1,6 @@
 using Ixtetor.Galralin.IdentityServer.Blazor.Host;
 using Ixtetor.Galralin.IdentityServer.Blazor.Host.Components;
 using Microsoft.AspNetCore.Authentication;
-using Microsoft.AspNetCore.Authorization;
 
 var builder = WebApplication.CreateBuilder(args);
 
@@ -10,7 +9,7 @@ builder.Services.AddRazorComponents()
 builder.Services.AddAuthentication(LocalAdministratorHandler.SchemeName)
     .AddScheme<AuthenticationSchemeOptions, LocalAdministratorHandler>(LocalAdministratorHandler.SchemeName, null);
 builder.Services.AddAuthorization();
-builder.Services.AddSingleton<IAuthorizationPolicyProvider, PermissionPolicyProvider>();
+builder.Services.AddSecurityModule();
 builder.Services.AddCascadingAuthenticationState();
 
 var app = builder.Build();
@@ -22,6 +21,7 @@ app.UseAntiforgery();
 
 app.MapStaticAssets();
 app.MapRazorComponents<App>()
-    .AddInteractiveServerRenderMode();
+    .AddInteractiveServerRenderMode()
+    .AddAdditionalAssemblies(typeof(Ixtetor.Galralin.IdentityServer.Blazor.Components.AssignTabPanel).Assembly);
 
 app.Run();

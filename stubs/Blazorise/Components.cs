@@ -1,6 +1,7 @@
 // Stand-in for Blazorise (a paid licence, not served): the components the module uses, rendering plain HTML.
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
+using Microsoft.AspNetCore.Components.Web;
 
 namespace Blazorise;
 
@@ -33,14 +34,133 @@ public class CardHeader : BaseComponent { protected override string ClassNames =
 public class CardBody : BaseComponent { protected override string ClassNames => $"card-body {Class}"; }
 public class Icon : BaseComponent { protected override string TagName => "i"; }
 
-public class Button : BaseComponent
+public class Field : BaseComponent { protected override string ClassNames => $"mb-3 {Class}"; }
+public class FieldLabel : BaseComponent { protected override string TagName => "label"; }
+public class Fields : BaseComponent { [Parameter] public bool Horizontal { get; set; } }
+public class Addons : BaseComponent { protected override string ClassNames => $"input-group {Class}"; }
+public class Addon : BaseComponent { [Parameter] public AddonType AddonType { get; set; } }
+public class Heading : BaseComponent
 {
-    protected override string TagName => "button";
-    protected override string ClassNames => Class ?? "btn";
+    [Parameter] public HeadingSize Size { get; set; } = HeadingSize.Is3;
+    protected override string TagName => $"h{(int)Size}";
+}
+public class Table : BaseComponent { protected override string TagName => "table"; protected override string ClassNames => $"table {Class}"; }
+public class TableHeader : BaseComponent { protected override string TagName => "thead"; }
+public class TableBody : BaseComponent { protected override string TagName => "tbody"; }
+public class TableRow : BaseComponent { protected override string TagName => "tr"; }
+public class TableHeaderCell : BaseComponent { protected override string TagName => "th"; }
+public class TableRowCell : BaseComponent { protected override string TagName => "td"; }
+public class Pagination : BaseComponent { protected override string TagName => "ul"; protected override string ClassNames => $"pagination {Class}"; }
+public class PaginationLink : BaseComponent { protected override string TagName => "span"; protected override string ClassNames => $"page-link {Class}"; }
+
+public class PaginationItem : BaseComponent
+{
+    [Parameter] public bool Disabled { get; set; }
+    [Parameter] public EventCallback Clicked { get; set; }
+    protected override string TagName => "li";
+    protected override string ClassNames => Disabled ? $"page-item disabled {Class}" : $"page-item {Class}";
+
+    protected override void BuildContent(RenderTreeBuilder builder)
+    {
+        if (!Disabled)
+        {
+            builder.AddAttribute(4, "onclick", Clicked);
+        }
+        base.BuildContent(builder);
+    }
 }
 
+public class Button : BaseComponent
+{
+    [Parameter] public Color Color { get; set; }
+    [Parameter] public Size? Size { get; set; }
+    [Parameter] public ButtonType Type { get; set; }
+    [Parameter] public bool PreventDefaultOnSubmit { get; set; }
+    [Parameter] public bool Loading { get; set; }
+    [Parameter] public bool Disabled { get; set; }
+    [Parameter] public EventCallback<MouseEventArgs> Clicked { get; set; }
+
+    protected override string TagName => "button";
+    protected override string ClassNames => Class ?? $"btn btn-{Color.ToString().ToLowerInvariant()}";
+
+    protected override void BuildContent(RenderTreeBuilder builder)
+    {
+        builder.AddAttribute(4, "type", Type == ButtonType.Submit ? "submit" : "button");
+        builder.AddAttribute(5, "disabled", Disabled || Loading);
+        if (Clicked.HasDelegate)
+        {
+            builder.AddAttribute(6, "onclick", Clicked);
+        }
+        base.BuildContent(builder);
+    }
+}
+
+public class CloseButton : Button
+{
+    protected override string ClassNames => "btn-close";
+}
+
+/// <summary>Shows its panel only while its name is the selected tab of the enclosing <see cref="Tabs"/>.</summary>
 public class TabPanel : BaseComponent
 {
     [Parameter] public string Name { get; set; }
+    [CascadingParameter] public Tabs Tabs { get; set; }
     protected override string ClassNames => $"tab-pane {Class}";
+
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
+    {
+        if (Tabs == null || Tabs.SelectedTab == Name)
+        {
+            base.BuildRenderTree(builder);
+        }
+    }
+}
+
+public class Tab : BaseComponent
+{
+    [Parameter] public string Name { get; set; }
+    [CascadingParameter] public Tabs Tabs { get; set; }
+    protected override string TagName => "li";
+    protected override string ClassNames => Tabs?.SelectedTab == Name ? "nav-link active" : "nav-link";
+
+    protected override void BuildContent(RenderTreeBuilder builder)
+    {
+        builder.AddAttribute(4, "onclick", EventCallback.Factory.Create(this, () => Tabs.SelectAsync(Name)));
+        base.BuildContent(builder);
+    }
+}
+
+public class Tabs : ComponentBase
+{
+    [Parameter] public string SelectedTab { get; set; }
+    [Parameter] public EventCallback<string> SelectedTabChanged { get; set; }
+    [Parameter] public object Mode { get; set; }
+    [Parameter] public RenderFragment Items { get; set; }
+    [Parameter] public RenderFragment Content { get; set; }
+
+    public async Task SelectAsync(string name)
+    {
+        SelectedTab = name;
+        await SelectedTabChanged.InvokeAsync(name);
+        StateHasChanged();
+    }
+
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
+    {
+        builder.OpenComponent<CascadingValue<Tabs>>(0);
+        builder.AddComponentParameter(1, "Value", this);
+        builder.AddComponentParameter(2, "IsFixed", true);
+        builder.AddComponentParameter(3, "ChildContent", (RenderFragment)(content =>
+        {
+            content.OpenElement(4, "ul");
+            content.AddAttribute(5, "class", "nav nav-tabs");
+            content.AddContent(6, Items);
+            content.CloseElement();
+            content.OpenElement(7, "div");
+            content.AddAttribute(8, "class", "tab-content");
+            content.AddContent(9, Content);
+            content.CloseElement();
+        }));
+        builder.CloseComponent();
+    }
 }

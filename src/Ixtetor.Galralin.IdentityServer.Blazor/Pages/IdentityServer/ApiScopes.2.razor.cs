@@ -15,16 +15,8 @@ using Ixtetor.Galralin.IdentityServer.Localization;
 namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
 {
     [Authorize("IdentityServer.ApiScope")]
-    [Route("/identityserver/api-scopes")]
     public partial class ApiScopesManagement : GalralinCrudPageBase<IApiScopeAppService, ApiScopeWithDetailsDto, Guid, GetApiScopeListInput, CreateApiScopeDto, UpdateApiScopeDto>
     {
-        protected List<AssignTabPanelItem> AllApiScopesClaimTypes;
-        protected List<AssignTabPanelItem> OwnedApiScopesClaimTypes;
-
-        protected bool IsCreateModalOpened { get; set; }
-
-        private GalralinBlazorMessageLocalizerHelper<GalralinIdentityServerResource> LH { get; set; }
-
         private void RenderCreateModalContent(RenderTreeBuilder builder)
         {
             if (IsCreateModalOpened)
@@ -130,19 +122,19 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
             builder.CloseComponent();
             builder.AddMarkupContent(140, "\r\n                                        ");
             builder.OpenComponent<Field>(141);
-            builder.AddAttribute(142, "ChildContent", new RenderFragment(pd));
+            builder.AddAttribute(142, "ChildContent", new RenderFragment(RenderRequiredCheck));
             builder.CloseComponent();
             builder.AddMarkupContent(149, "\r\n                                        ");
             builder.OpenComponent<Field>(150);
-            builder.AddAttribute(151, "ChildContent", new RenderFragment(pg));
+            builder.AddAttribute(151, "ChildContent", new RenderFragment(RenderEnabledCheck));
             builder.CloseComponent();
             builder.AddMarkupContent(158, "\r\n                                        ");
             builder.OpenComponent<Field>(159);
-            builder.AddAttribute(160, "ChildContent", new RenderFragment(pj));
+            builder.AddAttribute(160, "ChildContent", new RenderFragment(RenderShowInDiscoveryDocumentCheck));
             builder.CloseComponent();
             builder.AddMarkupContent(167, "\r\n                                        ");
             builder.OpenComponent<Field>(168);
-            builder.AddAttribute(169, "ChildContent", new RenderFragment(pm));
+            builder.AddAttribute(169, "ChildContent", new RenderFragment(RenderEmphasizeCheck));
             builder.CloseComponent();
         }
 
@@ -164,7 +156,7 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
             builder.AddComponentParameter(103, "Text", NewEntity.Name);
             builder.AddComponentParameter(104, "TextChanged", EventCallback.Factory.Create<string>(this, new Action<string>(SetNewEntityName)));
             builder.AddComponentParameter(105, "TextExpression", (Expression<Func<string>>)(() => NewEntity.Name));
-            builder.AddAttribute(106, "Feedback", new RenderFragment(w.sh.sx));
+            builder.AddAttribute(106, "Feedback", new RenderFragment(RenderDescriptionFeedback));
             builder.CloseComponent();
         }
 
@@ -196,7 +188,7 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
             builder.AddComponentParameter(119, "Text", NewEntity.DisplayName);
             builder.AddComponentParameter(120, "TextChanged", EventCallback.Factory.Create<string>(this, new Action<string>(SetNewEntityDisplayName)));
             builder.AddComponentParameter(121, "TextExpression", (Expression<Func<string>>)(() => NewEntity.DisplayName));
-            builder.AddAttribute(122, "Feedback", new RenderFragment(w.sh.sy));
+            builder.AddAttribute(122, "Feedback", new RenderFragment(RenderDescriptionFeedback));
             builder.CloseComponent();
         }
 
@@ -213,7 +205,7 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
         private void RenderThirdValidation(RenderTreeBuilder builder)
         {
             builder.OpenComponent<Field>(128);
-            builder.AddAttribute(129, "ChildContent", new RenderFragment(pa));
+            builder.AddAttribute(129, "ChildContent", new RenderFragment(RenderDescriptionField));
             builder.CloseComponent();
         }
     }

@@ -20,7 +20,6 @@ using Ixtetor.Galralin.PermissionManagement.Blazor.Components;
 namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer;
 
 [Authorize("IdentityServer.ApiScope")]
-[Route("/identityserver/api-scopes")]
 public partial class ApiScopesManagement :
     GalralinCrudPageBase<
         IApiScopeAppService,
@@ -30,62 +29,6 @@ public partial class ApiScopesManagement :
         CreateApiScopeDto,
         UpdateApiScopeDto>
 {
-    protected List<AssignTabPanelItem>? AllApiScopesClaimTypes;
-    protected List<AssignTabPanelItem>? OwnedApiScopesClaimTypes;
-
-    private GalralinBlazorMessageLocalizerHelper<GalralinIdentityServerResource> LH { get; set; } = default!;
-
-    protected bool IsEditModalOpened { get; set; } = false;
-
-    protected override async Task SetPropertiesAsync(object entity)
-    {
-        if (entity is ApiScopeWithDetailsDto dto)
-        {
-            OwnedApiScopesClaimTypes = dto.UserClaims.Select(t => new AssignTabPanelItem
-            {
-                Value = t.Type,
-                Caption = t.Type,
-                IsAssigned = true
-            }).ToList();
-            IsEditModalOpened = true;
-            await InvokeAsync(StateHasChanged);
-        }
-        else
-        {
-            OwnedApiScopesClaimTypes = [];
-        }
-    }
-
-    protected override async Task ShowEditModalAsync(Guid id)
-    {
-        await base.ShowEditModalAsync(id);
-        var allClaims = await AppService.GetAllClaimTypesAsync();
-        var notOwnedClaims =
-            allClaims.Where(claim => OwnedApiScopesClaimTypes!.All(c => c.Value != claim.Value)).ToList();
-        AllApiScopesClaimTypes = notOwnedClaims.Select(t => new AssignTabPanelItem
-        {
-            Value = t.Value,
-            Caption = t.Name,
-            IsAssigned = false
-        }).ToList();
-    }
-
-    protected override async Task<ApiScopeWithDetailsDto> UpdateEntityAsync(ApiScopeWithDetailsDto entity)
-    {
-        var updateDto = ObjectMapper.Map<ApiScopeWithDetailsDto, UpdateApiScopeDto>(entity);
-
-        updateDto.UserClaims = OwnedApiScopesClaimTypes!.Select(t => t.Value).ToList();
-        var updatedEntity = await AppService.UpdateAsync(entity.Id, updateDto);
-
-        return updatedEntity;
-    }
-
-    public override async Task CloseEditModalAsync()
-    {
-        IsEditModalOpened = false;
-        await base.CloseEditModalAsync();
-    }
-
     private void RenderEmphasizeCheck(RenderTreeBuilder builder)
     {
         builder.OpenComponent<Check<bool>>(170);
@@ -170,7 +113,7 @@ public partial class ApiScopesManagement :
                         {
                             panelsBuilder.OpenComponent<TabPanel>(245);
                             panelsBuilder.AddComponentParameter(246, "Name", "info");
-                            panelsBuilder.AddAttribute(247, "ChildContent", (RenderFragment)RenderInfoTabPanel);
+                            panelsBuilder.AddAttribute(247, "ChildContent", (RenderFragment)RenderEditInfoTabPanel);
                             panelsBuilder.CloseComponent();
                             panelsBuilder.AddMarkupContent(316, "\r\n                                    ");
                             panelsBuilder.OpenComponent<AssignTabPanel>(317);
@@ -185,7 +128,7 @@ public partial class ApiScopesManagement :
                             panelsBuilder.AddMarkupContent(325, "\r\n                                    ");
                             panelsBuilder.OpenComponent<TabPanel>(326);
                             panelsBuilder.AddComponentParameter(327, "Name", "properties");
-                            panelsBuilder.AddAttribute(328, "ChildContent", (RenderFragment)RenderPropertiesTabPanel);
+                            panelsBuilder.AddAttribute(328, "ChildContent", (RenderFragment)BuildPropertiesSection);
                             panelsBuilder.CloseComponent();
                         }));
                         tabsContentBuilder.AddComponentReferenceCapture(410, value => EditValidationsRef = (Validations)value);
@@ -209,11 +152,11 @@ public partial class ApiScopesManagement :
         builder.AddContent(214, L["Edit"].Value);
     }
 
-    private void RenderInfoTabPanel(RenderTreeBuilder builder)
+    private void RenderEditInfoTabPanel(RenderTreeBuilder builder)
     {
         builder.OpenComponent<Validation>(248);
         builder.AddComponentParameter(249, "MessageLocalizer", (Func<string, IEnumerable<string>, string>)LH.Localize);
-        builder.AddAttribute(250, "ChildContent", (RenderFragment)RenderDisplayNameValidation);
+        builder.AddAttribute(250, "ChildContent", (RenderFragment)RenderEditDisplayNameValidation);
         builder.CloseComponent();
         builder.AddMarkupContent(264, "\r\n                                        ");
         builder.OpenComponent<Validation>(265);
@@ -222,30 +165,30 @@ public partial class ApiScopesManagement :
         builder.CloseComponent();
         builder.AddMarkupContent(280, "\r\n                                        ");
         builder.OpenComponent<Field>(281);
-        builder.AddAttribute(282, "ChildContent", (RenderFragment)RenderInfoThirdField);
+        builder.AddAttribute(282, "ChildContent", (RenderFragment)BuildRequiredCheck);
         builder.CloseComponent();
         builder.AddMarkupContent(289, "\r\n                                        ");
         builder.OpenComponent<Field>(290);
-        builder.AddAttribute(291, "ChildContent", (RenderFragment)RenderInfoFourthField);
+        builder.AddAttribute(291, "ChildContent", (RenderFragment)BuildEnabledCheck);
         builder.CloseComponent();
         builder.AddMarkupContent(298, "\r\n                                        ");
         builder.OpenComponent<Field>(299);
-        builder.AddAttribute(300, "ChildContent", (RenderFragment)RenderInfoFifthField);
+        builder.AddAttribute(300, "ChildContent", (RenderFragment)BuildShowInDiscoveryDocumentCheck);
         builder.CloseComponent();
         builder.AddMarkupContent(307, "\r\n                                        ");
         builder.OpenComponent<Field>(308);
-        builder.AddAttribute(309, "ChildContent", (RenderFragment)RenderInfoSixthField);
+        builder.AddAttribute(309, "ChildContent", (RenderFragment)BuildEmphasizeCheck);
         builder.CloseComponent();
     }
 
-    private void RenderDisplayNameValidation(RenderTreeBuilder builder)
+    private void RenderEditDisplayNameValidation(RenderTreeBuilder builder)
     {
         builder.OpenComponent<Field>(251);
-        builder.AddAttribute(252, "ChildContent", (RenderFragment)RenderDisplayNameField);
+        builder.AddAttribute(252, "ChildContent", (RenderFragment)RenderEditDisplayNameField);
         builder.CloseComponent();
     }
 
-    private void RenderDisplayNameField(RenderTreeBuilder builder)
+    private void RenderEditDisplayNameField(RenderTreeBuilder builder)
     {
         builder.OpenComponent<FieldLabel>(253);
         builder.AddAttribute(254, "ChildContent", (RenderFragment)RenderDisplayNameLabel);
@@ -256,13 +199,8 @@ public partial class ApiScopesManagement :
         builder.AddComponentParameter(259, "Text", EditingEntity.DisplayName);
         builder.AddComponentParameter(260, "TextChanged", EventCallback.Factory.Create<string>(this, SetEditingEntityDisplayName));
         builder.AddComponentParameter(261, "TextExpression", (Expression<Func<string>>)(() => EditingEntity.DisplayName));
-        builder.AddAttribute(262, "Feedback", (RenderFragment)RenderDisplayNameFeedback);
+        builder.AddAttribute(262, "Feedback", (RenderFragment)RenderDescriptionFeedback);
         builder.CloseComponent();
-    }
-
-    private void RenderDisplayNameLabel(RenderTreeBuilder builder)
-    {
-        builder.AddContent(255, (string)L["DisplayName"]);
     }
 
     private void SetEditingEntityDisplayName(string value)
@@ -273,7 +211,7 @@ public partial class ApiScopesManagement :
     private void RenderInfoSecondValidation(RenderTreeBuilder builder)
     {
         builder.OpenComponent<Field>(268);
-        builder.AddAttribute(269, "ChildContent", (RenderFragment)RenderInfoSecondField);
+        builder.AddAttribute(269, "ChildContent", (RenderFragment)BuildDescriptionField);
         builder.CloseComponent();
     }
 }

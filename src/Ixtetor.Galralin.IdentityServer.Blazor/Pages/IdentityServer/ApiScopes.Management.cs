@@ -19,7 +19,6 @@ using Ixtetor.Galralin.PermissionManagement.Blazor.Components;
 namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer;
 
 [Authorize("IdentityServer.ApiScope")]
-[Route("/identityserver/api-scopes")]
 public partial class ApiScopesManagement : GalralinCrudPageBase<IApiScopeAppService, ApiScopeWithDetailsDto, Guid, GetApiScopeListInput, CreateApiScopeDto, UpdateApiScopeDto>
 {
     protected override async Task SetEditingEntityAsync(ApiScopeWithDetailsDto entity)

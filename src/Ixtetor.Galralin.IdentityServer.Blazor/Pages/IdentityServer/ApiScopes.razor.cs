@@ -15,48 +15,6 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
 {
     public partial class ApiScopesManagement : GalralinCrudPageBase<IApiScopeAppService, ApiScopeWithDetailsDto, Guid, GetApiScopeListInput, CreateApiScopeDto, UpdateApiScopeDto>
     {
-        private void RemoveEditingApiScopeProperty(ApiScopePropertyDto apiScopeProperty)
-        {
-            EditingEntity.Properties.Remove(apiScopeProperty);
-        }
-
-        private async Task OpenEditModalAsync(object data)
-        {
-            await base.OpenEditModalAsync(data.As<ApiScopeWithDetailsDto>());
-        }
-
-        protected override ValueTask SetEditingEntityAsync(ApiScopeWithDetailsDto entity)
-        {
-            OwnedApiScopesClaimTypes =
-                entity.ApiScopeClaims.Select(x => new AssignTabPanelItem(x.Type, x.Type)).ToList();
-
-            return base.SetEditingEntityAsync(entity);
-        }
-
-        protected override async Task OnInitializedAsync()
-        {
-            await base.OnInitializedAsync();
-            await GetAllApiScopesClaimTypes();
-        }
-
-        private async Task CloseAssignModalAsync()
-        {
-            IsAssignModalOpened = false;
-            await Task.CompletedTask;
-        }
-
-        protected override async Task CloseCreateModalAsync()
-        {
-            await base.CloseCreateModalAsync();
-            IsCreateModalOpened = false;
-        }
-
-        protected override async Task CloseEditModalAsync()
-        {
-            await base.CloseEditModalAsync();
-            IsEditModalOpened = false;
-        }
-
         private async Task AddClaimTypeAsync()
         {
             IsCreateModalOpened = true;
@@ -68,10 +26,10 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
 
         private async Task GetAllApiScopesClaimTypes()
         {
-            var claimList = await ApiScopesClaimTypeProvider.GetList();
+            var claimList = await ClaimTypeAppService.GetListAsync();
 
             var unOwnedClaims = claimList.Select(x => new AssignTabPanelItem(x.Name, x.Name)).ToList();
-            var ownedClaims = CreatingEntity.ApiScopeClaims.Select(x => new AssignTabPanelItem(x.Type, x.Type))
+            var ownedClaims = NewEntity.UserClaims.Select(x => new AssignTabPanelItem(x.Type, x.Type))
                 .ToList();
 
             AllApiScopesClaimTypes = unOwnedClaims;
@@ -80,13 +38,13 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
 
         private void OnSelectedCreateTabChanged(string name)
         {
-            SelectedCreateTab = name;
+            SelectedTab = name;
             StateHasChanged();
         }
 
         private void OnSelectedEditTabChanged(string name)
         {
-            SelectedEditTab = name;
+            SelectedTab = name;
             StateHasChanged();
         }
 

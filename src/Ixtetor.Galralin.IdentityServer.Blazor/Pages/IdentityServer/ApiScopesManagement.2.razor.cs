@@ -11,7 +11,6 @@ using Ixtetor.Galralin.IdentityServer.ApiScope.Dtos;
 namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer;
 
 [Authorize("IdentityServer.ApiScope")]
-[Route("/identityserver/api-scopes")]
 public partial class ApiScopesManagement : 
     GalralinCrudPageBase<
         IApiScopeAppService, 
@@ -31,7 +30,7 @@ public partial class ApiScopesManagement :
         builder.AddComponentParameter(275, "Text", EditingEntity.Description);
         builder.AddComponentParameter(276, "TextChanged", EventCallback.Factory.Create<string>(this, SetDescription));
         builder.AddComponentParameter(277, "TextExpression", (Expression<Func<string>>)(() => EditingEntity.Description));
-        builder.AddAttribute(278, "Feedback", (RenderFragment)BuildDescriptionFeedback);
+        builder.AddAttribute(278, "Feedback", (RenderFragment)RenderDescriptionFeedback);
         builder.CloseComponent();
     }
 

@@ -19,7 +19,6 @@ using Blazorise;
 namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer;
 
 [Authorize("IdentityServer.ApiScope")]
-[Route("/identityserver/api-scopes")]
 public partial class ApiScopesManagement : GalralinCrudPageBase<IApiScopeAppService, ApiScopeWithDetailsDto, Guid, GetApiScopeListInput, CreateApiScopeDto, UpdateApiScopeDto>
 {
     protected const string EntityTypeFullName = "Ixtetor.Galralin.IdentityServer.ApiScopes.ApiScope";
@@ -67,17 +66,7 @@ public partial class ApiScopesManagement : GalralinCrudPageBase<IApiScopeAppServ
     {
         await base.OnInitializedAsync();
         await SetPermissionsAsync();
-    }
-
-    protected override async Task SetPermissionsAsync()
-    {
-        await base.SetPermissionsAsync();
-    }
-
-    protected virtual async Task GetAllApiScopesClaimTypes()
-    {
-        var result = await ClaimTypeAppService.GetListAsync();
-        AllApiScopesClaimTypes = result.Select(x => new AssignTabPanelItem(x.Name, x.Name)).ToList();
+        await GetAllApiScopesClaimTypes();
     }
 
     protected override async Task OpenCreateModalAsync()
@@ -88,7 +77,7 @@ public partial class ApiScopesManagement : GalralinCrudPageBase<IApiScopeAppServ
             return;
         }
 
-        await NewEntityValidationsRef.ClearAll();
+        await (CreateValidationsRef?.ClearAll() ?? Task.CompletedTask);
 
         if (!Error.IsNullOrWhiteSpace())
         {
@@ -97,6 +86,7 @@ public partial class ApiScopesManagement : GalralinCrudPageBase<IApiScopeAppServ
         }
         
         NewEntity = await MapToNewEntityAsync(new ApiScopeWithDetailsDto());
+        await AddClaimTypeAsync();
         
         await OnCreatingEntityAsync();
 

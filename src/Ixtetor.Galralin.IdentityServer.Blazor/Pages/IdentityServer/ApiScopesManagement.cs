@@ -14,7 +14,6 @@ using Ixtetor.Galralin.BlazoriseUI;
 namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
 {
     [Authorize("IdentityServer.ApiScope")]
-    [Microsoft.AspNetCore.Components.Route("/identityserver/api-scopes")]
     public partial class ApiScopesManagement : GalralinCrudPageBase<IApiScopeAppService, ApiScopeWithDetailsDto, Guid, GetApiScopeListInput, CreateApiScopeDto, UpdateApiScopeDto>
     {
         private void BuildEmphasizeCheck(RenderTreeBuilder builder)

@@ -18,7 +18,6 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer;
 public partial class ApiScopesManagement : GalralinCrudPageBase<
     IApiScopeAppService,
     ApiScopeWithDetailsDto,
-    ApiScopeWithDetailsDto,
     Guid,
     GetApiScopeListInput,
     CreateApiScopeDto,
@@ -62,15 +61,5 @@ public partial class ApiScopesManagement : GalralinCrudPageBase<
         await base.SetEntityActionsAsync();
     }
 
-    protected override async Task OnInitializedAsync() => await base.OnInitializedAsync();
-
-    protected override async Task SetPermissionsAsync() => await base.SetPermissionsAsync();
-
-    protected override async Task OpenCreateModalAsync() => await base.OpenCreateModalAsync();
-
-    protected override async Task OnCreatedEntityAsync() => await base.OnCreatedEntityAsync();
-
     private bool DisableAssignedClaimType(AssignTabPanelItem x) => OwnedApiScopesClaimTypes.Any(claim => claim.Name == x.Name);
-
-    protected override async Task OnUpdatedEntityAsync() => await base.OnUpdatedEntityAsync();
 }

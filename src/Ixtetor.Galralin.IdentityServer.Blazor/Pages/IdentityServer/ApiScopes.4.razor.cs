@@ -11,7 +11,6 @@ using Microsoft.AspNetCore.Components.Rendering;
 namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer;
 
 [Authorize("IdentityServer.ApiScope")]
-[Route("/identityserver/api-scopes")]
 public partial class ApiScopesManagement : GalralinCrudPageBase<IApiScopeAppService, ApiScopeWithDetailsDto, Guid, GetApiScopeListInput, CreateApiScopeDto, UpdateApiScopeDto>
 {
     private void RenderDescriptionField(RenderTreeBuilder builder)
@@ -25,6 +24,12 @@ public partial class ApiScopesManagement : GalralinCrudPageBase<IApiScopeAppServ
         builder.AddComponentParameter(136, "TextChanged", EventCallback.Factory.Create<string>(this, OnDescriptionChanged));
         builder.AddComponentParameter(137, "TextExpression", (Expression<Func<string>>)(() => NewEntity.Description));
         builder.AddAttribute(138, "Feedback", (RenderFragment)RenderDescriptionFeedback);
+        builder.CloseComponent();
+    }
+
+    private void RenderDescriptionFeedback(RenderTreeBuilder builder)
+    {
+        builder.OpenComponent<ValidationError>(139);
         builder.CloseComponent();
     }
 

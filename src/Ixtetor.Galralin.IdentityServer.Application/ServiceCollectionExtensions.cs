@@ -1,0 +1,17 @@
+using Ixtetor.Galralin.IdentityServer;
+using Ixtetor.Galralin.IdentityServer.ApiScope;
+using Ixtetor.Galralin.IdentityServer.ClaimType;
+
+namespace Microsoft.Extensions.DependencyInjection;
+
+public static class IdentityServerApplicationServiceCollectionExtensions
+{
+    /// <summary>The module's app services, singletons over one in-memory store.</summary>
+    public static IServiceCollection AddIdentityServerApplication(this IServiceCollection services)
+    {
+        services.AddSingleton<IdentityServerStore>();
+        services.AddSingleton<IApiScopeAppService, ApiScopeAppService>();
+        services.AddSingleton<IIdentityServerClaimTypeAppService, IdentityServerClaimTypeAppService>();
+        return services;
+    }
+}

@@ -1,0 +1,97 @@
+// Stand-in for Blazorise (a paid licence, not served): inputs and DataAnnotations validation.
+using System.ComponentModel.DataAnnotations;
+using System.Linq.Expressions;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
+
+namespace Blazorise;
+
+public class TextEdit : BaseComponent
+{
+    [Parameter] public string Text { get; set; }
+    [Parameter] public EventCallback<string> TextChanged { get; set; }
+    [Parameter] public Expression<Func<string>> TextExpression { get; set; }
+    [Parameter] public bool Autofocus { get; set; }
+    [Parameter] public string Placeholder { get; set; }
+    [Parameter] public RenderFragment Feedback { get; set; }
+
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
+    {
+        builder.OpenElement(0, "input");
+        builder.AddMultipleAttributes(1, Attributes);
+        builder.AddAttribute(2, "class", $"form-control {Class}");
+        builder.AddAttribute(3, "value", Text);
+        builder.AddAttribute(4, "placeholder", Placeholder);
+        builder.AddAttribute(5, "autofocus", Autofocus);
+        builder.AddAttribute(6, "onchange", EventCallback.Factory.CreateBinder<string>(this, TextChanged.InvokeAsync, Text));
+        builder.CloseElement();
+        builder.AddContent(7, Feedback);
+    }
+}
+
+public class Check<TValue> : BaseComponent
+{
+    [Parameter] public TValue Checked { get; set; }
+    [Parameter] public EventCallback<TValue> CheckedChanged { get; set; }
+    [Parameter] public Expression<Func<TValue>> CheckedExpression { get; set; }
+
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
+    {
+        builder.OpenElement(0, "label");
+        builder.AddMultipleAttributes(1, Attributes);
+        builder.AddAttribute(2, "class", $"form-check {Class}");
+        builder.OpenElement(3, "input");
+        builder.AddAttribute(4, "type", "checkbox");
+        builder.AddAttribute(5, "checked", Checked);
+        builder.AddAttribute(6, "onchange", EventCallback.Factory.CreateBinder<TValue>(this, CheckedChanged.InvokeAsync, Checked));
+        builder.CloseElement();
+        builder.AddContent(7, ChildContent);
+        builder.CloseElement();
+    }
+}
+
+/// <summary>Validates its model by its DataAnnotations and lists what fails.</summary>
+public class Validations : BaseComponent
+{
+    [Parameter] public object Model { get; set; }
+    [Parameter] public bool ValidateOnLoad { get; set; }
+
+    private List<ValidationResult> errors = [];
+
+    public Task ClearAll()
+    {
+        errors = [];
+        return InvokeAsync(StateHasChanged);
+    }
+
+    public async Task<bool> ValidateAll()
+    {
+        errors = [];
+        var valid = Model == null || Validator.TryValidateObject(Model, new ValidationContext(Model), errors, true);
+        await InvokeAsync(StateHasChanged);
+        return valid;
+    }
+
+    protected override void BuildContent(RenderTreeBuilder builder)
+    {
+        builder.AddContent(3, ChildContent);
+        foreach (var error in errors)
+        {
+            builder.OpenElement(4, "div");
+            builder.AddAttribute(5, "class", "invalid-feedback d-block");
+            builder.AddContent(6, error.ErrorMessage);
+            builder.CloseElement();
+        }
+    }
+}
+
+public class Validation : BaseComponent
+{
+    [Parameter] public Func<string, IEnumerable<string>, string> MessageLocalizer { get; set; }
+}
+
+/// <summary>The place of a field's message; <see cref="Validations"/> lists the messages.</summary>
+public class ValidationError : BaseComponent
+{
+    protected override string ClassNames => $"invalid-feedback {Class}";
+}
