@@ -1,5 +1,6 @@
 using Ixtetor.Galralin.Application.Dtos;
 using Ixtetor.Galralin.IdentityServer.ApiScope.Dtos;
+using Ixtetor.Galralin.IdentityServer.IdentityResource.Dtos;
 using Mapster;
 
 namespace Ixtetor.Galralin.IdentityServer;
@@ -9,6 +10,7 @@ namespace Ixtetor.Galralin.IdentityServer;
 public class IdentityServerStore
 {
     public List<ApiScopeWithDetailsDto> ApiScopes { get; } = [];
+    public List<IdentityResourceWithDetailsDto> IdentityResources { get; } = [];
 
     public PagedResultDto<T> GetPage<T>(List<T> items, IPagedResultRequest input, Func<T, bool> filter)
     {

@@ -1,6 +1,7 @@
 using Ixtetor.Galralin.IdentityServer;
 using Ixtetor.Galralin.IdentityServer.ApiScope;
 using Ixtetor.Galralin.IdentityServer.ClaimType;
+using Ixtetor.Galralin.IdentityServer.IdentityResource;
 
 namespace Microsoft.Extensions.DependencyInjection;
 
@@ -11,6 +12,7 @@ public static class IdentityServerApplicationServiceCollectionExtensions
     {
         services.AddSingleton<IdentityServerStore>();
         services.AddSingleton<IApiScopeAppService, ApiScopeAppService>();
+        services.AddSingleton<IIdentityResourceAppService, IdentityResourceAppService>();
         services.AddSingleton<IIdentityServerClaimTypeAppService, IdentityServerClaimTypeAppService>();
         return services;
     }

@@ -16,7 +16,7 @@ public class LocalAdministratorHandler(IOptionsMonitor<AuthenticationSchemeOptio
     protected override Task<AuthenticateResult> HandleAuthenticateAsync()
     {
         var section = configuration.GetSection(SchemeName);
-        var claims = new List<Claim> { new(ClaimTypes.Name, section["Name"] ?? "admin") };
+        var claims = new List<Claim> { new(System.Security.Claims.ClaimTypes.Name, section["Name"] ?? "admin") };
         claims.AddRange((section.GetSection("Permissions").Get<string[]>() ?? []).Select(p => new Claim(PermissionClaimType, p)));
         var principal = new ClaimsPrincipal(new ClaimsIdentity(claims, SchemeName));
         return Task.FromResult(AuthenticateResult.Success(new AuthenticationTicket(principal, SchemeName)));

@@ -28,7 +28,12 @@ public abstract class BaseComponent : ComponentBase
 }
 
 public class Row : BaseComponent { protected override string ClassNames => $"row {Class}"; }
-public class Column : BaseComponent { protected override string ClassNames => $"col {Class}"; }
+public class Column : BaseComponent
+{
+    /// <summary>The Blazorise size expression, as text (such as "ColumnSize.Is6.OnDesktop").</summary>
+    [Parameter] public string ColumnSize { get; set; }
+    protected override string ClassNames => $"col {Class}";
+}
 public class Card : BaseComponent { protected override string ClassNames => $"card {Class}"; }
 public class CardHeader : BaseComponent { protected override string ClassNames => $"card-header {Class}"; }
 public class CardBody : BaseComponent { protected override string ClassNames => $"card-body {Class}"; }
@@ -78,10 +83,11 @@ public class Button : BaseComponent
     [Parameter] public bool PreventDefaultOnSubmit { get; set; }
     [Parameter] public bool Loading { get; set; }
     [Parameter] public bool Disabled { get; set; }
+    [Parameter] public bool Outline { get; set; }
     [Parameter] public EventCallback<MouseEventArgs> Clicked { get; set; }
 
     protected override string TagName => "button";
-    protected override string ClassNames => Class ?? $"btn btn-{Color.ToString().ToLowerInvariant()}";
+    protected override string ClassNames => Class ?? $"btn btn-{(Outline ? "outline-" : "")}{Color.ToString().ToLowerInvariant()}";
 
     protected override void BuildContent(RenderTreeBuilder builder)
     {
@@ -134,7 +140,8 @@ public class Tabs : ComponentBase
 {
     [Parameter] public string SelectedTab { get; set; }
     [Parameter] public EventCallback<string> SelectedTabChanged { get; set; }
-    [Parameter] public object Mode { get; set; }
+    /// <summary>The Blazorise tabs mode, as text (such as "TabsMode.LazyReload").</summary>
+    [Parameter] public string Mode { get; set; }
     [Parameter] public RenderFragment Items { get; set; }
     [Parameter] public RenderFragment Content { get; set; }
 

@@ -29,6 +29,26 @@ public class TextEdit : BaseComponent
     }
 }
 
+public class NumericEdit<TValue> : BaseComponent
+{
+    [Parameter] public TValue Value { get; set; }
+    [Parameter] public EventCallback<TValue> ValueChanged { get; set; }
+    [Parameter] public Expression<Func<TValue>> ValueExpression { get; set; }
+    [Parameter] public RenderFragment Feedback { get; set; }
+
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
+    {
+        builder.OpenElement(0, "input");
+        builder.AddMultipleAttributes(1, Attributes);
+        builder.AddAttribute(2, "class", $"form-control {Class}");
+        builder.AddAttribute(3, "type", "number");
+        builder.AddAttribute(4, "value", BindConverter.FormatValue(Value));
+        builder.AddAttribute(5, "onchange", EventCallback.Factory.CreateBinder<TValue>(this, ValueChanged.InvokeAsync, Value));
+        builder.CloseElement();
+        builder.AddContent(6, Feedback);
+    }
+}
+
 public class Check<TValue> : BaseComponent
 {
     [Parameter] public TValue Checked { get; set; }
@@ -55,6 +75,8 @@ public class Validations : BaseComponent
 {
     [Parameter] public object Model { get; set; }
     [Parameter] public bool ValidateOnLoad { get; set; }
+    /// <summary>The Blazorise validation mode, as text (such as "ValidationMode.Auto").</summary>
+    [Parameter] public string Mode { get; set; }
 
     private List<ValidationResult> errors = [];
 

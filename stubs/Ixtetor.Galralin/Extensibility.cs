@@ -44,7 +44,10 @@ namespace Ixtetor.Galralin.AspNetCore.Components.Web.Extensibility.TableColumns
 
 namespace Ixtetor.Galralin.AspNetCore.Components.Web.Theming.PageToolbars
 {
-    public class PageToolbar;
+    public class PageToolbar
+    {
+        public Toolbars.ToolbarItemList Items { get; set; } = [];
+    }
 }
 
 namespace Ixtetor.Galralin.AspNetCore.Components.Web

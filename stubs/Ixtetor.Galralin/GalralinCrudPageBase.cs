@@ -2,7 +2,10 @@
 using Blazorise;
 using Ixtetor.Galralin.Application.Dtos;
 using Ixtetor.Galralin.Application.Services;
+using Blazorise.DataGrid;
 using Ixtetor.Galralin.AspNetCore.Components.Messages;
+using Ixtetor.Galralin.AspNetCore.Components.Notifications;
+using Ixtetor.Galralin.AspNetCore.Components.Web.Theming.Toolbars;
 using Ixtetor.Galralin.AspNetCore.Components.Web.Extensibility.EntityActions;
 using Ixtetor.Galralin.AspNetCore.Components.Web.Extensibility.TableColumns;
 using Ixtetor.Galralin.ObjectMapping;
@@ -23,6 +26,7 @@ public abstract class GalralinCrudPageBase<TAppService, TEntityDto, TKey, TGetLi
     [Inject] protected IStringLocalizerFactory LocalizerFactory { get; set; }
     [Inject] protected IAuthorizationService AuthorizationService { get; set; }
     [Inject] protected IUiMessageService Message { get; set; }
+    [Inject] protected IUiNotificationService Notify { get; set; }
     [Inject] protected IObjectMapper ObjectMapper { get; set; }
 
     protected Type LocalizationResource { get; set; }
@@ -38,6 +42,8 @@ public abstract class GalralinCrudPageBase<TAppService, TEntityDto, TKey, TGetLi
     protected bool HasDeletePermission { get; set; }
 
     protected TGetListInput GetListInput { get; set; } = new();
+    protected TGetListInput Filter { get => GetListInput; set => GetListInput = value; }
+    protected TEntityDto SelectedEntity { get; set; }
     protected IReadOnlyList<TEntityDto> Entities { get; set; } = [];
     protected int PageSize { get; set; } = 10;
     protected int CurrentPage { get; set; } = 1;
@@ -103,11 +109,28 @@ public abstract class GalralinCrudPageBase<TAppService, TEntityDto, TKey, TGetLi
         }
     }
 
+    protected virtual async Task OnDataGridReadAsync(DataGridReadDataEventArgs<TEntityDto> e)
+    {
+        CurrentPage = e.Page;
+        PageSize = e.PageSize;
+        await GetEntitiesAsync();
+    }
+
     protected virtual async Task SearchEntitiesAsync()
     {
         CurrentPage = 1;
         await GetEntitiesAsync();
     }
+
+    /// <summary>The page toolbar's buttons: "New", for those who may create.</summary>
+    protected virtual ToolbarItemList ConfigureToolbarItems() =>
+    [
+        new ToolbarButtonItem
+        {
+            ButtonType = ToolbarButtonType.Create, Requirement = CreatePolicyName, Text = L["New"],
+            OnClick = (sender, args) => OpenCreateModalAsync()
+        }
+    ];
 
     protected virtual Task<TCreateInput> MapToNewEntityAsync(TEntityDto entity) =>
         Task.FromResult(ObjectMapper.Map<TEntityDto, TCreateInput>(entity));
@@ -145,6 +168,7 @@ public abstract class GalralinCrudPageBase<TAppService, TEntityDto, TKey, TGetLi
         NewEntity = new TCreateInput();
         await GetEntitiesAsync();
         await InvokeAsync(CreateModal.Hide);
+        await InvokeAsync(StateHasChanged);
     }
 
     protected virtual async Task OpenEditModalAsync(TEntityDto entity)
@@ -181,6 +205,7 @@ public abstract class GalralinCrudPageBase<TAppService, TEntityDto, TKey, TGetLi
     {
         await GetEntitiesAsync();
         await InvokeAsync(EditModal.Hide);
+        await InvokeAsync(StateHasChanged);
     }
 
     protected virtual async Task DeleteEntityAsync(TEntityDto entity)

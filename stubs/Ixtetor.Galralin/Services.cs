@@ -136,6 +136,7 @@ namespace Microsoft.Extensions.DependencyInjection
             services.AddTransient(typeof(IStringLocalizer<>), typeof(StringLocalizer<>));
             services.AddTransient(typeof(GalralinBlazorMessageLocalizerHelper<>));
             services.AddScoped<IUiMessageService, UiMessageService>();
+            services.AddScoped<Ixtetor.Galralin.AspNetCore.Components.Notifications.IUiNotificationService, Ixtetor.Galralin.AspNetCore.Components.Notifications.UiNotificationService>();
             services.AddSingleton<IObjectMapper, MapsterObjectMapper>();
             services.AddScoped<IUiNavigationService, UiNavigationService>();
             return services;

@@ -22,6 +22,7 @@ public abstract class PageTest<TPage> : BunitContext where TPage : IComponent
     protected HashSet<string> Permissions { get; } =
     [
         "IdentityServer.ApiScope", "IdentityServer.ApiScope.Create", "IdentityServer.ApiScope.Update", "IdentityServer.ApiScope.Delete",
+        "IdentityServer.IdentityResource", "IdentityServer.IdentityResource.Create", "IdentityServer.IdentityResource.Update", "IdentityServer.IdentityResource.Delete",
     ];
 
     protected IRenderedComponent<TPage> Page { get; private set; }

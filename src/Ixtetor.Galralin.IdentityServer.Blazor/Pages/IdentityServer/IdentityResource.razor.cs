@@ -11,7 +11,6 @@ using Ixtetor.Galralin.IdentityServer.IdentityResource.Dtos;
 namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer;
 
 [Authorize("IdentityServer.IdentityResource")]
-[Route("/identityserver/identity-resources")]
 public partial class IdentityResourcesManagement : GalralinCrudPageBase<IIdentityResourceAppService, IdentityResourceWithDetailsDto, Guid, GetIdentityResourceListInput, CreateIdentityResourceDto, UpdateIdentityResourceDto>
 {
     private void RenderDisplayNameFieldContent(RenderTreeBuilder builder)

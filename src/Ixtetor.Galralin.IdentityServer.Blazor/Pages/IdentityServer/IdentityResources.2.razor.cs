@@ -5,7 +5,6 @@ using Microsoft.AspNetCore.Components.Web;
 using Ixtetor.Galralin.AspNetCore.Components.Web;
 using Ixtetor.Galralin.BlazoriseUI;
 using Ixtetor.Galralin.IdentityServer.Blazor.Components;
-using Ixtetor.Galralin.IdentityServer.Domain.Shared.IdentityServer;
 using Ixtetor.Galralin.IdentityServer.IdentityResource;
 using Ixtetor.Galralin.IdentityServer.IdentityResource.Dtos;
 using Ixtetor.Galralin.IdentityServer.Localization;
@@ -14,14 +13,8 @@ using Ixtetor.Galralin.PermissionManagement.Blazor.Components;
 namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer;
 
 [Authorize("IdentityServer.IdentityResource")]
-[Microsoft.AspNetCore.Components.Route("/identityserver/identity-resources")]
 public partial class IdentityResourcesManagement
     : GalralinCrudPageBase<IIdentityResourceAppService, IdentityResourceWithDetailsDto, Guid,
         GetIdentityResourceListInput, CreateIdentityResourceDto, UpdateIdentityResourceDto>
 {
-    protected bool IsCreateModalOpened { get; set; }
-
-    protected List<AssignTabPanelItem> AllIdentityClaimTypes;
-    protected List<AssignTabPanelItem> OwnedIdentityClaimTypes;
-    GalralinBlazorMessageLocalizerHelper<GalralinIdentityServerResource> LH { get; set; }
 }

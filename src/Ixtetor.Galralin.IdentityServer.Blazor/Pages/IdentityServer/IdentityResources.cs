@@ -22,20 +22,13 @@ using Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer;
 namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
 {
     [Authorize(IdentityServerPermissions.IdentityResources.Default)]
-    [Route("/identityserver/identity-resources")]
     public partial class IdentityResourcesManagement : GalralinCrudPageBase<IIdentityResourceAppService, IdentityResourceWithDetailsDto, Guid, GetIdentityResourceListInput, CreateIdentityResourceDto, UpdateIdentityResourceDto>
     {
-        public IdentityResourcesManagement() : base(IdentityServerPermissions.IdentityResources.Default)
-        {
-            CreatePolicyName =
-                UpdatePolicyName =
-                    DeletePolicyName = IdentityServerPermissions.IdentityResources.ManagePermissions;
-        }
-
         protected override async Task OnInitializedAsync()
         {
             await base.OnInitializedAsync();
             await GetAllIdentityClaimTypes();
+            Toolbar.Items.AddRange(ConfigureToolbarItems());
         }
 
         protected override ToolbarItemList ConfigureToolbarItems()
@@ -67,11 +60,6 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
             }
         }
 
-        public override async Task OpenEditModalAsync(object data)
-        {
-            await OpenEditModalAsync(data.As<IdentityResourceWithDetailsDto>());
-        }
-
         #region Modals and Tabs
 
         protected override async Task OpenCreateModalAsync()
@@ -85,18 +73,6 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
 
             NewEntity.Enabled = true;
             NewEntity.ShowInDiscoveryDocument = true;
-        }
-
-        protected override async Task CloseCreateModalAsync()
-        {
-            await base.CloseCreateModalAsync();
-            IsCreateModalOpened = false;
-        }
-
-        protected override async Task CloseEditModalAsync()
-        {
-            await base.CloseEditModalAsync();
-            IsEditModalOpened = false;
         }
 
         #endregion Modals and Tabs

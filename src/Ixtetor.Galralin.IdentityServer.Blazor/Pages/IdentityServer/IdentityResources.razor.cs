@@ -7,7 +7,4 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer;
 [Authorize("IdentityServer.IdentityResource")]
 public partial class IdentityResourcesManagement
 {
-    protected List<AssignTabPanelItem> AllIdentityClaimTypes;
-    protected List<AssignTabPanelItem> OwnedIdentityClaimTypes;
-    protected bool IsEditModalOpened { get; set; }
 }

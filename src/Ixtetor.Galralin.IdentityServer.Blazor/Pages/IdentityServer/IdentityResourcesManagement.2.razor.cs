@@ -7,7 +7,6 @@ using Ixtetor.Galralin.AspNetCore.Components.Web;
 using Ixtetor.Galralin.AspNetCore.Components.Web.Theming.PageToolbars;
 using Ixtetor.Galralin.ClaimTypes;
 using Ixtetor.Galralin.IdentityServer.Blazor.Components;
-using Ixtetor.Galralin.IdentityServer.Claims;
 using Ixtetor.Galralin.IdentityServer.ClaimType;
 using Ixtetor.Galralin.IdentityServer.ClaimType.Dtos;
 using Ixtetor.Galralin.IdentityServer.IdentityResource;
@@ -18,7 +17,6 @@ using Blazorise.Components;
 using Blazorise.DataGrid;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
-using AutoMapper;
 using Microsoft.Extensions.Localization;
 using Ixtetor.Galralin.AspNetCore.Components.Web.Extensibility.TableColumns;
 using Ixtetor.Galralin.AspNetCore.Components.Messages;
@@ -40,6 +38,21 @@ public partial class IdentityResourcesManagement
     
     protected List<TableColumn> IdentityResourceManagementTableColumns => TableColumns.Get<IdentityResourcesManagement>();
 
+    /// <summary>The type whose properties the grid lists; <see cref="grid"/> tells which of them it shows.</summary>
+    protected Type propList => typeof(IdentityResourceWithDetailsDto);
+    protected Type grid => propList;
+
+    protected object GetPropertyValue(object entity, System.Reflection.PropertyInfo property) => property.GetValue(entity);
+
+    protected PageToolbar EditModalToolbar => new()
+    {
+        Items =
+        [
+            new() { Text = L["Cancel"], Color = Color.Secondary, OnClick = (sender, args) => CloseEditModalAsync() },
+            new() { Text = L["Save"], Requirement = UpdatePolicyName, OnClick = (sender, args) => UpdateEntityAsync() }
+        ]
+    };
+
     protected bool IsCreateModalOpened { get; set; }
     protected bool IsEditModalOpened { get; set; }
 
@@ -60,10 +73,6 @@ public partial class IdentityResourcesManagement
         OwnedIdentityClaimTypes = new List<AssignTabPanelItem>();
         EditingIdentityResourceProperty = new IdentityResourcePropertyDto();
     }
-    protected override async Task OnInitializedAsync()
-    {
-        await base.OnInitializedAsync();
-    }
 
     protected virtual async Task GetAllIdentityClaimTypes()
     {
@@ -71,13 +80,6 @@ public partial class IdentityResourcesManagement
             .GetListAsync().ConfigureAwait(false);
 
         AllIdentityClaimTypes = list.Select(x => new AssignTabPanelItem(x.Name, x.Name)).ToList();
-    }
-
-    protected override async Task OpenCreateModalAsync()
-    {
-        await GetAllIdentityClaimTypes().ConfigureAwait(false);
-        IsCreateModalOpened = true;
-        await base.OpenCreateModalAsync().ConfigureAwait(false);
     }
 
     protected override async Task CloseCreateModalAsync()
@@ -88,6 +90,7 @@ public partial class IdentityResourcesManagement
 
     protected override async Task OnCreatedEntityAsync()
     {
+        IsCreateModalOpened = false;
         await base.OnCreatedEntityAsync().ConfigureAwait(false);
     }
 
@@ -178,6 +181,7 @@ public partial class IdentityResourcesManagement
     
     protected override async Task OnUpdatedEntityAsync()
     {
+        IsEditModalOpened = false;
         await base.OnUpdatedEntityAsync();
     }
 

@@ -59,6 +59,24 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
             builder.CloseComponent();
         }
 
+        private void RenderNameFeedback(RenderTreeBuilder builder)
+        {
+            builder.OpenComponent<ValidationError>(269);
+            builder.CloseComponent();
+        }
+
+        private void RenderDisplayNameFeedback(RenderTreeBuilder builder)
+        {
+            builder.OpenComponent<ValidationError>(285);
+            builder.CloseComponent();
+        }
+
+        private void RenderDescriptionFeedback(RenderTreeBuilder builder)
+        {
+            builder.OpenComponent<ValidationError>(301);
+            builder.CloseComponent();
+        }
+
         private void RenderEditNameValidation(RenderTreeBuilder builder)
         {
             builder.OpenComponent<Field>(256);

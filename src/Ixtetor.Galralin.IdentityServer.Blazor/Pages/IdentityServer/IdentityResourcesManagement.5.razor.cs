@@ -14,7 +14,6 @@ using Ixtetor.Galralin;
 namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer;
 
 [Authorize("IdentityServer.IdentityResource")]
-[Route("/identityserver/identity-resources")]
 public partial class IdentityResourcesManagement :
     GalralinCrudPageBase<
             IIdentityResourceAppService,

@@ -15,10 +15,7 @@ using Ixtetor.Galralin.IdentityServer.Localization;
 namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer;
 
 [Authorize("IdentityServer.IdentityResource")]
-[Route("/identityserver/identity-resources")]
 public partial class IdentityResourcesManagement : GalralinCrudPageBase<IIdentityResourceAppService, IdentityResourceWithDetailsDto, Guid, GetIdentityResourceListInput, CreateIdentityResourceDto, UpdateIdentityResourceDto>
 {
     //### PROPERTIES ############################################################################
-
-    protected IdentityResourcePropertyDto EditingIdentityResourceProperty;
 }
