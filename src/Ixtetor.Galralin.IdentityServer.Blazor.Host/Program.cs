@@ -3,6 +3,7 @@ using Ixtetor.Galralin.IdentityServer.Blazor.Host.Components;
 using Microsoft.AspNetCore.Authentication;
 
 var builder = WebApplication.CreateBuilder(args);
+builder.WebHost.UseStaticWebAssets();
 
 builder.Services.AddRazorComponents()
     .AddInteractiveServerComponents();
