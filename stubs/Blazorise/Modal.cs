@@ -5,13 +5,32 @@ using Microsoft.AspNetCore.Components.Web;
 
 namespace Blazorise;
 
-/// <summary>Always renders its content: the pages decide, with their own flags, what a modal shows.</summary>
+/// <summary>Renders its content, in place, from <see cref="Show"/> until <see cref="Hide"/>.</summary>
 public class Modal : BaseComponent
 {
+    private bool visible;
+
     protected override string ClassNames => $"modal-dialog {Class}";
 
-    public Task Show() => Task.CompletedTask;
-    public Task Hide() => Task.CompletedTask;
+    public Task Show()
+    {
+        visible = true;
+        return InvokeAsync(StateHasChanged);
+    }
+
+    public Task Hide()
+    {
+        visible = false;
+        return InvokeAsync(StateHasChanged);
+    }
+
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
+    {
+        if (visible)
+        {
+            base.BuildRenderTree(builder);
+        }
+    }
 }
 
 public class ModalContent : BaseComponent

@@ -97,6 +97,7 @@ public partial class ApiScopesManagement : GalralinCrudPageBase<IApiScopeAppServ
         else
         {
             IsCreateModalOpened = true;
+            await CreateModal.Show();
         }
     }
 

@@ -90,7 +90,6 @@ public partial class IdentityResourcesManagement
 
     protected override async Task OnCreatedEntityAsync()
     {
-        IsCreateModalOpened = false;
         await base.OnCreatedEntityAsync().ConfigureAwait(false);
     }
 
@@ -181,7 +180,6 @@ public partial class IdentityResourcesManagement
     
     protected override async Task OnUpdatedEntityAsync()
     {
-        IsEditModalOpened = false;
         await base.OnUpdatedEntityAsync();
     }
 
