@@ -1,4 +1,5 @@
 using Ixtetor.Galralin.Application.Dtos;
+using Ixtetor.Galralin.IdentityServer.ApiResource.Dtos;
 using Ixtetor.Galralin.IdentityServer.ApiScope.Dtos;
 using Ixtetor.Galralin.IdentityServer.IdentityResource.Dtos;
 using Mapster;
@@ -11,6 +12,7 @@ public class IdentityServerStore
 {
     public List<ApiScopeWithDetailsDto> ApiScopes { get; } = [];
     public List<IdentityResourceWithDetailsDto> IdentityResources { get; } = [];
+    public List<ApiResourceWithDetailsDto> ApiResources { get; } = [];
 
     public PagedResultDto<T> GetPage<T>(List<T> items, IPagedResultRequest input, Func<T, bool> filter)
     {

@@ -1,4 +1,5 @@
 using Ixtetor.Galralin.IdentityServer;
+using Ixtetor.Galralin.IdentityServer.ApiResource;
 using Ixtetor.Galralin.IdentityServer.ApiScope;
 using Ixtetor.Galralin.IdentityServer.ClaimType;
 using Ixtetor.Galralin.IdentityServer.IdentityResource;
@@ -12,6 +13,7 @@ public static class IdentityServerApplicationServiceCollectionExtensions
     {
         services.AddSingleton<IdentityServerStore>();
         services.AddSingleton<IApiScopeAppService, ApiScopeAppService>();
+        services.AddSingleton<IApiResourceAppService, ApiResourceAppService>();
         services.AddSingleton<IIdentityResourceAppService, IdentityResourceAppService>();
         services.AddSingleton<IIdentityServerClaimTypeAppService, IdentityServerClaimTypeAppService>();
         return services;

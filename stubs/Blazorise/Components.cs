@@ -32,15 +32,30 @@ public class Column : BaseComponent
 {
     /// <summary>The Blazorise size expression, as text (such as "ColumnSize.Is6.OnDesktop").</summary>
     [Parameter] public string ColumnSize { get; set; }
+    [Parameter] public string TextAlignment { get; set; }
     protected override string ClassNames => $"col {Class}";
 }
 public class Card : BaseComponent { protected override string ClassNames => $"card {Class}"; }
 public class CardHeader : BaseComponent { protected override string ClassNames => $"card-header {Class}"; }
 public class CardBody : BaseComponent { protected override string ClassNames => $"card-body {Class}"; }
-public class Icon : BaseComponent { protected override string TagName => "i"; }
+/// <summary>An icon font glyph; without the font, the known icons show a text sign.</summary>
+public class Icon : BaseComponent
+{
+    private static readonly Dictionary<string, string> Signs = new()
+    {
+        ["fa-trash"] = "🗑", ["fa-plus"] = "+", ["fa-arrow-right"] = "→", ["fa-arrow-left"] = "←",
+    };
+
+    protected override string TagName => "i";
+
+    protected override void BuildContent(RenderTreeBuilder builder) =>
+        builder.AddContent(3, Signs.FirstOrDefault(s => Class?.Contains(s.Key) == true).Value);
+}
 
 public class Field : BaseComponent { protected override string ClassNames => $"mb-3 {Class}"; }
 public class FieldLabel : BaseComponent { protected override string TagName => "label"; }
+public class Buttons : BaseComponent { [Parameter] public string Margin { get; set; } }
+public class Feedback : BaseComponent { protected override string ClassNames => $"invalid-feedback {Class}"; }
 public class Fields : BaseComponent { [Parameter] public bool Horizontal { get; set; } }
 public class Addons : BaseComponent { protected override string ClassNames => $"input-group {Class}"; }
 public class Addon : BaseComponent { [Parameter] public AddonType AddonType { get; set; } }

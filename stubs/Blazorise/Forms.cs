@@ -29,6 +29,88 @@ public class TextEdit : BaseComponent
     }
 }
 
+public class MemoEdit : TextEdit
+{
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
+    {
+        builder.OpenElement(0, "textarea");
+        builder.AddMultipleAttributes(1, Attributes);
+        builder.AddAttribute(2, "class", $"form-control {Class}");
+        builder.AddAttribute(3, "value", Text);
+        builder.AddAttribute(4, "onchange", EventCallback.Factory.CreateBinder<string>(this, TextChanged.InvokeAsync, Text));
+        builder.CloseElement();
+        builder.AddContent(5, Feedback);
+    }
+}
+
+public class DateEdit<TValue> : BaseComponent
+{
+    [Parameter] public TValue Date { get; set; }
+    [Parameter] public EventCallback<TValue> DateChanged { get; set; }
+    [Parameter] public Expression<Func<TValue>> DateExpression { get; set; }
+
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
+    {
+        builder.OpenElement(0, "input");
+        builder.AddMultipleAttributes(1, Attributes);
+        builder.AddAttribute(2, "class", $"form-control {Class}");
+        builder.AddAttribute(3, "type", "date");
+        builder.AddAttribute(4, "value", (Date as IFormattable)?.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture));
+        builder.AddAttribute(5, "onchange", EventCallback.Factory.Create<Microsoft.AspNetCore.Components.ChangeEventArgs>(this, e =>
+            DateChanged.InvokeAsync(BindConverter.TryConvertTo<TValue>(e.Value, System.Globalization.CultureInfo.InvariantCulture, out var date) ? date : default)));
+        builder.CloseElement();
+    }
+}
+
+/// <summary>A drop-down list of its <see cref="SelectItem{TValue}"/>s; with <see cref="Multiple"/>, a list of several choices.</summary>
+public class Select<TValue> : BaseComponent
+{
+    [Parameter] public TValue SelectedValue { get; set; }
+    [Parameter] public EventCallback<TValue> SelectedValueChanged { get; set; }
+    [Parameter] public Expression<Func<TValue>> SelectedValueExpression { get; set; }
+    [Parameter] public bool Multiple { get; set; }
+    [Parameter] public IReadOnlyList<TValue> SelectedValues { get; set; }
+    [Parameter] public EventCallback<IReadOnlyList<TValue>> SelectedValuesChanged { get; set; }
+    [Parameter] public Expression<Func<IReadOnlyList<TValue>>> SelectedValuesExpression { get; set; }
+
+    internal bool IsSelected(TValue value) => Multiple ? SelectedValues?.Contains(value) == true : Equals(SelectedValue, value);
+
+    private static TValue Convert(object value) => BindConverter.TryConvertTo<TValue>(value, null, out var result) ? result : default;
+
+    private Task OnChangeAsync(Microsoft.AspNetCore.Components.ChangeEventArgs e) => Multiple
+        ? SelectedValuesChanged.InvokeAsync(((e.Value as string[]) ?? []).Select(Convert).ToList())
+        : SelectedValueChanged.InvokeAsync(Convert(e.Value));
+
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
+    {
+        builder.OpenElement(0, "select");
+        builder.AddMultipleAttributes(1, Attributes);
+        builder.AddAttribute(2, "class", $"form-select {Class}");
+        builder.AddAttribute(3, "multiple", Multiple);
+        builder.AddAttribute(4, "onchange", EventCallback.Factory.Create<Microsoft.AspNetCore.Components.ChangeEventArgs>(this, OnChangeAsync));
+        builder.OpenComponent<CascadingValue<Select<TValue>>>(5);
+        builder.AddComponentParameter(6, "Value", this);
+        builder.AddComponentParameter(7, "ChildContent", ChildContent);
+        builder.CloseComponent();
+        builder.CloseElement();
+    }
+}
+
+public class SelectItem<TValue> : BaseComponent
+{
+    [CascadingParameter] public Select<TValue> Select { get; set; }
+    [Parameter] public TValue Value { get; set; }
+
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
+    {
+        builder.OpenElement(0, "option");
+        builder.AddAttribute(1, "value", Value?.ToString());
+        builder.AddAttribute(2, "selected", Select?.IsSelected(Value) == true);
+        builder.AddContent(3, ChildContent);
+        builder.CloseElement();
+    }
+}
+
 public class NumericEdit<TValue> : BaseComponent
 {
     [Parameter] public TValue Value { get; set; }

@@ -150,6 +150,13 @@ public abstract class GalralinCrudPageBase<TAppService, TEntityDto, TKey, TGetLi
 
     protected virtual Task CloseCreateModalAsync() => InvokeAsync(CreateModal.Hide);
 
+    protected virtual Task ClearNewEntityValidationsAsync() => CreateValidationsRef?.ClearAll() ?? Task.CompletedTask;
+
+    protected virtual Task ClearEditingEntityValidationsAsync() => EditValidationsRef?.ClearAll() ?? Task.CompletedTask;
+
+    /// <summary>A hook for loading what the modals pick from; nothing by default.</summary>
+    protected virtual Task PrepareLookupsAsync() => Task.CompletedTask;
+
     protected virtual async Task CreateEntityAsync()
     {
         if (CreateValidationsRef == null || await CreateValidationsRef.ValidateAll())

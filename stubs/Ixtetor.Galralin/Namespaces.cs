@@ -9,3 +9,5 @@ namespace Ixtetor.Galralin.Authorization.Permissions { internal static class Nam
 namespace Ixtetor.Galralin.AspNetCore.Components { internal static class Namespace; }
 namespace Ixtetor.Galralin.ClaimTypes { internal static class Namespace; }
 namespace Blazorise.Components { internal static class Namespace; }
+namespace Ixtetor.Galralin.AspNetCore.Components.Web.Theming.Layout { internal static class Namespace; }
+namespace Ixtetor.Galralin.Collections { internal static class Namespace; }

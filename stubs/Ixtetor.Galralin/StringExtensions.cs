@@ -1,4 +1,4 @@
-// Stand-in for the Galralin framework (the maker's, not served): its string, object and collection extensions.
+// Stand-in for the Galralin framework (the maker's, not served): its string, object and collection extensions and NameValue.
 namespace System
 {
     public static class GalralinStringExtensions
@@ -11,6 +11,15 @@ namespace System
     public static class GalralinObjectExtensions
     {
         public static T As<T>(this object obj) where T : class => (T)obj;
+    }
+}
+
+namespace Ixtetor.Galralin
+{
+    public class NameValue(string name, string value)
+    {
+        public string Name { get; set; } = name;
+        public string Value { get; set; } = value;
     }
 }
 

@@ -138,6 +138,28 @@ namespace Ixtetor.Galralin.AspNetCore.Components.Web.Extensibility
 
 namespace Ixtetor.Galralin.BlazoriseUI.Components
 {
+    public class GalralinCreateButton : Button
+    {
+        protected override void BuildContent(RenderTreeBuilder builder)
+        {
+            builder.AddAttribute(4, "type", "button");
+            builder.AddAttribute(5, "onclick", Clicked);
+            builder.AddContent(6, ChildContent ?? (b => b.AddContent(7, "New")));
+        }
+    }
+
+    /// <summary>The row actions given as its child content.</summary>
+    public class GalralinEntityActions<TItem> : ComponentBase
+    {
+        [Parameter] public Ixtetor.Galralin.AspNetCore.Components.Web.Extensibility.EntityActions.EntityActionDictionary EntityActions { get; set; }
+        [Parameter] public DataGridEntityActionsColumn<TItem> EntityActionsColumn { get; set; }
+        [Parameter] public RenderFragment ChildContent { get; set; }
+
+        protected override void BuildRenderTree(RenderTreeBuilder builder) => builder.AddContent(0, ChildContent);
+    }
+
+    public class GalralinEntityAction<TItem> : Ixtetor.Galralin.AspNetCore.Components.Web.Extensibility.EntityAction<TItem>;
+
     public class SubmitButton : Button
     {
         [Parameter] public EventCallback Click { get; set; }

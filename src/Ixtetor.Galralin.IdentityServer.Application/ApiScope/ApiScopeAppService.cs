@@ -6,7 +6,10 @@ using Mapster;
 namespace Ixtetor.Galralin.IdentityServer.ApiScope;
 
 public interface IApiScopeAppService
-    : ICrudAppService<ApiScopeWithDetailsDto, Guid, GetApiScopeListInput, CreateApiScopeDto, UpdateApiScopeDto>;
+    : ICrudAppService<ApiScopeWithDetailsDto, Guid, GetApiScopeListInput, CreateApiScopeDto, UpdateApiScopeDto>
+{
+    Task<List<ApiScopeWithDetailsDto>> GetAllListAsync();
+}
 
 public class ApiScopeAppService(IdentityServerStore store) : IApiScopeAppService
 {
@@ -16,6 +19,9 @@ public class ApiScopeAppService(IdentityServerStore store) : IApiScopeAppService
     private static bool Matches(ApiScopeWithDetailsDto scope, string filter) =>
         string.IsNullOrWhiteSpace(filter)
         || new[] { scope.Name, scope.DisplayName, scope.Description }.Any(text => text?.Contains(filter, StringComparison.OrdinalIgnoreCase) == true);
+
+    public Task<List<ApiScopeWithDetailsDto>> GetAllListAsync() =>
+        Task.FromResult(store.GetPage(store.ApiScopes, new PagedAndSortedResultRequestDto { MaxResultCount = int.MaxValue }, _ => true).Items.ToList());
 
     public Task<ApiScopeWithDetailsDto> GetAsync(Guid id) => Task.FromResult(store.Get(store.ApiScopes, id));
 

@@ -20,10 +20,4 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer;
 [Authorize("IdentityServer.ApiResource")]
 public partial class ApiResourcesManagement
 {
-    protected bool IsCreateModalOpened { get; set; }
-
-    protected List<AssignTabPanelItem> AllApiResourceClaimTypes;
-    protected List<AssignTabPanelItem> OwnedApiResourceClaimTypes;
-
-    private GalralinBlazorMessageLocalizerHelper<GalralinIdentityServerResource> LH { get; set; }
 }

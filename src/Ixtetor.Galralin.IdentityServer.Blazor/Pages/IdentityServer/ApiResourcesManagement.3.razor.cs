@@ -14,30 +14,10 @@ using Ixtetor.Galralin.IdentityServer.Localization;
 namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer;
 
 [Authorize("IdentityServer.ApiResource")]
-[Route("/identityserver/api-resources")]
 public partial class ApiResourcesManagement : GalralinCrudPageBase<IApiResourceAppService, ApiResourceWithDetailsDto, Guid, GetApiResourceListInput, CreateApiResourceDto, UpdateApiResourceDto>
 {
     [Inject]
     private GalralinBlazorMessageLocalizerHelper<GalralinIdentityServerResource> LH { get; set; }
-
-    protected override async Task OnInitializedAsync()
-    {
-        await base.OnInitializedAsync();
-    }
-
-    protected override async Task OpenCreateModalAsync()
-    {
-        OwnedApiResourceClaimTypes = [];
-        
-        EditingScopes = [];
-
-        await base.OpenCreateModalAsync();
-    }
-
-    protected override async Task OnCreatedEntityAsync()
-    {
-        await base.OnCreatedEntityAsync();
-    }
 
     protected override Task OnUpdatingEntityAsync()
     {
@@ -48,6 +28,8 @@ public partial class ApiResourcesManagement : GalralinCrudPageBase<IApiResourceA
                 Type = x.Name
             })
         ];
+
+        EditingEntity.ShowInDiscoveryDocument = EditingApiResourceShowInDiscoveryDocument;
 
         EditingEntity.Scopes =
         [
@@ -68,11 +50,6 @@ public partial class ApiResourcesManagement : GalralinCrudPageBase<IApiResourceA
     protected bool IsSelectedUserClaim(AssignTabPanelItem x)
     {
         return OwnedApiResourceClaimTypes.Any(claim => claim.Name == x.Name);
-    }
-
-    protected override async Task OnUpdatedEntityAsync()
-    {
-        await base.OnUpdatedEntityAsync();
     }
 
     protected override async ValueTask SetBreadcrumbItemsAsync()

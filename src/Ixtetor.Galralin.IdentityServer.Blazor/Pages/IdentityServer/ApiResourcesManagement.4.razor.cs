@@ -18,42 +18,21 @@ using Ixtetor.Galralin.Localization;
 namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
 {
     [Authorize("IdentityServer.ApiResource")]
-    [Route("/identityserver/api-resources")]
     public partial class ApiResourcesManagement : GalralinCrudPageBase<IApiResourceAppService, ApiResourceWithDetailsDto, Guid, GetApiResourceListInput, CreateApiResourceDto, UpdateApiResourceDto>
     {
-        protected override async Task OpenEditModalAsync(object data)
-        {
-            await base.OpenEditModalAsync(data.As<ApiResourceWithDetailsDto>()).ConfigureAwait(false);
-        }
-        protected virtual async Task OpenCreateModalAsync()
+        protected override async Task OpenCreateModalAsync()
         {
             IsCreateModalOpened = true;
             OnSelectedTabChanged("info");
             OwnedApiResourceClaimTypes.Clear();
+            EditingScopes = [];
             await GetAllIdentityClaimTypes().ConfigureAwait(false);
             await GetAllApiScopes().ConfigureAwait(false);
-        }
-        protected virtual async Task CloseCreateModalAsync()
-        {
-            await ClearNewEntityValidationsAsync().ConfigureAwait(false);
-            IsCreateModalOpened = false;
-        }
-        protected virtual async Task CloseEditModalAsync()
-        {
-            await ClearEditingEntityValidationsAsync().ConfigureAwait(false);
-            IsEditModalOpened = false;
-        }
-        protected virtual async Task GetAllIdentityClaimTypes()
-        {
-            IdentityClaimTypeItems = (await ClaimTypeAppService.GetAllListAsync().ConfigureAwait(false)).Select(x => new IdentityClaimTypeDto
-            {
-                Name = x.Name
-            }).ToList();
+            await base.OpenCreateModalAsync();
         }
         protected virtual async Task GetAllApiScopes()
         {
             await PrepareLookupsAsync().ConfigureAwait(false);
-            await GetAllIdentityClaimTypes().ConfigureAwait(false);
             SelectScopeItems = (await ApiScopeAppService.GetAllListAsync().ConfigureAwait(false))
             .Select(x => new NameValue(x.DisplayName, x.Name))
             .ToList();

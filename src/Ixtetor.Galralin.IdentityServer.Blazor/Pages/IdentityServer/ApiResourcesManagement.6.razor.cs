@@ -36,7 +36,7 @@ public partial class ApiResourcesManagement : GalralinCrudPageBase<IApiResourceA
                 modalBuilder.AddAttribute(203, "ChildContent", (RenderFragment)(formBuilder =>
                 {
                     formBuilder.OpenComponent<ModalHeader>(204);
-                    formBuilder.AddAttribute(205, "ChildContent", new RenderFragment(fv));
+                    formBuilder.AddAttribute(205, "ChildContent", new RenderFragment(BuildEditModalHeader));
                     formBuilder.CloseComponent();
 
                     formBuilder.OpenComponent<ModalBody>(213);
@@ -104,12 +104,12 @@ public partial class ApiResourcesManagement : GalralinCrudPageBase<IApiResourceA
 
                                 panelBuilder.OpenComponent<TabPanel>(354);
                                 panelBuilder.AddComponentParameter(355, "Name", "secrets");
-                                panelBuilder.AddAttribute(356, "ChildContent", new RenderFragment(hf));
+                                panelBuilder.AddAttribute(356, "ChildContent", new RenderFragment(RenderApiResourceSecrets));
                                 panelBuilder.CloseComponent();
 
                                 panelBuilder.OpenComponent<TabPanel>(487);
                                 panelBuilder.AddComponentParameter(488, "Name", "properties");
-                                panelBuilder.AddAttribute(489, "ChildContent", new RenderFragment(ii));
+                                panelBuilder.AddAttribute(489, "ChildContent", new RenderFragment(RenderApiResourceProperties));
                                 panelBuilder.CloseComponent();
                             }));
                             contentBuilder.AddComponentReferenceCapture(571, value => EditValidationsRef = (Validations)value);
@@ -120,13 +120,26 @@ public partial class ApiResourcesManagement : GalralinCrudPageBase<IApiResourceA
                     formBuilder.CloseComponent();
 
                     formBuilder.OpenComponent<ModalFooter>(573);
-                    formBuilder.AddAttribute(574, "ChildContent", new RenderFragment(jc));
+                    formBuilder.AddAttribute(574, "ChildContent", new RenderFragment(BuildEditModalFooter));
                     formBuilder.CloseComponent();
                 }));
                 modalBuilder.CloseComponent();
             }));
             builder.CloseComponent();
         }
+    }
+
+    private void BuildEditModalFooter(RenderTreeBuilder builder)
+    {
+        builder.OpenComponent<Button>(575);
+        builder.AddComponentParameter(576, "Color", Color.Secondary);
+        builder.AddComponentParameter(577, "Clicked", EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, CloseEditModalAsync));
+        builder.AddAttribute(578, "ChildContent", new RenderFragment(RenderCancelButtonContent));
+        builder.CloseComponent();
+        builder.OpenComponent<Ixtetor.Galralin.BlazoriseUI.Components.SubmitButton>(580);
+        builder.AddComponentParameter(581, "Form", "EditForm");
+        builder.AddComponentParameter(582, "Clicked", EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, UpdateEntityAsync));
+        builder.CloseComponent();
     }
 
     private void BuildEditModalTitle(RenderTreeBuilder builder)
@@ -152,15 +165,15 @@ public partial class ApiResourcesManagement : GalralinCrudPageBase<IApiResourceA
 
         builder.OpenComponent<Validation>(293);
         builder.AddComponentParameter(294, "MessageLocalizer", new Func<string, IEnumerable<string>, string>(LH.Localize));
-        builder.AddAttribute(295, "ChildContent", new RenderFragment(gr));
+        builder.AddAttribute(295, "ChildContent", new RenderFragment(RenderAllowedAccessTokenSigningAlgorithmsField));
         builder.CloseComponent();
 
         builder.OpenComponent<Field>(309);
-        builder.AddAttribute(310, "ChildContent", new RenderFragment(gv));
+        builder.AddAttribute(310, "ChildContent", new RenderFragment(RenderEnabledCheck));
         builder.CloseComponent();
 
         builder.OpenComponent<Field>(318);
-        builder.AddAttribute(319, "ChildContent", new RenderFragment(gy));
+        builder.AddAttribute(319, "ChildContent", new RenderFragment(RenderShowInDiscoveryDocumentCheck));
         builder.CloseComponent();
 
         builder.AddContent(327, (string)L["Scopes"]);
@@ -168,9 +181,9 @@ public partial class ApiResourcesManagement : GalralinCrudPageBase<IApiResourceA
         builder.OpenComponent<Select<string>>(329);
         builder.AddComponentParameter(330, "Multiple", true);
         builder.AddComponentParameter(331, "SelectedValues", EditingScopes);
-        builder.AddComponentParameter(332, "SelectedValuesChanged", EventCallback.Factory.Create<IReadOnlyList<string>>(this, hb));
+        builder.AddComponentParameter(332, "SelectedValuesChanged", EventCallback.Factory.Create<IReadOnlyList<string>>(this, OnEditingScopesChanged));
         builder.AddComponentParameter(333, "SelectedValuesExpression", (System.Linq.Expressions.Expression<Func<IReadOnlyList<string>>>)(() => EditingScopes));
-        builder.AddAttribute(334, "ChildContent", new RenderFragment(hc));
+        builder.AddAttribute(334, "ChildContent", new RenderFragment(RenderScopeSelectItems));
         builder.CloseComponent();
 
         builder.OpenComponent<ExtensionProperties<UpdateApiResourceDto, GalralinIdentityServerResource>>(340);
@@ -216,7 +229,7 @@ public partial class ApiResourcesManagement : GalralinCrudPageBase<IApiResourceA
         builder.AddComponentParameter(271, "Text", EditingEntity.DisplayName);
         builder.AddComponentParameter(272, "TextChanged", EventCallback.Factory.Create<string>(this, SetEditingDisplayName));
         builder.AddComponentParameter(273, "TextExpression", (System.Linq.Expressions.Expression<Func<string>>)(() => EditingEntity.DisplayName));
-        builder.AddAttribute(274, "Feedback", new RenderFragment(e.jn.kp));
+        builder.AddAttribute(274, "Feedback", new RenderFragment(DescriptionFeedback));
         builder.CloseComponent();
     }
 
@@ -233,7 +246,7 @@ public partial class ApiResourcesManagement : GalralinCrudPageBase<IApiResourceA
     private void BuildSecondValidatedField(RenderTreeBuilder builder)
     {
         builder.OpenComponent<Field>(280);
-        builder.AddAttribute(281, "ChildContent", new RenderFragment(go));
+        builder.AddAttribute(281, "ChildContent", new RenderFragment(RenderDescriptionFieldContent));
         builder.CloseComponent();
     }
 }

@@ -7,13 +7,11 @@ using Ixtetor.Galralin.BlazoriseUI;
 using Ixtetor.Galralin.IdentityServer.ApiResource;
 using Ixtetor.Galralin.IdentityServer.ApiResource.Dtos;
 using Ixtetor.Galralin.IdentityServer.Localization;
-using Ixtetor.Galralin.IdentityServer.Shared;
 using Ixtetor.Galralin.ObjectExtending;
 
 namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer;
 
 [Authorize("IdentityServer.ApiResource")]
-[Route("/identityserver/api-resources")]
 public partial class ApiResourcesManagement :
     GalralinCrudPageBase<
         IApiResourceAppService,

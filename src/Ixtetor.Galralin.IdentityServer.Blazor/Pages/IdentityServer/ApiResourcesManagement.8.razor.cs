@@ -96,11 +96,6 @@ public partial class ApiResourcesManagement : GalralinCrudPageBase<IApiResourceA
             .ToList();
     }
 
-    protected override async Task OpenCreateModalAsync()
-    {
-        await base.OpenCreateModalAsync();
-    }
-
     protected override Task OnCreatedEntityAsync()
     {
         IsCreateModalOpened = true;
@@ -109,6 +104,7 @@ public partial class ApiResourcesManagement : GalralinCrudPageBase<IApiResourceA
 
     protected override async Task CloseCreateModalAsync()
     {
+        await ClearNewEntityValidationsAsync().ConfigureAwait(false);
         IsCreateModalOpened = false;
         await base.CloseCreateModalAsync();
     }
@@ -125,46 +121,6 @@ public partial class ApiResourcesManagement : GalralinCrudPageBase<IApiResourceA
         return base.OnCreatingEntityAsync();
     }
 
-    protected override async Task OpenEditModalAsync(ApiResourceWithDetailsDto entity)
-    {
-        IsEditModalOpened = true;
-        OnSelectedTabChanged("info");
-
-        await GetAllIdentityClaimTypes().ConfigureAwait(false);
-
-        EditingApiResourceProperty = new ApiResourcePropertyDto();
-        EditingApiResourceSecret = new ApiResourceSecretDto
-        {
-            Type = "Shared Secret",
-        };
-
-        EditingApiResourceName = entity.Name;
-        EditingApiResourceShowInDiscoveryDocument = entity.ShowInDiscoveryDocument;
-        EditValidationsRef?.ClearAll();
-
-        await CheckUpdatePolicyAsync().ConfigureAwait(false);
-        var entityDto = await AppService.GetAsync(entity.Id).ConfigureAwait(false);
-        
-        EditingEntityId = entity.Id;
-        EditingEntity = MapToEditingEntity(entityDto);
-
-        OwnedApiResourceClaimTypes = EditingEntity
-            .UserClaims
-            .Select(x => new AssignTabPanelItem(x.Type, x.Type))
-            .ToList();
-
-        AllApiResourceClaimTypes.RemoveAll(x => OwnedApiResourceClaimTypes.Any(claim => claim.Name == x.Name));
-
-        EditingScopes = EditingEntity
-            .Scopes
-            .Select(x => x.Scope)
-            .ToList();
-
-        await InvokeAsync(StateHasChanged).ConfigureAwait(false);
-
-        await EditModal.Show().ConfigureAwait(false);
-    }
-
     protected override Task OnUpdatedEntityAsync()
     {
         IsEditModalOpened = true;
@@ -173,6 +129,7 @@ public partial class ApiResourcesManagement : GalralinCrudPageBase<IApiResourceA
 
     protected override async Task CloseEditModalAsync()
     {
+        await ClearEditingEntityValidationsAsync().ConfigureAwait(false);
         IsEditModalOpened = false;
         await base.CloseEditModalAsync();
     }

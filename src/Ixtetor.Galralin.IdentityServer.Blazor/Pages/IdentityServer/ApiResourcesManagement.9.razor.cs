@@ -12,11 +12,13 @@ using Ixtetor.Galralin.IdentityServer.ApiResource.Dtos;
 namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer;
 
 [Authorize("IdentityServer.ApiResource")]
-[Route("/identityserver/api-resources")]
 public partial class ApiResourcesManagement : GalralinCrudPageBase<IApiResourceAppService, ApiResourceWithDetailsDto, Guid, GetApiResourceListInput, CreateApiResourceDto, UpdateApiResourceDto>
 {
-    protected IReadOnlyList<string> EditingScopes;
-    protected bool EditingApiResourceShowInDiscoveryDocument;
+    private readonly RenderFragment DescriptionFeedback = builder =>
+    {
+        builder.OpenComponent<ValidationError>(0);
+        builder.CloseComponent();
+    };
 
     private void RenderDescriptionFieldContent(RenderTreeBuilder builder)
     {
@@ -59,7 +61,7 @@ public partial class ApiResourcesManagement : GalralinCrudPageBase<IApiResourceA
         builder.AddComponentParameter(303, "Text", EditingEntity.AllowedAccessTokenSigningAlgorithms);
         builder.AddComponentParameter(304, "TextChanged", EventCallback.Factory.Create<string>(this, OnAllowedAccessTokenSigningAlgorithmsChanged));
         builder.AddComponentParameter(305, "TextExpression", (Expression<Func<string>>)(() => EditingEntity.AllowedAccessTokenSigningAlgorithms));
-        builder.AddAttribute(306, "Feedback", AllowedAccessTokenSigningAlgorithmsFeedback);
+        builder.AddAttribute(306, "Feedback", DescriptionFeedback);
         builder.CloseComponent();
     }
 

@@ -21,7 +21,7 @@ public partial class ApiResourcesManagement : GalralinCrudPageBase<IApiResourceA
     Guid, GetApiResourceListInput,
     CreateApiResourceDto, UpdateApiResourceDto>
 {
-    protected async Task OpenEditModalAsync(ApiResourceWithDetailsDto entity)
+    protected override async Task OpenEditModalAsync(ApiResourceWithDetailsDto entity)
     {
         IsEditModalOpened = true;
 
@@ -50,6 +50,7 @@ public partial class ApiResourcesManagement : GalralinCrudPageBase<IApiResourceA
         OwnedApiResourceClaimTypes = EditingEntity
             .UserClaims.Select(x => new AssignTabPanelItem(x.Type, x.Type)).ToList();
 
+        await GetAllApiScopes();
         AllApiResourceClaimTypes.RemoveAll(x => OwnedApiResourceClaimTypes.Any(claim => claim.Name == x.Name));
 
         // Load ApiResourceScopes
