@@ -38,18 +38,12 @@ public class Column : BaseComponent
 public class Card : BaseComponent { protected override string ClassNames => $"card {Class}"; }
 public class CardHeader : BaseComponent { protected override string ClassNames => $"card-header {Class}"; }
 public class CardBody : BaseComponent { protected override string ClassNames => $"card-body {Class}"; }
-/// <summary>An icon font glyph; without the font, the known icons show a text sign.</summary>
+/// <summary>An icon font glyph; without the font, the trash icon, which stands alone on its buttons, shows a text sign.</summary>
 public class Icon : BaseComponent
 {
-    private static readonly Dictionary<string, string> Signs = new()
-    {
-        ["fa-trash"] = "🗑", ["fa-plus"] = "+", ["fa-arrow-right"] = "→", ["fa-arrow-left"] = "←",
-    };
-
     protected override string TagName => "i";
 
-    protected override void BuildContent(RenderTreeBuilder builder) =>
-        builder.AddContent(3, Signs.FirstOrDefault(s => Class?.Contains(s.Key) == true).Value);
+    protected override void BuildContent(RenderTreeBuilder builder) => builder.AddContent(3, Class?.Contains("fa-trash") == true ? "🗑" : null);
 }
 
 public class Field : BaseComponent { protected override string ClassNames => $"mb-3 {Class}"; }
