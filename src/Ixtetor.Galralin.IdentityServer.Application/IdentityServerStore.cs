@@ -1,6 +1,7 @@
 using Ixtetor.Galralin.Application.Dtos;
 using Ixtetor.Galralin.IdentityServer.ApiResource.Dtos;
 using Ixtetor.Galralin.IdentityServer.ApiScope.Dtos;
+using Ixtetor.Galralin.IdentityServer.Client.Dtos;
 using Ixtetor.Galralin.IdentityServer.IdentityResource.Dtos;
 using Mapster;
 
@@ -13,6 +14,7 @@ public class IdentityServerStore
     public List<ApiScopeWithDetailsDto> ApiScopes { get; } = [];
     public List<IdentityResourceWithDetailsDto> IdentityResources { get; } = [];
     public List<ApiResourceWithDetailsDto> ApiResources { get; } = [];
+    public List<ClientWithDetailsDto> Clients { get; } = [];
 
     public PagedResultDto<T> GetPage<T>(List<T> items, IPagedResultRequest input, Func<T, bool> filter)
     {
@@ -24,6 +26,14 @@ public class IdentityServerStore
                 TotalCount = matches.Count,
                 Items = matches.Skip(input.SkipCount).Take(input.MaxResultCount).Select(x => x.Adapt<T>()).ToList()
             };
+        }
+    }
+
+    public List<T> GetAll<T>(List<T> items)
+    {
+        lock (this)
+        {
+            return items.Select(x => x.Adapt<T>()).ToList();
         }
     }
 

@@ -48,6 +48,28 @@ public class Icon : BaseComponent
 
 public class Field : BaseComponent { protected override string ClassNames => $"mb-3 {Class}"; }
 public class FieldLabel : BaseComponent { protected override string TagName => "label"; }
+public class Div : BaseComponent;
+public class Breadcrumb : BaseComponent { protected override string TagName => "ol"; protected override string ClassNames => $"breadcrumb {Class}"; }
+
+public class BreadcrumbItem : BaseComponent
+{
+    [Parameter] public bool Active { get; set; }
+    protected override string TagName => "li";
+    protected override string ClassNames => Active ? $"breadcrumb-item active {Class}" : $"breadcrumb-item {Class}";
+}
+
+public class BreadcrumbLink : BaseComponent
+{
+    [Parameter] public string To { get; set; }
+    protected override string TagName => "a";
+
+    protected override void BuildContent(RenderTreeBuilder builder)
+    {
+        builder.AddAttribute(4, "href", To);
+        base.BuildContent(builder);
+    }
+}
+
 public class Buttons : BaseComponent { [Parameter] public string Margin { get; set; } }
 public class Feedback : BaseComponent { protected override string ClassNames => $"invalid-feedback {Class}"; }
 public class Fields : BaseComponent { [Parameter] public bool Horizontal { get; set; } }
@@ -178,5 +200,58 @@ public class Tabs : ComponentBase
             content.CloseElement();
         }));
         builder.CloseComponent();
+    }
+}
+
+/// <summary>A button group whose <see cref="DropdownToggle"/> shows and hides its <see cref="DropdownMenu"/>.</summary>
+public class Dropdown : BaseComponent
+{
+    public bool Visible { get; private set; }
+
+    protected override string ClassNames => $"btn-group {Class}";
+
+    internal void Toggle()
+    {
+        Visible = !Visible;
+        StateHasChanged();
+    }
+
+    protected override void BuildContent(RenderTreeBuilder builder)
+    {
+        builder.OpenComponent<CascadingValue<Dropdown>>(3);
+        builder.AddComponentParameter(4, "Value", this);
+        builder.AddComponentParameter(5, "ChildContent", ChildContent);
+        builder.CloseComponent();
+    }
+}
+
+public class DropdownToggle : BaseComponent
+{
+    [CascadingParameter] public Dropdown Dropdown { get; set; }
+    [Parameter] public bool Split { get; set; }
+
+    protected override string TagName => "button";
+    protected override string ClassNames => $"btn dropdown-toggle {Class}";
+
+    protected override void BuildContent(RenderTreeBuilder builder)
+    {
+        builder.AddAttribute(4, "type", "button");
+        builder.AddAttribute(5, "onclick", EventCallback.Factory.Create(this, () => Dropdown?.Toggle()));
+        base.BuildContent(builder);
+    }
+}
+
+public class DropdownMenu : BaseComponent
+{
+    [CascadingParameter] public Dropdown Dropdown { get; set; }
+
+    protected override string ClassNames => $"dropdown-menu show {Class}";
+
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
+    {
+        if (Dropdown?.Visible != false)
+        {
+            base.BuildRenderTree(builder);
+        }
     }
 }

@@ -131,6 +131,8 @@ public class NumericEdit<TValue> : BaseComponent
     }
 }
 
+public class NumericPicker<TValue> : NumericEdit<TValue>;
+
 public class Check<TValue> : BaseComponent
 {
     [Parameter] public TValue Checked { get; set; }

@@ -40,6 +40,7 @@ public class ModalContent : BaseComponent
     protected override string ClassNames => $"modal-content modal-{Size.ToString().ToLowerInvariant()} {Class}";
 }
 
+public class ModalBackdrop : BaseComponent { protected override string ClassNames => $"modal-backdrop {Class}"; }
 public class ModalHeader : BaseComponent { protected override string ClassNames => $"modal-header {Class}"; }
 public class ModalBody : BaseComponent { protected override string ClassNames => $"modal-body {Class}"; }
 public class ModalFooter : BaseComponent { protected override string ClassNames => $"modal-footer {Class}"; }

@@ -86,6 +86,11 @@ public abstract class GalralinCrudPageBase<TAppService, TEntityDto, TKey, TGetLi
 
     protected virtual ValueTask SetEntityActionsAsync() => ValueTask.CompletedTask;
     protected virtual ValueTask SetTableColumnsAsync() => ValueTask.CompletedTask;
+
+    /// <summary>Columns a page adds to its table from object extensions; none by default.</summary>
+    protected virtual List<TableColumn> GetExtensionTableColumns() => [];
+
+    protected virtual ValueTask<List<TableColumn>> GetExtensionTableColumnsAsync() => ValueTask.FromResult(GetExtensionTableColumns());
     protected virtual ValueTask SetBreadcrumbItemsAsync() => ValueTask.CompletedTask;
 
     /// <summary>Reads the current page of entities with the list input's filter.</summary>

@@ -3,7 +3,7 @@ namespace Ixtetor.Galralin.Ddd.Application.Dtos { internal static class Namespac
 namespace Ixtetor.Galralin.AspNetCore.Components.Web.Theming.Routing { internal static class Namespace; }
 namespace Ixtetor.Galralin.BlazoriseUI.Components { internal static class Namespace; }
 namespace Ixtetor.Galralin.DependencyInjection { internal static class Namespace; }
-namespace Ixtetor.Galralin.PermissionManagement.Blazor.Components { internal static class Namespace; }
+namespace Ixtetor.Galralin.UI.Navigation.Urls { internal static class Namespace; }
 namespace Ixtetor.Galralin.ObjectExtending { internal static class Namespace; }
 namespace Ixtetor.Galralin.Authorization.Permissions { internal static class Namespace; }
 namespace Ixtetor.Galralin.AspNetCore.Components { internal static class Namespace; }
@@ -11,3 +11,4 @@ namespace Ixtetor.Galralin.ClaimTypes { internal static class Namespace; }
 namespace Blazorise.Components { internal static class Namespace; }
 namespace Ixtetor.Galralin.AspNetCore.Components.Web.Theming.Layout { internal static class Namespace; }
 namespace Ixtetor.Galralin.Collections { internal static class Namespace; }
+namespace Ixtetor.Galralin.AspNetCore.Components.Web.Extensibility { internal static class Namespace; }

@@ -81,12 +81,16 @@ namespace Ixtetor.Galralin.ObjectMapping
     public interface IObjectMapper
     {
         TDestination Map<TSource, TDestination>(TSource source);
+
+        TDestination Map<TSource, TDestination>(TSource source, TDestination destination);
     }
 
     /// <summary>Hands mapping on to Mapster.</summary>
     public class MapsterObjectMapper : IObjectMapper
     {
         public TDestination Map<TSource, TDestination>(TSource source) => source.Adapt<TDestination>();
+
+        public TDestination Map<TSource, TDestination>(TSource source, TDestination destination) => source.Adapt(destination);
     }
 }
 
@@ -139,6 +143,7 @@ namespace Microsoft.Extensions.DependencyInjection
             services.AddScoped<Ixtetor.Galralin.AspNetCore.Components.Notifications.IUiNotificationService, Ixtetor.Galralin.AspNetCore.Components.Notifications.UiNotificationService>();
             services.AddSingleton<IObjectMapper, MapsterObjectMapper>();
             services.AddScoped<IUiNavigationService, UiNavigationService>();
+            services.AddSingleton<Ixtetor.Galralin.PermissionManagement.PermissionGrantStore>();
             return services;
         }
     }

@@ -37,5 +37,11 @@ namespace System.Collections.Generic
             source.Add(itemFactory());
             return true;
         }
+
+        public static List<T> RemoveAll<T>(this ICollection<T> source, IEnumerable<T> items)
+        {
+            var removed = items.Where(source.Remove).ToList();
+            return removed;
+        }
     }
 }

@@ -72,7 +72,7 @@ namespace Ixtetor.Galralin.AspNetCore.Components.Web.Theming
     public class GalralinPageHeader : ComponentBase
     {
         [Parameter] public string Title { get; set; }
-        [Parameter] public List<BreadcrumbItem> BreadcrumbItems { get; set; }
+        [Parameter] public List<Ixtetor.Galralin.BlazoriseUI.BreadcrumbItem> BreadcrumbItems { get; set; }
         [Parameter] public PageToolbar Toolbar { get; set; }
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
@@ -93,7 +93,7 @@ namespace Ixtetor.Galralin.AspNetCore.Components.Web.Theming
     }
 }
 
-namespace Ixtetor.Galralin.AspNetCore.Components.Web.Extensibility
+namespace Ixtetor.Galralin.BlazoriseUI.Components
 {
     /// <summary>A grid column whose cells render the row actions given as its child content.</summary>
     public class EntityActionsColumn<TItem> : DataGridEntityActionsColumn<TItem>
@@ -134,10 +134,9 @@ namespace Ixtetor.Galralin.AspNetCore.Components.Web.Extensibility
             }
         }
     }
-}
 
-namespace Ixtetor.Galralin.BlazoriseUI.Components
-{
+    public class EntityActions<TItem> : GalralinEntityActions<TItem>;
+
     public class GalralinCreateButton : Button
     {
         protected override void BuildContent(RenderTreeBuilder builder)
@@ -158,7 +157,7 @@ namespace Ixtetor.Galralin.BlazoriseUI.Components
         protected override void BuildRenderTree(RenderTreeBuilder builder) => builder.AddContent(0, ChildContent);
     }
 
-    public class GalralinEntityAction<TItem> : Ixtetor.Galralin.AspNetCore.Components.Web.Extensibility.EntityAction<TItem>;
+    public class GalralinEntityAction<TItem> : EntityAction<TItem>;
 
     public class SubmitButton : Button
     {
@@ -183,7 +182,7 @@ namespace Ixtetor.Galralin.BlazoriseUI.Components
 
 namespace Ixtetor.Galralin.BlazoriseUI.Components.ObjectExtending
 {
-    public enum ExtensionPropertyModalType { Create, EditModal }
+    public enum ExtensionPropertyModalType { Create, EditModal, CreateModal = Create, Edit = EditModal }
 
     /// <summary>The inputs of a DTO's extension properties. The module defines none, so there is nothing to render.</summary>
     public class ExtensionProperties<TEntity, TResourceType> : ComponentBase

@@ -24,6 +24,8 @@ public abstract class PageTest<TPage> : BunitContext where TPage : IComponent
         "IdentityServer.ApiScope", "IdentityServer.ApiScope.Create", "IdentityServer.ApiScope.Update", "IdentityServer.ApiScope.Delete",
         "IdentityServer.IdentityResource", "IdentityServer.IdentityResource.Create", "IdentityServer.IdentityResource.Update", "IdentityServer.IdentityResource.Delete",
         "IdentityServer.ApiResource", "IdentityServer.ApiResource.Create", "IdentityServer.ApiResource.Update", "IdentityServer.ApiResource.Delete",
+        "IdentityServer.Client", "IdentityServer.Client.Create", "IdentityServer.Client.Update", "IdentityServer.Client.Delete",
+        "IdentityServer.Client.ManagePermissions",
     ];
 
     protected IRenderedComponent<TPage> Page { get; private set; }

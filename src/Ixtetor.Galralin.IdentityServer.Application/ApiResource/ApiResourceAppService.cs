@@ -17,7 +17,7 @@ public class ApiResourceAppService(IdentityServerStore store) : IApiResourceAppS
         Task.FromResult(store.GetPage(store.ApiResources, input, _ => true));
 
     public Task<List<ApiResourceWithDetailsDto>> GetAllListAsync() =>
-        Task.FromResult(store.GetPage(store.ApiResources, new PagedAndSortedResultRequestDto { MaxResultCount = int.MaxValue }, _ => true).Items.ToList());
+        Task.FromResult(store.GetAll(store.ApiResources));
 
     public Task<ApiResourceWithDetailsDto> GetAsync(Guid id) => Task.FromResult(store.Get(store.ApiResources, id));
 

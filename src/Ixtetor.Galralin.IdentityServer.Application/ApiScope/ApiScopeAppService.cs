@@ -21,7 +21,7 @@ public class ApiScopeAppService(IdentityServerStore store) : IApiScopeAppService
         || new[] { scope.Name, scope.DisplayName, scope.Description }.Any(text => text?.Contains(filter, StringComparison.OrdinalIgnoreCase) == true);
 
     public Task<List<ApiScopeWithDetailsDto>> GetAllListAsync() =>
-        Task.FromResult(store.GetPage(store.ApiScopes, new PagedAndSortedResultRequestDto { MaxResultCount = int.MaxValue }, _ => true).Items.ToList());
+        Task.FromResult(store.GetAll(store.ApiScopes));
 
     public Task<ApiScopeWithDetailsDto> GetAsync(Guid id) => Task.FromResult(store.Get(store.ApiScopes, id));
 

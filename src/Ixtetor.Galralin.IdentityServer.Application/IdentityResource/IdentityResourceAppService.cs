@@ -8,6 +8,8 @@ namespace Ixtetor.Galralin.IdentityServer.IdentityResource;
 public interface IIdentityResourceAppService
     : ICrudAppService<IdentityResourceWithDetailsDto, Guid, GetIdentityResourceListInput, CreateIdentityResourceDto, UpdateIdentityResourceDto>
 {
+    Task<List<IdentityResourceWithDetailsDto>> GetAllListAsync();
+
     /// <summary>Adds the standard OpenID Connect identity resources that don't exist yet.</summary>
     Task CreateStandardResourcesAsync();
 }
@@ -32,6 +34,9 @@ public class IdentityResourceAppService(IdentityServerStore store) : IIdentityRe
 
     private static bool Contains(string text, string part) =>
         string.IsNullOrWhiteSpace(part) || text?.Contains(part, StringComparison.OrdinalIgnoreCase) == true;
+
+    public Task<List<IdentityResourceWithDetailsDto>> GetAllListAsync() =>
+        Task.FromResult(store.GetAll(store.IdentityResources));
 
     public Task<IdentityResourceWithDetailsDto> GetAsync(Guid id) => Task.FromResult(store.Get(store.IdentityResources, id));
 

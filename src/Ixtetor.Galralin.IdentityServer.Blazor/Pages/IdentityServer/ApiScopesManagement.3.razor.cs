@@ -15,6 +15,7 @@ using Ixtetor.Galralin.AspNetCore.Components.Web.Extensibility.TableColumns;
 using Ixtetor.Galralin.AspNetCore.Components.Web.Theming.PageToolbars;
 using Ixtetor.Galralin.BlazoriseUI;
 using Blazorise;
+using BreadcrumbItem = Ixtetor.Galralin.BlazoriseUI.BreadcrumbItem;
 
 namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer;
 

@@ -55,7 +55,7 @@ public partial class ClientManagement : GalralinCrudPageBase<IClientAppService, 
         builder.AddComponentParameter(778, "Text", EditingEntity.AllowedIdentityTokenSigningAlgorithms);
         builder.AddComponentParameter(779, "TextChanged", EventCallback.Factory.Create<string>(this, OnAllowedIdentityTokenSigningAlgorithmsChanged));
         builder.AddComponentParameter(780, "TextExpression", (Expression<Func<string>>)(() => EditingEntity.AllowedIdentityTokenSigningAlgorithms));
-        builder.AddAttribute(781, "Feedback", new RenderFragment(RenderAllowedIdentityTokenSigningAlgorithmsFeedback));
+        builder.AddAttribute(781, "Feedback", new RenderFragment(RenderValidationErrorFeedback));
         builder.CloseComponent();
     }
 
@@ -185,7 +185,7 @@ public partial class ClientManagement : GalralinCrudPageBase<IClientAppService, 
             builder.CloseComponent();
         }
         builder.OpenComponent<Field>(883);
-        builder.AddAttribute(884, "ChildContent", new RenderFragment(RenderCorsUrlsField));
+        builder.AddAttribute(884, "ChildContent", new RenderFragment(BuildEnableLocalLoginCheck));
         builder.CloseComponent();
     }
 

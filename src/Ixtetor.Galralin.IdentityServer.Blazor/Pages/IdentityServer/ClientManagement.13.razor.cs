@@ -17,11 +17,6 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer;
 public partial class ClientManagement :
     GalralinCrudPageBase<IClientAppService, ClientWithDetailsDto, Guid, GetClientListInput, CreateClientDto, UpdateClientDto>
 {
-    protected async Task OpenEditModalAsync(object data)
-    {
-        await base.OpenEditModalAsync(data.As<ClientWithDetailsDto>()).ConfigureAwait(false);
-    }
-
     private void RenderPropertiesTab(RenderTreeBuilder builder)
     {
         builder.OpenElement(0, "h3");

@@ -28,7 +28,7 @@ public partial class ClientManagement : GalralinCrudPageBase<
         builder.AddComponentParameter(179, "Text", NewEntity.ClientUri);
         builder.AddComponentParameter(180, "TextChanged", EventCallback.Factory.Create<string>(this, SetNewClientUri));
         builder.AddComponentParameter(181, "TextExpression", (Expression<Func<string>>)(() => NewEntity.ClientUri));
-        builder.AddAttribute(182, "Feedback", new RenderFragment(BuildClientUriFeedback));
+        builder.AddAttribute(182, "Feedback", new RenderFragment(RenderValidationErrorFeedback));
         builder.CloseComponent();
     }
 
@@ -59,7 +59,7 @@ public partial class ClientManagement : GalralinCrudPageBase<
         builder.AddComponentParameter(195, "Text", NewEntity.LogoUri);
         builder.AddComponentParameter(196, "TextChanged", EventCallback.Factory.Create<string>(this, SetNewLogoUri));
         builder.AddComponentParameter(197, "TextExpression", (Expression<Func<string>>)(() => NewEntity.LogoUri));
-        builder.AddAttribute(198, "Feedback", new RenderFragment(BuildLogoUriFeedback));
+        builder.AddAttribute(198, "Feedback", new RenderFragment(RenderValidationErrorFeedback));
         builder.CloseComponent();
     }
 
@@ -123,7 +123,7 @@ public partial class ClientManagement : GalralinCrudPageBase<
         builder.AddComponentParameter(228, "Text", NewEntity.CallbackUrl);
         builder.AddComponentParameter(229, "TextChanged", EventCallback.Factory.Create<string>(this, SetNewCallbackUrl));
         builder.AddComponentParameter(230, "TextExpression", (Expression<Func<string>>)(() => NewEntity.CallbackUrl));
-        builder.AddAttribute(231, "Feedback", new RenderFragment(BuildCallbackUrlFeedback));
+        builder.AddAttribute(231, "Feedback", new RenderFragment(RenderValidationErrorFeedback));
         builder.CloseComponent();
     }
 
@@ -140,7 +140,7 @@ public partial class ClientManagement : GalralinCrudPageBase<
     private void BuildNextValidationField(RenderTreeBuilder builder)
     {
         builder.OpenComponent<Field>(237);
-        builder.AddAttribute(238, "ChildContent", new RenderFragment(BuildNextValidationFieldContent));
+        builder.AddAttribute(238, "ChildContent", new RenderFragment(BuildLogoutUrlField));
         builder.CloseComponent();
     }
 }

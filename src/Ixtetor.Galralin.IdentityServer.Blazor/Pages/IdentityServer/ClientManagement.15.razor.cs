@@ -14,7 +14,6 @@ using Ixtetor.Galralin.ObjectExtending;
 namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
 {
     [Authorize("IdentityServer.Client")]
-    [Route("/identityserver/clients")]
     public partial class ClientManagement : GalralinCrudPageBase<
             IClientAppService,
             ClientWithDetailsDto,

@@ -128,9 +128,6 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
             var apiResourceList =
                 await ApiResourceAppService.GetAllListAsync().ConfigureAwait(false);
             AllApiResources = apiResourceList;
-
-            Toolbar.Contributors.Add(new ClientManagementToolbarContributor());
-            await Toolbar.ConfigureAsync();
         }
 
         protected override async Task SetPermissionsAsync()
@@ -162,7 +159,10 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
                 Properties = new List<KeyValueItem>(),
                 Claims = new List<KeyValueItem>()
             };
-            await CreateValidationsRef.ClearAll().ConfigureAwait(false);
+            if (CreateValidationsRef != null)
+                await CreateValidationsRef.ClearAll().ConfigureAwait(false);
+            ClientSecret = new Client.Dtos.ClientSecretDto(){ Type = SelectSecretTypeItems.First().Value };
+            ClientSecrets.Clear();
 
             CreateResourcesDropDownState = string.Empty;
             EditApplicationUrlsDropDownState = string.Empty;
@@ -179,6 +179,7 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
 
         protected override async Task OnCreatedEntityAsync()
         {
+            await GetEntitiesAsync();
             await CloseCreateModalAsync().ConfigureAwait(false);
         }
 
@@ -239,7 +240,8 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
         {
             IsEditModalOpened = true;
             OnEditClientSelectedTabChanged("details");
-            await EditValidationsRef.ClearAll().ConfigureAwait(false);
+            if(EditValidationsRef != null)
+                EditValidationsRef.ClearAll();
 
             CreateResourcesDropDownState = string.Empty;
             EditApplicationUrlsDropDownState = string.Empty;
@@ -269,6 +271,7 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
 
         protected override async Task OnUpdatedEntityAsync()
         {
+            await GetEntitiesAsync();
             await CloseEditModalAsync().ConfigureAwait(false);
         }
 
@@ -325,5 +328,92 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
         {
             EditingClientModelView.ClientSecrets.Remove(clientSecret);
         }
+
+        protected virtual Task OnSelectedApiResourceScopesChangedAsync(string apiResourceName, IReadOnlyList<string> scopes)
+        {
+            AssignedApiResourceScopes[apiResourceName] = scopes?.ToList() ?? new List<string>();
+            return Task.CompletedTask;
+        }
+
+        /// <summary>Adds a value to one of the edited client's lists unless it is empty (a warning) or already there; then clears its input.</summary>
+        private async Task AddEditingValueAsync(List<string> values, string value, string fieldName, Action clearInput)
+        {
+            if (value.IsNullOrEmpty())
+            {
+                await UiMessageService.Warn(L["MissingRequiredField", L[fieldName].Value]).ConfigureAwait(false);
+                return;
+            }
+            if (!values.Contains(value))
+            {
+                values.Add(value);
+            }
+            clearInput();
+        }
+
+        protected virtual Task AddEditingRedirectUri() => AddEditingValueAsync(EditingClientModelView.RedirectUris,
+            EditingClientModelView.CallbackUri, "CallbackUrl", () => EditingClientModelView.CallbackUri = null);
+
+        protected virtual void RemoveEditingRedirectUri(string redirectUri) => EditingClientModelView.RedirectUris.Remove(redirectUri);
+
+        protected virtual Task AddEditingSignOutUrl() => AddEditingValueAsync(EditingClientModelView.PostLogoutRedirectUris,
+            EditingClientModelView.PostLogoutRedirectUri, "SignoutUrl", () => EditingClientModelView.PostLogoutRedirectUri = null);
+
+        protected virtual void RemoveEditingSignOutUrl(string signOutUrl) => EditingClientModelView.PostLogoutRedirectUris.Remove(signOutUrl);
+
+        protected virtual Task AddEditingCorsOrigin() => AddEditingValueAsync(EditingClientModelView.AllowedCorsOrigins,
+            EditingClientModelView.CorsOrigin, "CORS", () => EditingClientModelView.CorsOrigin = null);
+
+        protected virtual void RemoveEditingCorsOrigin(string corsOrigin) => EditingClientModelView.AllowedCorsOrigins.Remove(corsOrigin);
+
+        protected virtual Task AddEditingGrantType() => AddEditingValueAsync(EditingClientModelView.AllowedGrantTypes,
+            EditingClientModelView.GrantType == "custom" ? EditingClientModelView.CustomGrantType : EditingClientModelView.GrantType,
+            "GrantTypes", () => EditingClientModelView.CustomGrantType = null);
+
+        protected virtual void RemoveEditingGrantType(string grantType) => EditingClientModelView.AllowedGrantTypes.Remove(grantType);
+
+        protected virtual Task AddEditingRestriction() => AddEditingValueAsync(EditingClientModelView.IdentityProviderRestrictions,
+            EditingClientModelView.Restriction, "Restrictions", () => EditingClientModelView.Restriction = null);
+
+        protected virtual void RemoveEditingRestriction(string restriction) => EditingClientModelView.IdentityProviderRestrictions.Remove(restriction);
+
+        protected virtual async Task AddEditingClientClaim()
+        {
+            if (EditingClientModelView.Claim.Type.IsNullOrEmpty() || EditingClientModelView.Claim.Value.IsNullOrEmpty())
+            {
+                await UiMessageService.Warn(L["MissingRequiredField", L[EditingClientModelView.Claim.Type.IsNullOrEmpty() ? "Type" : "Value"].Value]).ConfigureAwait(false);
+                return;
+            }
+            EditingClientModelView.Claims.AddIfNotContains(
+                claim => claim.Type == EditingClientModelView.Claim.Type && claim.Value == EditingClientModelView.Claim.Value,
+                () =>
+                {
+                    var result = ObjectMapper.Map<ClientClaimDto, ClientClaimDto>(EditingClientModelView.Claim);
+                    EditingClientModelView.Claim = new ClientClaimDto();
+                    return result;
+                }
+            );
+        }
+
+        protected virtual void RemoveEditingClientClaim(ClientClaimDto claim) => EditingClientModelView.Claims.Remove(claim);
+
+        protected virtual async Task AddEditingClientProperty()
+        {
+            if (EditingClientModelView.Property.Key.IsNullOrEmpty() || EditingClientModelView.Property.Value.IsNullOrEmpty())
+            {
+                await UiMessageService.Warn(L["MissingRequiredField", L[EditingClientModelView.Property.Key.IsNullOrEmpty() ? "Key" : "Value"].Value]).ConfigureAwait(false);
+                return;
+            }
+            EditingClientModelView.Properties.AddIfNotContains(
+                property => property.Key == EditingClientModelView.Property.Key && property.Value == EditingClientModelView.Property.Value,
+                () =>
+                {
+                    var result = ObjectMapper.Map<KeyValueItem, KeyValueItem>(EditingClientModelView.Property);
+                    EditingClientModelView.Property = new KeyValueItem();
+                    return result;
+                }
+            );
+        }
+
+        protected virtual void RemoveEditingClientProperty(KeyValueItem property) => EditingClientModelView.Properties.Remove(property);
     }
 }

@@ -27,22 +27,22 @@ public partial class ClientManagement : GalralinCrudPageBase<IClientAppService, 
 
         builder.OpenComponent<TabPanel>(789);
         builder.AddComponentParameter(790, "Name", "callback");
-        builder.AddAttribute(791, "ChildContent", new RenderFragment(BuildCallbackTab));
+        builder.AddAttribute(791, "ChildContent", new RenderFragment(RenderCallbackUrls));
         builder.CloseComponent();
 
         builder.OpenComponent<TabPanel>(836);
         builder.AddComponentParameter(837, "Name", "signout");
-        builder.AddAttribute(838, "ChildContent", new RenderFragment(BuildSignoutTab));
+        builder.AddAttribute(838, "ChildContent", new RenderFragment(RenderSignOutUrls));
         builder.CloseComponent();
 
         builder.OpenComponent<TabPanel>(892);
         builder.AddComponentParameter(893, "Name", "cors");
-        builder.AddAttribute(894, "ChildContent", new RenderFragment(BuildCorsTab));
+        builder.AddAttribute(894, "ChildContent", new RenderFragment(BuildAllowedCorsOrigins));
         builder.CloseComponent();
 
         builder.OpenComponent<TabPanel>(940);
         builder.AddComponentParameter(941, "Name", "secrets");
-        builder.AddAttribute(942, "ChildContent", new RenderFragment(BuildSecretsTab));
+        builder.AddAttribute(942, "ChildContent", new RenderFragment(RenderClientSecrets));
         builder.CloseComponent();
 
         builder.OpenComponent<AssignTabPanel>(1075);
@@ -58,17 +58,17 @@ public partial class ClientManagement : GalralinCrudPageBase<IClientAppService, 
 
         builder.OpenComponent<TabPanel>(1085);
         builder.AddComponentParameter(1086, "Name", "apiResources");
-        builder.AddAttribute(1087, "ChildContent", new RenderFragment(BuildApiResourcesTab));
+        builder.AddAttribute(1087, "ChildContent", new RenderFragment(RenderApiResources));
         builder.CloseComponent();
 
         builder.OpenComponent<TabPanel>(1153);
         builder.AddComponentParameter(1154, "Name", "tokens");
-        builder.AddAttribute(1155, "ChildContent", new RenderFragment(BuildTokensTab));
+        builder.AddAttribute(1155, "ChildContent", new RenderFragment(RenderTokens));
         builder.CloseComponent();
 
         builder.OpenComponent<TabPanel>(1307);
         builder.AddComponentParameter(1308, "Name", "claims");
-        builder.AddAttribute(1309, "ChildContent", new RenderFragment(BuildClaimsTab));
+        builder.AddAttribute(1309, "ChildContent", new RenderFragment(BuildClaimsSection));
         builder.CloseComponent();
 
         builder.OpenComponent<TabPanel>(1406);
@@ -83,7 +83,7 @@ public partial class ClientManagement : GalralinCrudPageBase<IClientAppService, 
 
         builder.OpenComponent<TabPanel>(1529);
         builder.AddComponentParameter(1530, "Name", "properties");
-        builder.AddAttribute(1531, "ChildContent", new RenderFragment(BuildPropertiesTab));
+        builder.AddAttribute(1531, "ChildContent", new RenderFragment(RenderPropertiesTab));
         builder.CloseComponent();
     }
 
@@ -106,50 +106,50 @@ public partial class ClientManagement : GalralinCrudPageBase<IClientAppService, 
 
         builder.OpenComponent<Validation>(657);
         builder.AddComponentParameter(658, "MessageLocalizer", new Func<string, IEnumerable<string>, string>(LH.Localize));
-        builder.AddAttribute(659, "ChildContent", new RenderFragment(BuildDetailsValidation4));
+        builder.AddAttribute(659, "ChildContent", new RenderFragment(RenderLogoUriField));
         builder.CloseComponent();
 
         builder.OpenComponent<Field>(673);
-        builder.AddAttribute(674, "ChildContent", new RenderFragment(BuildDetailsField5));
+        builder.AddAttribute(674, "ChildContent", new RenderFragment(RenderRequireConsentCheck));
         builder.CloseComponent();
 
         builder.OpenComponent<Field>(682);
-        builder.AddAttribute(683, "ChildContent", new RenderFragment(BuildDetailsField6));
+        builder.AddAttribute(683, "ChildContent", new RenderFragment(RenderRequireRequestObjectCheck));
         builder.CloseComponent();
 
         builder.OpenComponent<Field>(691);
-        builder.AddAttribute(692, "ChildContent", new RenderFragment(BuildDetailsField7));
+        builder.AddAttribute(692, "ChildContent", new RenderFragment(RenderAllowRememberConsentCheck));
         builder.CloseComponent();
 
         builder.OpenComponent<Field>(700);
-        builder.AddAttribute(701, "ChildContent", new RenderFragment(BuildDetailsField8));
+        builder.AddAttribute(701, "ChildContent", new RenderFragment(BuildEnabledCheck));
         builder.CloseComponent();
 
         builder.OpenComponent<Field>(709);
-        builder.AddAttribute(710, "ChildContent", new RenderFragment(BuildDetailsField9));
+        builder.AddAttribute(710, "ChildContent", new RenderFragment(BuildAllowOfflineAccessCheck));
         builder.CloseComponent();
 
         builder.OpenComponent<Validation>(718);
         builder.AddComponentParameter(719, "MessageLocalizer", new Func<string, IEnumerable<string>, string>(LH.Localize));
-        builder.AddAttribute(720, "ChildContent", new RenderFragment(BuildDetailsValidation10));
+        builder.AddAttribute(720, "ChildContent", new RenderFragment(BuildFrontChannelLogoutUriField));
         builder.CloseComponent();
 
         builder.OpenComponent<Field>(734);
-        builder.AddAttribute(735, "ChildContent", new RenderFragment(BuildDetailsField11));
+        builder.AddAttribute(735, "ChildContent", new RenderFragment(BuildFrontChannelLogoutSessionRequiredCheck));
         builder.CloseComponent();
 
         builder.OpenComponent<Validation>(743);
         builder.AddComponentParameter(744, "MessageLocalizer", new Func<string, IEnumerable<string>, string>(LH.Localize));
-        builder.AddAttribute(745, "ChildContent", new RenderFragment(BuildDetailsValidation12));
+        builder.AddAttribute(745, "ChildContent", new RenderFragment(BuildBackChannelLogoutUriField));
         builder.CloseComponent();
 
         builder.OpenComponent<Field>(759);
-        builder.AddAttribute(760, "ChildContent", new RenderFragment(BuildDetailsField13));
+        builder.AddAttribute(760, "ChildContent", new RenderFragment(RenderBackChannelLogoutSessionRequiredCheck));
         builder.CloseComponent();
 
         builder.OpenComponent<Validation>(768);
         builder.AddComponentParameter(769, "MessageLocalizer", new Func<string, IEnumerable<string>, string>(LH.Localize));
-        builder.AddAttribute(770, "ChildContent", new RenderFragment(BuildDetailsValidation14));
+        builder.AddAttribute(770, "ChildContent", new RenderFragment(RenderAllowedIdentityTokenSigningAlgorithmsField));
         builder.CloseComponent();
 
         builder.OpenComponent<ExtensionProperties<UpdateClientDto, GalralinIdentityServerResource>>(784);
@@ -213,7 +213,7 @@ public partial class ClientManagement : GalralinCrudPageBase<IClientAppService, 
     private void BuildClientIdValidation(RenderTreeBuilder builder)
     {
         builder.OpenComponent<Field>(644);
-        builder.AddAttribute(645, "ChildContent", new RenderFragment(BuildClientIdField));
+        builder.AddAttribute(645, "ChildContent", new RenderFragment(RenderClientUriFieldContent));
         builder.CloseComponent();
     }
 }

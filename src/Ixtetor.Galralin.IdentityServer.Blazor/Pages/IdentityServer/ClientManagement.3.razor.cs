@@ -8,7 +8,6 @@ using Ixtetor.Galralin.IdentityServer.Client.Dtos;
 namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer;
 
 [Authorize("IdentityServer.Client")]
-[Route("/identityserver/clients")]
 public partial class ClientManagement : GalralinCrudPageBase<IClientAppService, ClientWithDetailsDto, Guid, GetClientListInput, CreateClientDto, UpdateClientDto>
 {
     private void RenderClientUriFieldContent(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder builder)

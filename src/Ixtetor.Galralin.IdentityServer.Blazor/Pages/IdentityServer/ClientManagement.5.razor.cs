@@ -11,7 +11,6 @@ using Ixtetor.Galralin.IdentityServer.Client.Dtos;
 namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
 {
     [Authorize("IdentityServer.Client")]
-    [Route("/identityserver/clients")]
     public partial class ClientManagement : GalralinCrudPageBase<
         IClientAppService,
         ClientWithDetailsDto,
@@ -33,7 +32,7 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
                 EventCallback.Factory.Create<string>(this, value => EditingEntity.UserCodeType = value));
             builder.AddComponentParameter(1260, "TextExpression",
                 (Expression<Func<string>>)(() => EditingEntity.UserCodeType));
-            builder.AddAttribute(1261, "Feedback", (RenderFragment)RenderUserCodeTypeFeedback);
+            builder.AddAttribute(1261, "Feedback", (RenderFragment)RenderValidationErrorFeedback);
             builder.CloseComponent();
         }
 
@@ -57,7 +56,7 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
                 EventCallback.Factory.Create<int>(this, value => EditingEntity.DeviceCodeLifetime = value));
             builder.AddComponentParameter(1276, "ValueExpression",
                 (Expression<Func<int>>)(() => EditingEntity.DeviceCodeLifetime));
-            builder.AddAttribute(1277, "Feedback", (RenderFragment)RenderDeviceCodeLifetimeFeedback);
+            builder.AddAttribute(1277, "Feedback", (RenderFragment)RenderValidationErrorFeedback);
             builder.CloseComponent();
         }
 

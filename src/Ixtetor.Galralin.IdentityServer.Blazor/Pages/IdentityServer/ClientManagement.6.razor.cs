@@ -23,7 +23,7 @@ public partial class ClientManagement : GalralinCrudPageBase<Ixtetor.Galralin.Id
         builder.AddComponentParameter(244, "Text", NewEntity.LogoutUrl);
         builder.AddComponentParameter(245, "TextChanged", EventCallback.Factory.Create<string>(this, SetNewEntityLogoutUrl));
         builder.AddComponentParameter(246, "TextExpression", (Expression<Func<string>>)(() => NewEntity.LogoutUrl));
-        builder.AddAttribute(247, "Feedback", (RenderFragment)BuildLogoutUrlFeedback);
+        builder.AddAttribute(247, "Feedback", (RenderFragment)RenderValidationErrorFeedback);
         builder.CloseComponent();
     }
 
@@ -157,8 +157,8 @@ public partial class ClientManagement : GalralinCrudPageBase<Ixtetor.Galralin.Id
         builder.OpenComponent<Validations>(601);
         builder.AddComponentParameter(602, "Model", EditingEntity);
         builder.AddComponentParameter(603, "ValidateOnLoad", false);
-        builder.AddAttribute(604, "ChildContent", (RenderFragment)BuildEditValidationsContent);
-        builder.AddComponentReferenceCapture(1613, CaptureEditValidations);
+        builder.AddAttribute(604, "ChildContent", (RenderFragment)BuildEditTabPanels);
+        builder.AddComponentReferenceCapture(1613, CaptureEditValidationsRef);
         builder.CloseComponent();
     }
 }

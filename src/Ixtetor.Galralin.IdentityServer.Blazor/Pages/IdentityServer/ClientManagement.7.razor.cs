@@ -16,12 +16,10 @@ using Ixtetor.Galralin.AspNetCore.Components.Web.Extensibility.TableColumns;
 using Ixtetor.Galralin.BlazoriseUI;
 using Ixtetor.Galralin.IdentityServer.Localization;
 using Ixtetor.Galralin.PermissionManagement.Blazor.Components;
-using NameValue = Ixtetor.Galralin.IdentityServer.Client.Dtos.NameValue;
 
 namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
 {
     [Authorize("IdentityServer.Client")]
-    [Route("/identityserver/clients")]
     public partial class ClientManagement : GalralinCrudPageBase<IClientAppService, ClientWithDetailsDto, Guid, GetClientListInput, CreateClientDto, UpdateClientDto>
     {
         protected override List<TableColumn> GetExtensionTableColumns()
@@ -40,104 +38,11 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
             };
         }
 
-        protected async override Task OnInitializedAsync()
-        {
-            await base.OnInitializedAsync();
-            await GetAllResources();
-        }
-
-        protected override async Task GetPermissionListAsync()
-        {
-            await base.GetPermissionListAsync();
-            HasManagePermissionsPermission = await AuthorizationService.IsGrantedAsync("IdentityServer.Client.ManagePermissions");
-        }
-
-        protected Client.Dtos.ClientSecretDto ClientSecret = new Client.Dtos.ClientSecretDto(){ Type = SelectSecretTypeItems.First().Value };
-
-        public override async Task OpenCreateModalAsync()
-        {
-            await GetAllResources();
-            AllApiResources.ForEach(x => AssignedApiResourceScopes[x.Name] = new List<string>());
-            IsCreateModalOpened = true;
-            OnCreateClientSelectedTabChanged("basic");
-            AssignedIdentityResources.Clear();
-            ClientSecret = new Client.Dtos.ClientSecretDto(){ Type = SelectSecretTypeItems.First().Value };
-            ClientSecrets.Clear();
-            await base.OpenCreateModalAsync();
-        }
-
-        public async Task OpenEditModalAsync(ClientWithDetailsDto entity)
-        {
-            IsEditModalOpened = true;
-            OnEditClientSelectedTabChanged("details");
-
-            if(EditValidationsRef != null)
-                EditValidationsRef.ClearAll();
-            await GetAllResources();
-
-            await CheckUpdatePolicyAsync();
-
-            var getOutputDto = await AppService.GetAsync(entity.Id);
-            EditingEntityId = entity.Id;
-            EditingEntity = MapToEditingEntity(getOutputDto);
-            EditingClientModelView = ObjectMapper.Map<UpdateClientDto, UpdateClientModelView>(EditingEntity);
-
-            AssignedIdentityResources = AllIdentityResources.Where(x => EditingEntity.Scopes.Contains(x.Name)).ToList();
-            foreach (var item in AllApiResources)
-            {
-                AssignedApiResourceScopes[item.Name] = item.Scopes.Select(x => x.Scope).Intersect(EditingEntity.Scopes).ToList();
-            }
-            AllIdentityResources.RemoveAll(AssignedIdentityResources);
-
-            await InvokeAsync(StateHasChanged);
-            await EditModal.Show();
-        }
-
-        public override async Task CloseEditModalAsync()
-        {
-            await base.CloseEditModalAsync();
-            IsEditModalOpened = false;
-        }
-
-        protected async Task GetAllResources()
-        {
-            AllIdentityResources.Clear();
-            AllApiResources.Clear();
-            ClaimTypes.Clear();
-
-            AllIdentityResources.AddRange(
-                (await IdentityResourceAppService.GetAllListAsync()).Items
-                    .Select(x => new AssignTabPanelItem(x.Name, x.DisplayName, x.Description))
-                );
-
-            AllApiResources.AddRange((await ApiResourceAppService.GetAllListAsync()).Items);
-
-            ClaimTypes.AddRange(ClaimTypesDefaults.ClaimTypes.Select(x=> new Types() { DisplayName = x.DisplayName, Type = x.Type }));
-            ClaimTypes.AddRange(await IdentityClaimTypeAppService.GetAllClaimTypeAsync());
-        }
-
-        public virtual async Task CreateEntityAsync()
+        protected override async Task UpdateEntityAsync()
         {
             await FillResourceNames();
-            await CreateValidationsRef.ValidateAll();
-            await InvokeAsync(StateHasChanged);
-
-            // Validate the data entered
-            if (!await CreateValidationsRef.ValidateAll())
-            {
-                // If the data entered is invalid, return and prompt the user to fix it if it is invalid
-                await InvokeAsync(StateHasChanged);
-                return;
-            }
-
-            await AppService.CreateAsync(NewEntity);
-            await InvokeAsync(StateHasChanged);
-            await CreateModal.Hide();
-        }
-
-        public virtual async Task UpdateEntityAsync()
-        {
-            await FillResourceNames();
+            ObjectMapper.Map(EditingClientModelView, EditingEntity);
+            EditingEntity.Scopes = AssignedIdentityResources.Select(x => x.Name).Concat(AssignedApiResourceScopes.SelectMany(x => x.Value)).ToArray();
             await EditValidationsRef.ValidateAll();
             await InvokeAsync(StateHasChanged);
 
@@ -150,7 +55,7 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
 
             await AppService.UpdateAsync(EditingEntityId, EditingEntity!);
             await InvokeAsync(StateHasChanged);
-            await EditModal.Hide();
+            await OnUpdatedEntityAsync();
         }
 
         /// <summary>

@@ -27,7 +27,7 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
             builder.AddComponentParameter(1201, "Value", EditingEntity.ConsentLifetime);
             builder.AddComponentParameter(1202, "ValueChanged", EventCallback.Factory.Create<int?>(this, SetConsentLifetime));
             builder.AddComponentParameter(1203, "ValueExpression", (System.Linq.Expressions.Expression<Func<int?>>)(() => EditingEntity.ConsentLifetime));
-            builder.AddAttribute(1204, "Feedback", (RenderFragment)RenderConsentLifetimeFeedback);
+            builder.AddAttribute(1204, "Feedback", (RenderFragment)RenderValidationErrorFeedback);
             builder.CloseComponent();
         }
 
@@ -58,7 +58,7 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
             builder.AddComponentParameter(1217, "Text", EditingEntity.PairWiseSubjectSalt);
             builder.AddComponentParameter(1218, "TextChanged", EventCallback.Factory.Create<string>(this, SetPairWiseSubjectSalt));
             builder.AddComponentParameter(1219, "TextExpression", (System.Linq.Expressions.Expression<Func<string>>)(() => EditingEntity.PairWiseSubjectSalt));
-            builder.AddAttribute(1220, "Feedback", (RenderFragment)RenderPairWiseSubjectSaltFeedback);
+            builder.AddAttribute(1220, "Feedback", (RenderFragment)RenderValidationErrorFeedback);
             builder.CloseComponent();
         }
 
@@ -109,7 +109,7 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
             builder.AddComponentParameter(1242, "Value", EditingEntity.UserSsoLifetime);
             builder.AddComponentParameter(1243, "ValueChanged", EventCallback.Factory.Create<int?>(this, SetUserSsoLifetime));
             builder.AddComponentParameter(1244, "ValueExpression", (System.Linq.Expressions.Expression<Func<int?>>)(() => EditingEntity.UserSsoLifetime));
-            builder.AddAttribute(1245, "Feedback", (RenderFragment)RenderUserSsoLifetimeFeedback);
+            builder.AddAttribute(1245, "Feedback", (RenderFragment)RenderValidationErrorFeedback);
             builder.CloseComponent();
         }
 
@@ -126,7 +126,7 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
         private void RenderNextSettingField(RenderTreeBuilder builder)
         {
             builder.OpenComponent<Field>(1251);
-            builder.AddAttribute(1252, "ChildContent", (RenderFragment)RenderNextSettingFieldContent);
+            builder.AddAttribute(1252, "ChildContent", (RenderFragment)RenderUserCodeTypeFieldContent);
             builder.CloseComponent();
         }
     }

@@ -81,7 +81,7 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
             __builder10.AddComponentParameter(729, "TextChanged", RuntimeHelpers.TypeCheck<EventCallback<string>>(
                 EventCallback.Factory.Create<string>(this, RuntimeHelpers.CreateInferredEventCallback<string>(this, SetFrontChannelLogoutUri, EditingEntity.FrontChannelLogoutUri))));
             __builder10.AddComponentParameter(730, "TextExpression", RuntimeHelpers.TypeCheck<Expression<Func<string>>>(() => EditingEntity.FrontChannelLogoutUri));
-            __builder10.AddAttribute(731, "Feedback", (RenderFragment)BuildFrontChannelLogoutUriFeedback);
+            __builder10.AddAttribute(731, "Feedback", (RenderFragment)RenderValidationErrorFeedback);
             __builder10.CloseComponent();
         }
 
@@ -132,9 +132,9 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
             __builder10.OpenComponent<TextEdit>(752);
             __builder10.AddComponentParameter(753, "Text", RuntimeHelpers.TypeCheck<string>(EditingEntity.BackChannelLogoutUri));
             __builder10.AddComponentParameter(754, "TextChanged", RuntimeHelpers.TypeCheck<EventCallback<string>>(
-                EventCallback.Factory.Create<string>(this, RuntimeHelpers.CreateInferredEventCallback<string>(this, SetBackChannelLogoutUri, EditingEntity.BackChannelLogoutUri))));
+                EventCallback.Factory.Create<string>(this, RuntimeHelpers.CreateInferredEventCallback<string>(this, OnBackChannelLogoutUriChanged, EditingEntity.BackChannelLogoutUri))));
             __builder10.AddComponentParameter(755, "TextExpression", RuntimeHelpers.TypeCheck<Expression<Func<string>>>(() => EditingEntity.BackChannelLogoutUri));
-            __builder10.AddAttribute(756, "Feedback", (RenderFragment)BuildBackChannelLogoutUriFeedback);
+            __builder10.AddAttribute(756, "Feedback", (RenderFragment)RenderValidationErrorFeedback);
             __builder10.CloseComponent();
         }
 

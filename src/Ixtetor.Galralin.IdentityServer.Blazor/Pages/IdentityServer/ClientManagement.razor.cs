@@ -15,7 +15,6 @@ using Microsoft.AspNetCore.Components.Web;
 namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
 {
     [Authorize("IdentityServer.Client")]
-    [Route("/identityserver/clients")]
     public partial class ClientManagement : GalralinCrudPageBase<
         IClientAppService,
         ClientWithDetailsDto,
@@ -102,12 +101,12 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
                                 {
                                     panels.OpenComponent<TabPanel>(53);
                                     panels.AddComponentParameter(54, "Name", "basic");
-                                    panels.AddAttribute(55, "ChildContent", new RenderFragment(RenderCreateBasicTabPanel));
+                                    panels.AddAttribute(55, "ChildContent", new RenderFragment(CreateModalFormContent));
                                     panels.CloseComponent();
 
                                     panels.OpenComponent<TabPanel>(56);
                                     panels.AddComponentParameter(57, "Name", "uris");
-                                    panels.AddAttribute(58, "ChildContent", new RenderFragment(RenderCreateUrisTabPanel));
+                                    panels.AddAttribute(58, "ChildContent", new RenderFragment(BuildCallbackValidations));
                                     panels.CloseComponent();
 
                                     panels.OpenComponent<TabPanel>(59);

@@ -22,6 +22,15 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer;
 public partial class ClientManagement
         : GalralinCrudPageBase<IClientAppService, ClientWithDetailsDto, Guid, GetClientListInput, CreateClientDto, UpdateClientDto>
 {
+    [Inject]
+    private GalralinBlazorMessageLocalizerHelper<GalralinIdentityServerResource> LH { get; set; }
+
+    private void RenderValidationErrorFeedback(RenderTreeBuilder builder)
+    {
+        builder.OpenComponent<ValidationError>(0);
+        builder.CloseComponent();
+    }
+
     private void CreateButtonContent(RenderTreeBuilder builder)
     {
         builder.AddContent(62, L["Create"].Value);
@@ -51,11 +60,11 @@ public partial class ClientManagement
         builder.AddMarkupContent(184, "\r\n                                        ");
         builder.OpenComponent<Validation>(185);
         builder.AddComponentParameter(186, "MessageLocalizer", new Func<string, IEnumerable<string>, string>(LH.Localize));
-        builder.AddAttribute(187, "ChildContent", new RenderFragment(CreateFifthValidationContent));
+        builder.AddAttribute(187, "ChildContent", new RenderFragment(BuildLogoUriField));
         builder.CloseComponent();
         builder.AddMarkupContent(200, "\r\n                                        ");
         builder.OpenComponent<Field>(201);
-        builder.AddAttribute(202, "ChildContent", new RenderFragment(CreateExtraFieldContent));
+        builder.AddAttribute(202, "ChildContent", new RenderFragment(BuildRequireConsentCheck));
         builder.CloseComponent();
         builder.AddMarkupContent(209, "\r\n                                        ");
         builder.OpenComponent<ExtensionProperties<CreateClientDto, GalralinIdentityServerResource>>(210);
@@ -83,7 +92,7 @@ public partial class ClientManagement
         builder.AddComponentParameter(130, "Text", NewEntity.ClientId);
         builder.AddComponentParameter(131, "TextChanged", EventCallback.Factory.Create<string>(this, SetNewClientId));
         builder.AddComponentParameter(132, "TextExpression", (Expression<Func<string>>)(() => NewEntity.ClientId));
-        builder.AddAttribute(133, "Feedback", ClientIdFeedback);
+        builder.AddAttribute(133, "Feedback", (RenderFragment)RenderValidationErrorFeedback);
         builder.CloseComponent();
     }
 
@@ -115,7 +124,7 @@ public partial class ClientManagement
         builder.AddComponentParameter(147, "Text", NewEntity.ClientName);
         builder.AddComponentParameter(148, "TextChanged", EventCallback.Factory.Create<string>(this, SetNewClientName));
         builder.AddComponentParameter(149, "TextExpression", (Expression<Func<string>>)(() => NewEntity.ClientName));
-        builder.AddAttribute(150, "Feedback", ClientNameFeedback);
+        builder.AddAttribute(150, "Feedback", (RenderFragment)RenderValidationErrorFeedback);
         builder.CloseComponent();
     }
 
@@ -147,7 +156,7 @@ public partial class ClientManagement
         builder.AddComponentParameter(163, "Text", NewEntity.Description);
         builder.AddComponentParameter(164, "TextChanged", EventCallback.Factory.Create<string>(this, SetNewDescription));
         builder.AddComponentParameter(165, "TextExpression", (Expression<Func<string>>)(() => NewEntity.Description));
-        builder.AddAttribute(166, "Feedback", DescriptionFeedback);
+        builder.AddAttribute(166, "Feedback", (RenderFragment)RenderValidationErrorFeedback);
         builder.CloseComponent();
     }
 
@@ -164,7 +173,7 @@ public partial class ClientManagement
     private void CreateFourthValidationContent(RenderTreeBuilder builder)
     {
         builder.OpenComponent<Field>(172);
-        builder.AddAttribute(173, "ChildContent", new RenderFragment(CreateFourthFieldContent));
+        builder.AddAttribute(173, "ChildContent", new RenderFragment(BuildClientUriFieldContent));
         builder.CloseComponent();
     }
 }
