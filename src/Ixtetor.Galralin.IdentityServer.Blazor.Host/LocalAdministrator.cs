@@ -21,6 +21,13 @@ public class LocalAdministratorHandler(IOptionsMonitor<AuthenticationSchemeOptio
         var principal = new ClaimsPrincipal(new ClaimsIdentity(claims, SchemeName));
         return Task.FromResult(AuthenticateResult.Success(new AuthenticationTicket(principal, SchemeName)));
     }
+
+    /// <summary>A page whose permission isn't granted answers 403 with a short text.</summary>
+    protected override async Task HandleForbiddenAsync(AuthenticationProperties properties)
+    {
+        Response.StatusCode = StatusCodes.Status403Forbidden;
+        await Response.WriteAsync("Not authorized: the local administrator is not granted this page's permission.");
+    }
 }
 
 /// <summary>A policy named after a permission succeeds only when the user holds that permission.</summary>

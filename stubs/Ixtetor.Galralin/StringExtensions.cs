@@ -38,10 +38,7 @@ namespace System.Collections.Generic
             return true;
         }
 
-        public static List<T> RemoveAll<T>(this ICollection<T> source, IEnumerable<T> items)
-        {
-            var removed = items.Where(source.Remove).ToList();
-            return removed;
-        }
+        /// <summary>Removes the given items; returns those that were there.</summary>
+        public static List<T> RemoveAll<T>(this ICollection<T> source, IEnumerable<T> items) => items.Where(source.Remove).ToList();
     }
 }

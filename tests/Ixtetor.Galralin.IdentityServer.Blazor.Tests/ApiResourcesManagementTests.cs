@@ -13,7 +13,7 @@ public class ApiResourcesManagementTests : PageTest<ApiResourcesManagement>
     private async Task<ApiResourceWithDetailsDto> AddResourceAsync(string name) =>
         await Resources.CreateAsync(new CreateApiResourceDto { Name = name, DisplayName = name.ToUpper() });
 
-    private List<string> Names => GridColumn(1);
+    private List<string> Names => GridColumn("Name");
 
     [Fact]
     public async Task Lists_and_pages_the_resources()

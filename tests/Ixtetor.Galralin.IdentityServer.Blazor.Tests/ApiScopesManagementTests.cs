@@ -23,17 +23,17 @@ public class ApiScopesManagementTests : PageTest<ApiScopesManagement>
         }
         RenderPage();
 
-        Assert.Equal(10, GridColumn(1).Count);
-        Assert.Equal("SCOPE01", GridColumn(2)[0]);
+        Assert.Equal(10, GridColumn("Name").Count);
+        Assert.Equal("SCOPE01", GridColumn("Display name")[0]);
 
         Page.FindAll(".page-item")[1].Click();
-        Assert.Equal(["scope11"], GridColumn(1));
+        Assert.Equal(["scope11"], GridColumn("Name"));
         Page.FindAll(".page-item")[0].Click();
-        Assert.Equal(10, GridColumn(1).Count);
+        Assert.Equal(10, GridColumn("Name").Count);
 
         Page.Find("input[placeholder=Search]").Change("special");
         Button("Search").Click();
-        Assert.Equal(["scope07"], GridColumn(1));
+        Assert.Equal(["scope07"], GridColumn("Name"));
     }
 
     [Fact]
@@ -55,7 +55,7 @@ public class ApiScopesManagementTests : PageTest<ApiScopesManagement>
         Assert.Equal(("orders", "Orders", "Order API"), (scope.Name, scope.DisplayName, scope.Description));
         Assert.True(scope.Required && scope.Emphasize);
         Assert.Equal(["email"], scope.UserClaims.Select(c => c.Type));
-        Assert.Equal(["orders"], GridColumn(1));
+        Assert.Equal(["orders"], GridColumn("Name"));
     }
 
     [Fact]
@@ -99,7 +99,21 @@ public class ApiScopesManagementTests : PageTest<ApiScopesManagement>
         Assert.Equal("The API scope will be deleted. Do you confirm that?",
             JSInterop.Invocations.Single(i => i.Identifier == "confirm").Arguments[0]);
         Assert.Empty(await StoredAsync());
-        Assert.Empty(GridColumn(1));
+        Assert.Empty(GridColumn("Name"));
+    }
+
+    [Fact]
+    public async Task Without_their_permissions_a_scope_cannot_be_created_edited_or_deleted()
+    {
+        await AddScopeAsync("orders");
+        Permissions.ExceptWith(["IdentityServer.ApiScope.Create", "IdentityServer.ApiScope.Update", "IdentityServer.ApiScope.Delete"]);
+        RenderPage();
+
+        Assert.DoesNotContain(Page.FindAll("button"), b => b.TextContent is "Edit" or "Delete");
+        Button("New").Click();
+
+        Assert.Equal(["You don't have permission to create one."], Alerts);
+        Assert.Empty(Page.FindAll(".modal-content"));
     }
 
     [Fact]

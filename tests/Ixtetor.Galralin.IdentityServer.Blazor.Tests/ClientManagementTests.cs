@@ -15,7 +15,7 @@ public class ClientManagementTests : PageTest<ClientManagement>
     private async Task<ClientWithDetailsDto> AddClientAsync(string clientId, string description = null) =>
         await Clients.CreateAsync(new CreateClientDto { ClientId = clientId, ClientName = clientId.ToUpper(), Description = description });
 
-    private List<string> ClientIds => GridColumn(1);
+    private List<string> ClientIds => GridColumn("ClientId");
 
     private async Task AddResourcesAsync()
     {

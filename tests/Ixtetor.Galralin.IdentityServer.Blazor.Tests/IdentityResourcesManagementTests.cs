@@ -14,8 +14,7 @@ public class IdentityResourcesManagementTests : PageTest<IdentityResourcesManage
     private async Task<List<IdentityResourceWithDetailsDto>> StoredAsync() =>
         (await Resources.GetListAsync(new GetIdentityResourceListInput { MaxResultCount = 100 })).Items.ToList();
 
-    private List<string> Names => Page.Find("table").QuerySelectorAll("tbody > tr")
-        .Select(r => r.Children[0].TextContent.Trim()).ToList();
+    private List<string> Names => GridColumn("Name");
 
     [Fact]
     public async Task Lists_filters_and_pages_the_resources()

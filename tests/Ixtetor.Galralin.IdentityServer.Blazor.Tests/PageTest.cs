@@ -49,8 +49,13 @@ public abstract class PageTest<TPage> : BunitContext where TPage : IComponent
     protected IElement Tab(string text) =>
         Page.FindAll("li.nav-link").Single(t => t.TextContent.Trim() == text);
 
-    protected List<string> GridColumn(int column) =>
-        Page.Find("table").QuerySelectorAll("tbody > tr").Select(r => r.Children[column].TextContent.Trim()).ToList();
+    /// <summary>The texts of the list's column with that caption, row by row.</summary>
+    protected List<string> GridColumn(string caption)
+    {
+        var table = Page.Find("table");
+        var column = table.QuerySelectorAll("thead th").Select(th => th.TextContent.Trim()).ToList().IndexOf(caption);
+        return table.QuerySelectorAll("tbody > tr").Select(r => r.Children[column].TextContent.Trim()).ToList();
+    }
 
     private sealed class GrantedPermissions(PageTest<TPage> test) : AuthenticationStateProvider
     {

@@ -1,4 +1,3 @@
-using Ixtetor.Galralin.Application.Dtos;
 using Ixtetor.Galralin.Application.Services;
 using Ixtetor.Galralin.IdentityServer.ApiResource.Dtos;
 using Mapster;
@@ -11,29 +10,13 @@ public interface IApiResourceAppService
     Task<List<ApiResourceWithDetailsDto>> GetAllListAsync();
 }
 
-public class ApiResourceAppService(IdentityServerStore store) : IApiResourceAppService
+public class ApiResourceAppService(IdentityServerStore store)
+    : InMemoryCrudAppService<ApiResourceWithDetailsDto, GetApiResourceListInput, CreateApiResourceDto, UpdateApiResourceDto>(store, s => s.ApiResources), IApiResourceAppService
 {
-    public Task<PagedResultDto<ApiResourceWithDetailsDto>> GetListAsync(GetApiResourceListInput input) =>
-        Task.FromResult(store.GetPage(store.ApiResources, input, _ => true));
-
-    public Task<List<ApiResourceWithDetailsDto>> GetAllListAsync() =>
-        Task.FromResult(store.GetAll(store.ApiResources));
-
-    public Task<ApiResourceWithDetailsDto> GetAsync(Guid id) => Task.FromResult(store.Get(store.ApiResources, id));
-
-    public Task<ApiResourceWithDetailsDto> CreateAsync(CreateApiResourceDto input)
+    protected override ApiResourceWithDetailsDto MapToEntity(CreateApiResourceDto input)
     {
         var resource = input.Adapt<ApiResourceWithDetailsDto>();
         resource.CreationTime = DateTime.Now;
-        return Task.FromResult(store.Add(store.ApiResources, resource));
-    }
-
-    public Task<ApiResourceWithDetailsDto> UpdateAsync(Guid id, UpdateApiResourceDto input) =>
-        Task.FromResult(store.Update(store.ApiResources, id, input));
-
-    public Task DeleteAsync(Guid id)
-    {
-        store.Delete(store.ApiResources, id);
-        return Task.CompletedTask;
+        return resource;
     }
 }

@@ -1,7 +1,5 @@
-using Ixtetor.Galralin.Application.Dtos;
 using Ixtetor.Galralin.Application.Services;
 using Ixtetor.Galralin.IdentityServer.ApiScope.Dtos;
-using Mapster;
 
 namespace Ixtetor.Galralin.IdentityServer.ApiScope;
 
@@ -11,27 +9,10 @@ public interface IApiScopeAppService
     Task<List<ApiScopeWithDetailsDto>> GetAllListAsync();
 }
 
-public class ApiScopeAppService(IdentityServerStore store) : IApiScopeAppService
+public class ApiScopeAppService(IdentityServerStore store)
+    : InMemoryCrudAppService<ApiScopeWithDetailsDto, GetApiScopeListInput, CreateApiScopeDto, UpdateApiScopeDto>(store, s => s.ApiScopes), IApiScopeAppService
 {
-    public Task<PagedResultDto<ApiScopeWithDetailsDto>> GetListAsync(GetApiScopeListInput input) =>
-        Task.FromResult(store.GetPage(store.ApiScopes, input, x => Matches(x, input.Filter)));
-
-    private static bool Matches(ApiScopeWithDetailsDto scope, string filter) =>
-        string.IsNullOrWhiteSpace(filter)
-        || new[] { scope.Name, scope.DisplayName, scope.Description }.Any(text => text?.Contains(filter, StringComparison.OrdinalIgnoreCase) == true);
-
-    public Task<List<ApiScopeWithDetailsDto>> GetAllListAsync() =>
-        Task.FromResult(store.GetAll(store.ApiScopes));
-
-    public Task<ApiScopeWithDetailsDto> GetAsync(Guid id) => Task.FromResult(store.Get(store.ApiScopes, id));
-
-    public Task<ApiScopeWithDetailsDto> CreateAsync(CreateApiScopeDto input) => Task.FromResult(store.Add(store.ApiScopes, input.Adapt<ApiScopeWithDetailsDto>()));
-
-    public Task<ApiScopeWithDetailsDto> UpdateAsync(Guid id, UpdateApiScopeDto input) => Task.FromResult(store.Update(store.ApiScopes, id, input));
-
-    public Task DeleteAsync(Guid id)
-    {
-        store.Delete(store.ApiScopes, id);
-        return Task.CompletedTask;
-    }
+    /// <summary>The filter matches the name, the display name or the description.</summary>
+    protected override bool Matches(ApiScopeWithDetailsDto scope, GetApiScopeListInput input) =>
+        new[] { scope.Name, scope.DisplayName, scope.Description }.Any(text => Contains(text, input.Filter));
 }

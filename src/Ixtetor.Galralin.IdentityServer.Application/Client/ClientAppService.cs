@@ -1,4 +1,3 @@
-using Ixtetor.Galralin.Application.Dtos;
 using Ixtetor.Galralin.Application.Services;
 using Ixtetor.Galralin.IdentityServer.Client.Dtos;
 using Mapster;
@@ -8,33 +7,21 @@ namespace Ixtetor.Galralin.IdentityServer.Client;
 public interface IClientAppService
     : ICrudAppService<ClientWithDetailsDto, Guid, GetClientListInput, CreateClientDto, UpdateClientDto>;
 
-public class ClientAppService(IdentityServerStore store) : IClientAppService
+public class ClientAppService(IdentityServerStore store)
+    : InMemoryCrudAppService<ClientWithDetailsDto, GetClientListInput, CreateClientDto, UpdateClientDto>(store, s => s.Clients), IClientAppService
 {
-    public Task<PagedResultDto<ClientWithDetailsDto>> GetListAsync(GetClientListInput input) =>
-        Task.FromResult(store.GetPage(store.Clients, input, x => Matches(x, input.Filter)));
+    /// <summary>The filter matches the client ID, the name or the description.</summary>
+    protected override bool Matches(ClientWithDetailsDto client, GetClientListInput input) =>
+        new[] { client.ClientId, client.ClientName, client.Description }.Any(text => Contains(text, input.Filter));
 
-    private static bool Matches(ClientWithDetailsDto client, string filter) =>
-        string.IsNullOrWhiteSpace(filter)
-        || new[] { client.ClientId, client.ClientName, client.Description }.Any(text => text?.Contains(filter, StringComparison.OrdinalIgnoreCase) == true);
-
-    public Task<ClientWithDetailsDto> GetAsync(Guid id) => Task.FromResult(store.Get(store.Clients, id));
-
-    /// <summary>Creates the client; its callback and logout URLs become its first redirect and post-logout redirect URIs.</summary>
-    public Task<ClientWithDetailsDto> CreateAsync(CreateClientDto input)
+    /// <summary>The client's callback and logout URLs become its first redirect and post-logout redirect URIs.</summary>
+    protected override ClientWithDetailsDto MapToEntity(CreateClientDto input)
     {
         var client = input.Adapt<ClientWithDetailsDto>();
         client.ClientSecrets = input.Secrets.Adapt<List<ClientSecretDto>>();
         client.Claims = input.Claims.Select(c => new ClientClaimDto { Type = c.Key, Value = c.Value }).ToList();
         client.RedirectUris = string.IsNullOrWhiteSpace(input.CallbackUrl) ? [] : [input.CallbackUrl];
         client.PostLogoutRedirectUris = string.IsNullOrWhiteSpace(input.LogoutUrl) ? [] : [input.LogoutUrl];
-        return Task.FromResult(store.Add(store.Clients, client));
-    }
-
-    public Task<ClientWithDetailsDto> UpdateAsync(Guid id, UpdateClientDto input) => Task.FromResult(store.Update(store.Clients, id, input));
-
-    public Task DeleteAsync(Guid id)
-    {
-        store.Delete(store.Clients, id);
-        return Task.CompletedTask;
+        return client;
     }
 }

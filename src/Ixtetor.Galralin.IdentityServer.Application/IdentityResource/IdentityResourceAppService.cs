@@ -1,7 +1,5 @@
-using Ixtetor.Galralin.Application.Dtos;
 using Ixtetor.Galralin.Application.Services;
 using Ixtetor.Galralin.IdentityServer.IdentityResource.Dtos;
-using Mapster;
 
 namespace Ixtetor.Galralin.IdentityServer.IdentityResource;
 
@@ -14,7 +12,8 @@ public interface IIdentityResourceAppService
     Task CreateStandardResourcesAsync();
 }
 
-public class IdentityResourceAppService(IdentityServerStore store) : IIdentityResourceAppService
+public class IdentityResourceAppService(IdentityServerStore store)
+    : InMemoryCrudAppService<IdentityResourceWithDetailsDto, GetIdentityResourceListInput, CreateIdentityResourceDto, UpdateIdentityResourceDto>(store, s => s.IdentityResources), IIdentityResourceAppService
 {
     /// <summary>The standard OpenID Connect scopes and their claims.</summary>
     private static readonly Dictionary<string, string[]> StandardResources = new()
@@ -28,37 +27,17 @@ public class IdentityResourceAppService(IdentityServerStore store) : IIdentityRe
         ["role"] = ["role"],
     };
 
-    public Task<PagedResultDto<IdentityResourceWithDetailsDto>> GetListAsync(GetIdentityResourceListInput input) =>
-        Task.FromResult(store.GetPage(store.IdentityResources, input,
-            x => Contains(x.Name, input.Name) && Contains(x.DisplayName, input.DisplayName)));
-
-    private static bool Contains(string text, string part) =>
-        string.IsNullOrWhiteSpace(part) || text?.Contains(part, StringComparison.OrdinalIgnoreCase) == true;
-
-    public Task<List<IdentityResourceWithDetailsDto>> GetAllListAsync() =>
-        Task.FromResult(store.GetAll(store.IdentityResources));
-
-    public Task<IdentityResourceWithDetailsDto> GetAsync(Guid id) => Task.FromResult(store.Get(store.IdentityResources, id));
-
-    public Task<IdentityResourceWithDetailsDto> CreateAsync(CreateIdentityResourceDto input) =>
-        Task.FromResult(store.Add(store.IdentityResources, input.Adapt<IdentityResourceWithDetailsDto>()));
-
-    public Task<IdentityResourceWithDetailsDto> UpdateAsync(Guid id, UpdateIdentityResourceDto input) =>
-        Task.FromResult(store.Update(store.IdentityResources, id, input));
-
-    public Task DeleteAsync(Guid id)
-    {
-        store.Delete(store.IdentityResources, id);
-        return Task.CompletedTask;
-    }
+    /// <summary>The filter matches the name and the display name.</summary>
+    protected override bool Matches(IdentityResourceWithDetailsDto resource, GetIdentityResourceListInput input) =>
+        Contains(resource.Name, input.Name) && Contains(resource.DisplayName, input.DisplayName);
 
     public Task CreateStandardResourcesAsync()
     {
-        lock (store)
+        lock (Store)
         {
-            foreach (var (name, claims) in StandardResources.Where(r => store.IdentityResources.All(x => x.Name != r.Key)))
+            foreach (var (name, claims) in StandardResources.Where(r => Store.IdentityResources.All(x => x.Name != r.Key)))
             {
-                store.Add(store.IdentityResources, new IdentityResourceWithDetailsDto
+                Add(new IdentityResourceWithDetailsDto
                 {
                     Name = name, DisplayName = name, Enabled = true, ShowInDiscoveryDocument = true, Required = name == "openid",
                     UserClaims = claims.Select(type => new IdentityResourceClaimDto { Type = type }).ToList()

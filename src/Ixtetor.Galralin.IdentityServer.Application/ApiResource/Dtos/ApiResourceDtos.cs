@@ -3,19 +3,10 @@ using Ixtetor.Galralin.Application.Dtos;
 
 namespace Ixtetor.Galralin.IdentityServer.ApiResource.Dtos;
 
-public class ApiResourceWithDetailsDto : EntityDto<Guid>
+public class ApiResourceWithDetailsDto : UpdateApiResourceDto, IEntityDto<Guid>
 {
-    public string Name { get; set; }
-    public string DisplayName { get; set; }
-    public string Description { get; set; }
-    public string AllowedAccessTokenSigningAlgorithms { get; set; }
-    public bool Enabled { get; set; }
-    public bool ShowInDiscoveryDocument { get; set; }
+    public Guid Id { get; set; }
     public DateTime CreationTime { get; set; }
-    public List<ApiResourceClaimDto> UserClaims { get; set; } = [];
-    public List<ApiResourceScopeDto> Scopes { get; set; } = [];
-    public List<ApiResourceSecretDto> Secrets { get; set; } = [];
-    public List<ApiResourcePropertyDto> Properties { get; set; } = [];
 }
 
 public class CreateApiResourceDto
@@ -30,15 +21,8 @@ public class CreateApiResourceDto
     public List<ApiResourceClaimDto> UserClaims { get; set; } = [];
 }
 
-public class UpdateApiResourceDto
+public class UpdateApiResourceDto : CreateApiResourceDto
 {
-    public string Name { get; set; }
-    public string DisplayName { get; set; }
-    public string Description { get; set; }
-    public string AllowedAccessTokenSigningAlgorithms { get; set; }
-    public bool Enabled { get; set; }
-    public bool ShowInDiscoveryDocument { get; set; }
-    public List<ApiResourceClaimDto> UserClaims { get; set; } = [];
     public List<ApiResourceScopeDto> Scopes { get; set; } = [];
     public List<ApiResourceSecretDto> Secrets { get; set; } = [];
     public List<ApiResourcePropertyDto> Properties { get; set; } = [];

@@ -3,31 +3,21 @@ using Ixtetor.Galralin.Application.Dtos;
 
 namespace Ixtetor.Galralin.IdentityServer.ApiScope.Dtos;
 
-public class ApiScopeWithDetailsDto : EntityDto<Guid>
+public class ApiScopeWithDetailsDto : CreateApiScopeDto, IEntityDto<Guid>
 {
-    public string Name { get; set; }
-    public string DisplayName { get; set; }
-    public string Description { get; set; }
-    public bool Required { get; set; }
-    public bool Enabled { get; set; } = true;
-    public bool ShowInDiscoveryDocument { get; set; } = true;
-    public bool Emphasize { get; set; }
-    public List<ApiScopeClaimDto> UserClaims { get; set; } = [];
-    public List<ApiScopePropertyDto> Properties { get; set; } = [];
+    public Guid Id { get; set; }
+
+    public ApiScopeWithDetailsDto()
+    {
+        Enabled = true;
+        ShowInDiscoveryDocument = true;
+    }
 }
 
-public class CreateApiScopeDto
+public class CreateApiScopeDto : UpdateApiScopeDto
 {
     [Required]
     public string Name { get; set; }
-    public string DisplayName { get; set; }
-    public string Description { get; set; }
-    public bool Required { get; set; }
-    public bool Enabled { get; set; }
-    public bool ShowInDiscoveryDocument { get; set; }
-    public bool Emphasize { get; set; }
-    public List<ApiScopeClaimDto> UserClaims { get; set; } = [];
-    public List<ApiScopePropertyDto> Properties { get; set; } = [];
 }
 
 public class UpdateApiScopeDto

@@ -3,33 +3,14 @@ using Ixtetor.Galralin.Application.Dtos;
 
 namespace Ixtetor.Galralin.IdentityServer.IdentityResource.Dtos;
 
-public class IdentityResourceWithDetailsDto : EntityDto<Guid>
+public class IdentityResourceWithDetailsDto : CreateIdentityResourceDto, IEntityDto<Guid>
 {
-    public string Name { get; set; }
-    public string DisplayName { get; set; }
-    public string Description { get; set; }
-    public int Order { get; set; }
-    public bool Enabled { get; set; }
-    public bool Required { get; set; }
-    public bool Emphasize { get; set; }
-    public bool ShowInDiscoveryDocument { get; set; }
-    public List<IdentityResourceClaimDto> UserClaims { get; set; } = [];
-    public List<IdentityResourcePropertyDto> Properties { get; set; } = [];
+    public Guid Id { get; set; }
 }
 
-public class CreateIdentityResourceDto
+public class CreateIdentityResourceDto : UpdateIdentityResourceDto
 {
-    [Required]
-    public string Name { get; set; }
-    public string DisplayName { get; set; }
-    public string Description { get; set; }
     public int Order { get; set; }
-    public bool Required { get; set; }
-    public bool Enabled { get; set; }
-    public bool ShowInDiscoveryDocument { get; set; }
-    public bool Emphasize { get; set; }
-    public List<IdentityResourceClaimDto> UserClaims { get; set; } = [];
-    public List<IdentityResourcePropertyDto> Properties { get; set; } = [];
 }
 
 public class UpdateIdentityResourceDto

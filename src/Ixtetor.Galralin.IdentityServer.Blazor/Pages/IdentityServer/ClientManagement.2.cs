@@ -241,7 +241,7 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
             IsEditModalOpened = true;
             OnEditClientSelectedTabChanged("details");
             if(EditValidationsRef != null)
-                EditValidationsRef.ClearAll();
+                await EditValidationsRef.ClearAll();
 
             CreateResourcesDropDownState = string.Empty;
             EditApplicationUrlsDropDownState = string.Empty;
