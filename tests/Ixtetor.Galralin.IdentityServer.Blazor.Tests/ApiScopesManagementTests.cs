@@ -117,6 +117,19 @@ public class ApiScopesManagementTests : PageTest<ApiScopesManagement>
     }
 
     [Fact]
+    public async Task A_scope_without_its_required_name_is_not_created()
+    {
+        RenderPage();
+
+        Button("New").Click();
+        Input("Display name").Change("Orders");
+        Button("Save").Click();
+
+        Assert.Empty(await StoredAsync());
+        Assert.Contains("The Name field is required.", Page.Find(".modal-content").TextContent);
+    }
+
+    [Fact]
     public async Task A_property_without_a_key_is_refused_with_a_warning()
     {
         var created = await AddScopeAsync("orders");
