@@ -6,11 +6,6 @@ namespace Ixtetor.Galralin.Application.Dtos
         TKey Id { get; set; }
     }
 
-    public class EntityDto<TKey> : IEntityDto<TKey>
-    {
-        public TKey Id { get; set; }
-    }
-
     public interface IPagedResultRequest
     {
         int SkipCount { get; set; }
@@ -21,7 +16,6 @@ namespace Ixtetor.Galralin.Application.Dtos
     {
         public int SkipCount { get; set; }
         public int MaxResultCount { get; set; } = 10;
-        public string Sorting { get; set; }
     }
 
     public class PagedResultDto<T>

@@ -37,7 +37,6 @@ public abstract class GalralinCrudPageBase<TAppService, TEntityDto, TKey, TGetLi
     protected string CreatePolicyName { get; set; }
     protected string UpdatePolicyName { get; set; }
     protected string DeletePolicyName { get; set; }
-    protected bool HasCreatePermission { get; set; }
     protected bool HasUpdatePermission { get; set; }
     protected bool HasDeletePermission { get; set; }
 
@@ -76,7 +75,6 @@ public abstract class GalralinCrudPageBase<TAppService, TEntityDto, TKey, TGetLi
 
     protected virtual async Task SetPermissionsAsync()
     {
-        HasCreatePermission = await IsGrantedOrNoPolicyAsync(CreatePolicyName);
         HasUpdatePermission = await IsGrantedOrNoPolicyAsync(UpdatePolicyName);
         HasDeletePermission = await IsGrantedOrNoPolicyAsync(DeletePolicyName);
     }

@@ -63,16 +63,16 @@ namespace Ixtetor.Galralin.AspNetCore.Components.Messages
 {
     public interface IUiMessageService
     {
-        Task Warn(string message, string title = null);
-        Task<bool> Confirm(string message, string title = null);
+        Task Warn(string message);
+        Task<bool> Confirm(string message);
     }
 
     /// <summary>Warns and confirms through the browser's own alert and confirm dialogs.</summary>
     public class UiMessageService(IJSRuntime jsRuntime) : IUiMessageService
     {
-        public async Task Warn(string message, string title = null) => await jsRuntime.InvokeVoidAsync("alert", message);
+        public async Task Warn(string message) => await jsRuntime.InvokeVoidAsync("alert", message);
 
-        public async Task<bool> Confirm(string message, string title = null) => await jsRuntime.InvokeAsync<bool>("confirm", message);
+        public async Task<bool> Confirm(string message) => await jsRuntime.InvokeAsync<bool>("confirm", message);
     }
 }
 

@@ -223,12 +223,12 @@ namespace Ixtetor.Galralin.AspNetCore.Components.Notifications
 {
     public interface IUiNotificationService
     {
-        Task Success(string message, string title = null);
+        Task Success(string message);
     }
 
     /// <summary>Notifies through the browser's own alert dialog.</summary>
     public class UiNotificationService(Microsoft.JSInterop.IJSRuntime jsRuntime) : IUiNotificationService
     {
-        public async Task Success(string message, string title = null) => await Microsoft.JSInterop.JSRuntimeExtensions.InvokeVoidAsync(jsRuntime, "alert", message);
+        public async Task Success(string message) => await Microsoft.JSInterop.JSRuntimeExtensions.InvokeVoidAsync(jsRuntime, "alert", message);
     }
 }
