@@ -91,7 +91,7 @@ public class ApiResourcesManagementTests : PageTest<ApiResourcesManagement>
         Assert.Equal(["orders.read"], resource.Scopes.Select(s => s.Scope));
         Assert.Equal(["email", "role"], resource.UserClaims.Select(c => c.Type));
         var secret = Assert.Single(resource.Secrets);
-        Assert.Equal(("s3cret", "for the shop", new DateTime(2030, 1, 31)), (secret.Value, secret.Description, secret.Expiration));
+        Assert.Equal(("SharedSecret", "s3cret", "for the shop", new DateTime(2030, 1, 31)), (secret.Type, secret.Value, secret.Description, secret.Expiration));
         Assert.Equal([("tier", "gold")], resource.Properties.Select(p => (p.Key, p.Value)));
     }
 

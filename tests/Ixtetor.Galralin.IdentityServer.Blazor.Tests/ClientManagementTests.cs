@@ -125,6 +125,7 @@ public class ClientManagementTests : PageTest<ClientManagement>
         Input("Value").Change("blue");
         Button("Add new").Click();
         Tab("Grant types").Click();
+        Button("Add new").Click();
         Page.Find("select").Change("client_credentials");
         Button("Add new").Click();
         Tab("Identity provider restrictions").Click();
@@ -146,7 +147,7 @@ public class ClientManagementTests : PageTest<ClientManagement>
         Assert.Equal(["s3cret"], client.ClientSecrets.Select(s => s.Value));
         Assert.Equal([("tier", "gold")], client.Claims.Select(c => (c.Type, c.Value)));
         Assert.Equal([("color", "blue")], client.Properties.Select(p => (p.Key, p.Value)));
-        Assert.Equal(["client_credentials"], client.AllowedGrantTypes);
+        Assert.Equal(["implicit", "client_credentials"], client.AllowedGrantTypes);
         Assert.Equal(["Google"], client.IdentityProviderRestrictions);
         Assert.Equal(["profile", "orders.read", "orders.write"], client.Scopes);
         Assert.Empty(Page.FindAll("li.nav-link"));
@@ -181,8 +182,9 @@ public class ClientManagementTests : PageTest<ClientManagement>
     }
 
     [Fact]
-    public void A_secret_without_a_value_is_refused_with_a_warning()
+    public async Task A_secret_without_a_value_or_a_client_without_a_name_is_refused()
     {
+        var created = await AddClientAsync("shop");
         RenderPage();
 
         Page.FindAll("button").Single(b => b.TextContent.Trim() == "New client").Click();
@@ -192,5 +194,13 @@ public class ClientManagementTests : PageTest<ClientManagement>
 
         Assert.Equal(["The field Value is required."], Alerts);
         Assert.DoesNotContain(Page.FindAll("tr"), r => r.TextContent.Contains("first"));
+
+        Button("Cancel").Click();
+        Button("Edit").Click();
+        Input("Client name").Change("");
+        Button("Save").Click();
+
+        Assert.Equal("SHOP", (await Clients.GetAsync(created.Id)).ClientName);
+        Assert.Contains("The ClientName field is required.", Page.FindAll(".invalid-feedback").Select(e => e.TextContent));
     }
 }

@@ -32,6 +32,7 @@ public class CreateClientDto
 
 public class UpdateClientDto
 {
+    [Required]
     public string ClientName { get; set; }
     public string Description { get; set; }
     public string ClientUri { get; set; }

@@ -75,7 +75,7 @@ public partial class ApiResourcesManagement : GalralinCrudPageBase<IApiResourceA
             EditingApiResourceProperty = new ApiResourcePropertyDto();
             EditingApiResourceSecret = new ApiResourceSecretDto
             {
-                Type = "Shared Secret",
+                Type = SelectSecretTypeItems.First().Value,
             };
             EditingScopes = new List<string>();
     }

@@ -31,7 +31,7 @@ public partial class ApiResourcesManagement : GalralinCrudPageBase<IApiResourceA
 
         // Reset the editing Entity
         EditingApiResourceProperty = new ApiResourcePropertyDto();
-        EditingApiResourceSecret = new ApiResourceSecretDto { Type = "Shared Secret" };
+        EditingApiResourceSecret = new ApiResourceSecretDto { Type = SelectSecretTypeItems.First().Value };
 
         EditingApiResourceName = entity.Name;
         EditingApiResourceShowInDiscoveryDocument = entity.ShowInDiscoveryDocument;

@@ -257,6 +257,7 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
             EditingEntityId = entity.Id;
             EditingEntity = MapToEditingEntity(entityWithDetails);
             EditingClientModelView = ObjectMapper.Map<UpdateClientDto, UpdateClientModelView>(EditingEntity!);
+            EditingClientModelView.GrantType = SelectGrantTypeItems.First().Value;
 
             AssignedIdentityResources = AllIdentityResources.Where(x =>
                 EditingEntity.Scopes.Contains(x.Name)).ToList();
