@@ -171,8 +171,7 @@ public class Tabs : ComponentBase
 {
     [Parameter] public string SelectedTab { get; set; }
     [Parameter] public EventCallback<string> SelectedTabChanged { get; set; }
-    /// <summary>The Blazorise tabs mode, as text (such as "TabsMode.LazyReload").</summary>
-    [Parameter] public string Mode { get; set; }
+    [Parameter] public TabsMode Mode { get; set; }
     [Parameter] public RenderFragment Items { get; set; }
     [Parameter] public RenderFragment Content { get; set; }
 

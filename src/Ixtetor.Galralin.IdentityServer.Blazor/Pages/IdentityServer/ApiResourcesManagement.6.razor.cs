@@ -45,7 +45,7 @@ public partial class ApiResourcesManagement : GalralinCrudPageBase<IApiResourceA
                         bodyBuilder.OpenComponent<Tabs>(215);
                         bodyBuilder.AddComponentParameter(216, "SelectedTab", SelectedTab);
                         bodyBuilder.AddComponentParameter(217, "SelectedTabChanged", EventCallback.Factory.Create<string>(this, OnSelectedTabChanged));
-                        bodyBuilder.AddComponentParameter(218, "Mode", "TabsMode.LazyReload");
+                        bodyBuilder.AddComponentParameter(218, "Mode", TabsMode.LazyReload);
                         bodyBuilder.AddAttribute(219, "Items", (RenderFragment)(tabsBuilder =>
                         {
                             tabsBuilder.OpenComponent<Tab>(220);

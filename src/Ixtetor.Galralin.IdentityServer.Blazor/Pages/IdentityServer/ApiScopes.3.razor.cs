@@ -86,7 +86,7 @@ public partial class ApiScopesManagement :
                     bodyBuilder.OpenComponent<Tabs>(221);
                     bodyBuilder.AddComponentParameter(222, "SelectedTab", SelectedTab);
                     bodyBuilder.AddComponentParameter(223, "SelectedTabChanged", EventCallback.Factory.Create<string>(this, new Action<string>(OnSelectedTabChanged)));
-                    bodyBuilder.AddComponentParameter(224, "Mode", "TabsMode.LazyReload");
+                    bodyBuilder.AddComponentParameter(224, "Mode", TabsMode.LazyReload);
                     bodyBuilder.AddAttribute(225, "Items", (RenderFragment)(itemsBuilder =>
                     {
                         itemsBuilder.OpenComponent<Tab>(226);

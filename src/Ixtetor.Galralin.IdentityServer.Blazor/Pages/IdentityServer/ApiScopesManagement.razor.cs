@@ -58,7 +58,7 @@ public partial class ApiScopesManagement : GalralinCrudPageBase<
             new TableColumn { Title = L["Description"], Data = nameof(ApiScopeWithDetailsDto.Description), Sortable = true },
         ]);
 
-        await base.SetEntityActionsAsync();
+        await base.SetTableColumnsAsync();
     }
 
     private bool DisableAssignedClaimType(AssignTabPanelItem x) => OwnedApiScopesClaimTypes.Any(claim => claim.Name == x.Name);

@@ -91,7 +91,7 @@ public partial class ClientManagement : GalralinCrudPageBase<Ixtetor.Galralin.Id
         builder.OpenComponent<Tabs>(496);
         builder.AddComponentParameter(497, "SelectedTab", EditClientSelectedTab);
         builder.AddComponentParameter(498, "SelectedTabChanged", EventCallback.Factory.Create<string>(this, new Action<string>(OnEditClientSelectedTabChanged)));
-        builder.AddComponentParameter(499, "Mode", "TabsMode.LazyReload");
+        builder.AddComponentParameter(499, "Mode", TabsMode.LazyReload);
         builder.AddAttribute(500, "Items", (RenderFragment)BuildEditTabItems);
         builder.AddAttribute(600, "Content", (RenderFragment)BuildEditTabContent);
         builder.CloseComponent();

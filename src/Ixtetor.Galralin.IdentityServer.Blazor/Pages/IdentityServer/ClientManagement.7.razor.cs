@@ -69,7 +69,7 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
                     !AssignedApiResourceScopes.Any(a => a.Value.Contains(scope))).ToArray();
                 EditingClientModelView.Scopes = EditingClientModelView.Scopes.Concat(AssignedApiResourceScopes
                     .Where(x => x.Value.Count > 0)
-                    .Select(x => x.Value).Aggregate((x, y) => x.Concat(y).ToList())).Distinct().ToArray();
+                    .SelectMany(x => x.Value)).Distinct().ToArray();
             }
         }
 

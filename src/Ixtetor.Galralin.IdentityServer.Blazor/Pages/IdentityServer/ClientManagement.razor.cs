@@ -47,7 +47,7 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
                             body.OpenComponent<Tabs>(12);
                             body.AddComponentParameter(13, "SelectedTab", CreateClientSelectedTab);
                             body.AddComponentParameter(14, "SelectedTabChanged", EventCallback.Factory.Create<string>(this, OnCreateClientSelectedTabChanged));
-                            body.AddComponentParameter(15, "Mode", "TabsMode.LazyReload");
+                            body.AddComponentParameter(15, "Mode", TabsMode.LazyReload);
                             body.AddAttribute(16, "Items", (RenderFragment)(items =>
                             {
                                 items.OpenComponent<Tab>(17);
