@@ -1,469 +1,420 @@
-using Blazorise;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Linq.Expressions;
-using Ixtetor.Galralin.BlazoriseUI;
-using Ixtetor.Galralin.IdentityServer.Blazor.Components;
+using System.Threading.Tasks;
+using Microsoft.Extensions.Localization;
+using Ixtetor.Galralin.IdentityServer;
+using Ixtetor.Galralin.IdentityServer.ApiResource;
+using Ixtetor.Galralin.IdentityServer.ApiResource.Dtos;
 using Ixtetor.Galralin.IdentityServer.Client;
 using Ixtetor.Galralin.IdentityServer.Client.Dtos;
+using Ixtetor.Galralin.IdentityServer.Localization;
 using Microsoft.AspNetCore.Authorization;
+using Ixtetor.Galralin.AspNetCore.Components.Messages;
+using Ixtetor.Galralin.AspNetCore.Components.Web.Extensibility.TableColumns;
+using Ixtetor.Galralin.AspNetCore.Components.Web.Theming.PageToolbars;
+using Ixtetor.Galralin.BlazoriseUI;
+using Ixtetor.Galralin.IdentityServer.Blazor.Components;
+using Ixtetor.Galralin.IdentityServer.ClaimType;
+using Ixtetor.Galralin.IdentityServer.IdentityResource;
 using Microsoft.AspNetCore.Components;
-using Microsoft.AspNetCore.Components.Rendering;
-using Microsoft.AspNetCore.Components.Web;
+using Ixtetor.Galralin.IdentityServer.IdentityResource.Dtos;
+using Ixtetor.Galralin.PermissionManagement.Blazor.Components;
 
 namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
 {
     [Authorize("IdentityServer.Client")]
+    [Route("/identityserver/clients")]
     public partial class ClientManagement : GalralinCrudPageBase<
         IClientAppService,
         ClientWithDetailsDto,
         Guid,
         GetClientListInput,
         CreateClientDto,
-        UpdateClientDto>
+        UpdateClientDto
+    >
     {
-        private void RenderCreateModal(RenderTreeBuilder builder)
+        protected const string PermissionProviderName = "C";
+        
+        [Inject]
+        protected IIdentityResourceAppService IdentityResourceAppService { get; set; }
+        [Inject]
+        protected IApiResourceAppService ApiResourceAppService { get; set; }
+        [Inject]
+        protected IIdentityServerClaimTypeAppService ClaimTypeAppService { get; set; }
+        [Inject] 
+        protected IUiMessageService UiMessageService { get; set; }
+
+        protected PermissionManagementModal PermissionManagementModal;
+        protected bool HasManagePermissionsPermission { get; set; }
+        protected string ManagePermissionsPolicyName;
+        protected ClientSecretDto ClientSecret;
+        protected List<ClientSecretDto> ClientSecrets;
+        protected List<NameValue> SelectSecretTypeItems;
+        protected List<ApiResourceWithDetailsDto> AllApiResources;
+        protected Dictionary<string, List<string>> AssignedApiResourceScopes;
+        protected List<AssignTabPanelItem> AllIdentityResources;
+        protected List<AssignTabPanelItem> AssignedIdentityResources;
+        protected string CreateResourcesDropDownState;
+        protected string EditApplicationUrlsDropDownState;
+        protected string EditResourcesDropDownState;
+        protected string EditAdvancedDropDownState;
+        protected List<NameValue> SelectGrantTypeItems;
+        protected UpdateClientModelView EditingClientModelView;
+        protected PageToolbar Toolbar { get; } = new PageToolbar();
+        protected List<TableColumn> ClientManagementTableColumns => TableColumns.Get<ClientManagement>();
+
+        protected bool IsCreateModalOpened { get; set; }
+        protected bool IsEditModalOpened { get; set; }
+
+        public ClientManagement()
         {
-            if (IsCreateModalOpened)
+            ObjectMapperContext = typeof(GalralinIdentityServerBlazorModule);
+            LocalizationResource = typeof(GalralinIdentityServerResource);
+            CreatePolicyName = "IdentityServer.Client.Create";
+            UpdatePolicyName = "IdentityServer.Client.Update";
+            DeletePolicyName = "IdentityServer.Client.Delete";
+            ManagePermissionsPolicyName = "IdentityServer.Client.ManagePermissions";
+
+            SelectSecretTypeItems = new List<NameValue>
             {
-                builder.OpenComponent<ModalContent>(0);
-                builder.AddComponentParameter(1, "Centered", true);
-                builder.AddComponentParameter(2, "Size", ModalSize.Large);
-                builder.AddAttribute(3, "ChildContent", (RenderFragment)(modal =>
-                {
-                    modal.OpenComponent<Form>(4);
-                    modal.AddComponentParameter(5, "Class", "form-with-card");
-                    modal.AddComponentParameter(6, "id", "CreateForm");
-                    modal.AddAttribute(7, "ChildContent", (RenderFragment)(form =>
-                    {
-                        form.OpenComponent<ModalHeader>(8);
-                        form.AddAttribute(9, "ChildContent", new RenderFragment(RenderCreateModalHeader));
-                        form.CloseComponent();
+                new NameValue("Shared Secret", "SharedSecret"),
+                new NameValue("X509 Thumbprint", "X509Thumbprint")
+            };
 
-                        form.OpenComponent<ModalBody>(10);
-                        form.AddAttribute(11, "ChildContent", (RenderFragment)(body =>
-                        {
-                            body.OpenComponent<Tabs>(12);
-                            body.AddComponentParameter(13, "SelectedTab", CreateClientSelectedTab);
-                            body.AddComponentParameter(14, "SelectedTabChanged", EventCallback.Factory.Create<string>(this, OnCreateClientSelectedTabChanged));
-                            body.AddComponentParameter(15, "Mode", TabsMode.LazyReload);
-                            body.AddAttribute(16, "Items", (RenderFragment)(items =>
-                            {
-                                items.OpenComponent<Tab>(17);
-                                items.AddComponentParameter(18, "Name", "basic");
-                                items.AddAttribute(19, "ChildContent", (RenderFragment)(tab => tab.AddContent(20, L["Basic"].Value)));
-                                items.CloseComponent();
+            ClientSecret = new ClientSecretDto
+            {
+                Type = SelectSecretTypeItems.First().Value
+            };
 
-                                items.OpenComponent<Tab>(21);
-                                items.AddComponentParameter(22, "Name", "uris");
-                                items.AddAttribute(23, "ChildContent", (RenderFragment)(tab => tab.AddContent(24, L["Uris"].Value)));
-                                items.CloseComponent();
+            ClientSecrets = new List<ClientSecretDto>();
+            AllApiResources = new List<ApiResourceWithDetailsDto>();
+            AssignedApiResourceScopes = new Dictionary<string, List<string>>();
+            AllIdentityResources = new List<AssignTabPanelItem>();
+            AssignedIdentityResources = new List<AssignTabPanelItem>();
 
-                                items.OpenComponent<Tab>(25);
-                                items.AddComponentParameter(26, "Name", "secrets");
-                                items.AddAttribute(27, "ChildContent", (RenderFragment)(tab => tab.AddContent(28, L["Secrets"].Value)));
-                                items.CloseComponent();
+            SelectGrantTypeItems = new List<NameValue>
+            {
+                new NameValue("implicit", "implicit"),
+                new NameValue("authorization_code", "authorization_code"),
+                new NameValue("hybrid", "hybrid"),
+                new NameValue("client_credentials", "client_credentials"),
+                new NameValue("password", "password"),
+                new NameValue("custom", "custom")
+            };
 
-                                items.OpenElement(29, "li");
-                                items.AddAttribute(30, "class", "nav-item dropdown");
-                                items.OpenElement(31, "span");
-                                items.AddAttribute(32, "class", "nav-link dropdown-toggle");
-                                items.AddAttribute(33, "role", "button");
-                                items.AddAttribute(34, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, ChangeCreateResourcesDropDownState));
-                                items.AddContent(35, L["Resources"].Value);
-                                items.CloseElement();
-
-                                items.OpenElement(36, "div");
-                                items.AddAttribute(37, "class", "dropdown-menu " + CreateResourcesDropDownState);
-
-                                items.OpenComponent<Tab>(38);
-                                items.AddComponentParameter(39, "Name", "identityResources");
-                                items.AddComponentParameter(40, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, ChangeCreateResourcesDropDownState));
-                                items.AddAttribute(41, "ChildContent", (RenderFragment)(tab => tab.AddContent(42, L["IdentityResources"].Value)));
-                                items.CloseComponent();
-
-                                items.OpenComponent<Tab>(43);
-                                items.AddComponentParameter(44, "Name", "apiResources");
-                                items.AddComponentParameter(45, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, ChangeCreateResourcesDropDownState));
-                                items.AddAttribute(46, "ChildContent", (RenderFragment)(tab => tab.AddContent(47, L["ApiResources"].Value)));
-                                items.CloseComponent();
-
-                                items.CloseElement();
-                                items.CloseElement();
-                            }));
-                            body.AddAttribute(48, "Content", (RenderFragment)(content =>
-                            {
-                                content.OpenComponent<Validations>(49);
-                                content.AddComponentParameter(50, "Model", NewEntity);
-                                content.AddComponentParameter(51, "ValidateOnLoad", false);
-                                content.AddAttribute(52, "ChildContent", (RenderFragment)(panels =>
-                                {
-                                    panels.OpenComponent<TabPanel>(53);
-                                    panels.AddComponentParameter(54, "Name", "basic");
-                                    panels.AddAttribute(55, "ChildContent", new RenderFragment(CreateModalFormContent));
-                                    panels.CloseComponent();
-
-                                    panels.OpenComponent<TabPanel>(56);
-                                    panels.AddComponentParameter(57, "Name", "uris");
-                                    panels.AddAttribute(58, "ChildContent", new RenderFragment(BuildCallbackValidations));
-                                    panels.CloseComponent();
-
-                                    panels.OpenComponent<TabPanel>(59);
-                                    panels.AddComponentParameter(60, "Name", "secrets");
-                                    panels.AddAttribute(61, "ChildContent", (RenderFragment)(secrets =>
-                                    {
-                                        secrets.OpenComponent<Card>(62);
-                                        secrets.AddComponentParameter(63, "Class", "bg-light shadow-none mb-3");
-                                        secrets.AddAttribute(64, "ChildContent", (RenderFragment)(card =>
-                                        {
-                                            card.OpenComponent<CardBody>(65);
-                                            card.AddAttribute(66, "ChildContent", (RenderFragment)(cardBody =>
-                                            {
-                                                cardBody.OpenComponent<Row>(67);
-                                                cardBody.AddAttribute(68, "ChildContent", (RenderFragment)(row =>
-                                                {
-                                                    row.OpenComponent<Column>(69);
-                                                    row.AddComponentParameter(70, "size", "_6");
-                                                    row.AddAttribute(71, "ChildContent", (RenderFragment)(column =>
-                                                    {
-                                                        column.OpenComponent<Field>(72);
-                                                        column.AddAttribute(73, "ChildContent", (RenderFragment)(field =>
-                                                        {
-                                                            field.OpenComponent<FieldLabel>(74);
-                                                            field.AddAttribute(75, "ChildContent", (RenderFragment)(label => label.AddContent(76, L["Type"].Value)));
-                                                            field.CloseComponent();
-
-                                                            field.OpenComponent<Select<string>>(77);
-                                                            field.AddComponentParameter(78, "SelectedValue", ClientSecret.Type);
-                                                            field.AddComponentParameter(79, "SelectedValueChanged", EventCallback.Factory.Create<string>(this, value => { ClientSecret.Type = value; }));
-                                                            field.AddComponentParameter(80, "SelectedValueExpression", (Expression<Func<string>>)(() => ClientSecret.Type));
-                                                            field.AddAttribute(81, "ChildContent", (RenderFragment)(select =>
-                                                            {
-                                                                foreach (var item in SelectSecretTypeItems)
-                                                                {
-                                                                    select.OpenComponent<SelectItem<string>>(82);
-                                                                    select.AddComponentParameter(83, "Value", item.Value);
-                                                                    select.AddAttribute(84, "ChildContent", (RenderFragment)(option => option.AddContent(85, item.Name)));
-                                                                    select.CloseComponent();
-                                                                }
-                                                            }));
-                                                            field.CloseComponent();
-                                                        }));
-                                                        column.CloseComponent();
-
-                                                        column.OpenComponent<Field>(86);
-                                                        column.AddAttribute(87, "ChildContent", (RenderFragment)(field =>
-                                                        {
-                                                            field.OpenComponent<FieldLabel>(88);
-                                                            field.AddAttribute(89, "ChildContent", (RenderFragment)(label => label.AddContent(90, L["Value"].Value)));
-                                                            field.CloseComponent();
-
-                                                            field.OpenComponent<TextEdit>(91);
-                                                            field.AddComponentParameter(92, "Text", ClientSecret.Value);
-                                                            field.AddComponentParameter(93, "TextChanged", EventCallback.Factory.Create<string>(this, value => { ClientSecret.Value = value; }));
-                                                            field.AddComponentParameter(94, "TextExpression", (Expression<Func<string>>)(() => ClientSecret.Value));
-                                                            field.CloseComponent();
-                                                        }));
-                                                        column.CloseComponent();
-                                                    }));
-                                                    row.CloseComponent();
-
-                                                    row.OpenComponent<Column>(95);
-                                                    row.AddComponentParameter(96, "size", "_6");
-                                                    row.AddAttribute(97, "ChildContent", (RenderFragment)(column =>
-                                                    {
-                                                        column.OpenComponent<Field>(98);
-                                                        column.AddAttribute(99, "ChildContent", (RenderFragment)(field =>
-                                                        {
-                                                            field.OpenComponent<FieldLabel>(100);
-                                                            field.AddAttribute(101, "ChildContent", (RenderFragment)(label => label.AddContent(102, L["Description"].Value)));
-                                                            field.CloseComponent();
-
-                                                            field.OpenComponent<TextEdit>(103);
-                                                            field.AddComponentParameter(104, "Text", ClientSecret.Description);
-                                                            field.AddComponentParameter(105, "TextChanged", EventCallback.Factory.Create<string>(this, value => { ClientSecret.Description = value; }));
-                                                            field.AddComponentParameter(106, "TextExpression", (Expression<Func<string>>)(() => ClientSecret.Description));
-                                                            field.CloseComponent();
-                                                        }));
-                                                        column.CloseComponent();
-
-                                                        column.OpenComponent<Field>(107);
-                                                        column.AddAttribute(108, "ChildContent", (RenderFragment)(field =>
-                                                        {
-                                                            field.OpenComponent<FieldLabel>(109);
-                                                            field.AddAttribute(110, "ChildContent", (RenderFragment)(label => label.AddContent(111, L["Expiration"].Value)));
-                                                            field.CloseComponent();
-
-                                                            field.OpenComponent<DateEdit<DateTime?>>(112);
-                                                            field.AddComponentParameter(113, "Date", ClientSecret.Expiration);
-                                                            field.AddComponentParameter(114, "DateChanged", EventCallback.Factory.Create<DateTime?>(this, value => { ClientSecret.Expiration = value; }));
-                                                            field.AddComponentParameter(115, "DateExpression", (Expression<Func<DateTime?>>)(() => ClientSecret.Expiration));
-                                                            field.CloseComponent();
-                                                        }));
-                                                        column.CloseComponent();
-                                                    }));
-                                                    row.CloseComponent();
-                                                }));
-                                                cardBody.CloseComponent();
-
-                                                cardBody.OpenComponent<Button>(116);
-                                                cardBody.AddComponentParameter(117, "Color", Color.Primary);
-                                                cardBody.AddComponentParameter(118, "Size", (Size?)Size.Small);
-                                                cardBody.AddComponentParameter(119, "Class", "float-end");
-                                                cardBody.AddComponentParameter(120, "Clicked", EventCallback.Factory.Create<MouseEventArgs>(this, AddClientSecret));
-                                                cardBody.AddAttribute(121, "ChildContent", (RenderFragment)(button =>
-                                                {
-                                                    button.OpenComponent<Icon>(122);
-                                                    button.AddComponentParameter(123, "Class", "fa fa-plus");
-                                                    button.CloseComponent();
-                                                    button.AddContent(124, L["AddNew"].Value);
-                                                }));
-                                                cardBody.CloseComponent();
-                                            }));
-                                            card.CloseComponent();
-                                        }));
-                                        secrets.CloseComponent();
-
-                                        if (ClientSecrets.Any())
-                                        {
-                                            secrets.OpenComponent<Table>(125);
-                                            secrets.AddComponentParameter(126, "hoverable-rows", "true");
-                                            secrets.AddComponentParameter(127, "responsive-sm", "true");
-                                            secrets.AddAttribute(128, "ChildContent", (RenderFragment)(table =>
-                                            {
-                                                table.OpenComponent<TableHeader>(129);
-                                                table.AddAttribute(130, "ChildContent", (RenderFragment)(header =>
-                                                {
-                                                    header.OpenComponent<TableRow>(131);
-                                                    header.AddAttribute(132, "ChildContent", (RenderFragment)(headerRow =>
-                                                    {
-                                                        headerRow.OpenComponent<TableHeaderCell>(133);
-                                                        headerRow.AddAttribute(134, "ChildContent", (RenderFragment)(cell => cell.AddContent(135, L["Type"].Value)));
-                                                        headerRow.CloseComponent();
-
-                                                        headerRow.OpenComponent<TableHeaderCell>(136);
-                                                        headerRow.AddAttribute(137, "ChildContent", (RenderFragment)(cell => cell.AddContent(138, L["Value"].Value)));
-                                                        headerRow.CloseComponent();
-
-                                                        headerRow.OpenComponent<TableHeaderCell>(139);
-                                                        headerRow.AddAttribute(140, "ChildContent", (RenderFragment)(cell => cell.AddContent(141, L["Description"].Value)));
-                                                        headerRow.CloseComponent();
-
-                                                        headerRow.OpenComponent<TableHeaderCell>(142);
-                                                        headerRow.AddAttribute(143, "ChildContent", (RenderFragment)(cell => cell.AddContent(144, L["Expiration"].Value)));
-                                                        headerRow.CloseComponent();
-
-                                                        headerRow.OpenComponent<TableHeaderCell>(145);
-                                                        headerRow.CloseComponent();
-                                                    }));
-                                                    header.CloseComponent();
-                                                }));
-                                                table.CloseComponent();
-
-                                                table.OpenComponent<TableBody>(146);
-                                                table.AddAttribute(147, "ChildContent", (RenderFragment)(tableBody =>
-                                                {
-                                                    foreach (var clientSecret in ClientSecrets)
-                                                    {
-                                                        tableBody.OpenComponent<TableRow>(148);
-                                                        tableBody.AddAttribute(149, "ChildContent", (RenderFragment)(row =>
-                                                        {
-                                                            row.OpenComponent<TableRowCell>(150);
-                                                            row.AddAttribute(151, "ChildContent", (RenderFragment)(cell => cell.AddContent(152, clientSecret.Type)));
-                                                            row.CloseComponent();
-
-                                                            row.OpenComponent<TableRowCell>(153);
-                                                            row.AddComponentParameter(154, "Class", "text-truncate");
-                                                            row.AddComponentParameter(155, "Style", "max-width: 150px;");
-                                                            row.AddAttribute(156, "ChildContent", (RenderFragment)(cell => cell.AddContent(157, clientSecret.Value)));
-                                                            row.CloseComponent();
-
-                                                            row.OpenComponent<TableRowCell>(158);
-                                                            row.AddComponentParameter(159, "Class", "text-truncate");
-                                                            row.AddComponentParameter(160, "Style", "max-width: 150px;");
-                                                            row.AddAttribute(161, "ChildContent", (RenderFragment)(cell => cell.AddContent(162, clientSecret.Description)));
-                                                            row.CloseComponent();
-
-                                                            row.OpenComponent<TableRowCell>(163);
-                                                            row.AddAttribute(164, "ChildContent", (RenderFragment)(cell => cell.AddContent(165, (object)clientSecret.Expiration)));
-                                                            row.CloseComponent();
-
-                                                            row.OpenComponent<TableRowCell>(166);
-                                                            row.AddAttribute(167, "ChildContent", (RenderFragment)(cell =>
-                                                            {
-                                                                cell.OpenElement(168, "span");
-                                                                cell.AddAttribute(169, "class", "btn btn-outline-danger float-end");
-                                                                cell.AddAttribute(170, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => { RemoveClientSecret(clientSecret); }));
-                                                                cell.OpenComponent<Icon>(171);
-                                                                cell.AddComponentParameter(172, "Class", "fa fa-trash");
-                                                                cell.CloseComponent();
-                                                                cell.CloseElement();
-                                                            }));
-                                                            row.CloseComponent();
-                                                        }));
-                                                        tableBody.CloseComponent();
-                                                    }
-                                                }));
-                                                table.CloseComponent();
-                                            }));
-                                            secrets.CloseComponent();
-                                        }
-                                    }));
-                                    panels.CloseComponent();
-
-                                    panels.OpenComponent<AssignTabPanel>(173);
-                                    panels.AddComponentParameter(174, "Name", "identityResources");
-                                    panels.AddComponentParameter(175, "Title", L["IdentityResources"].Value);
-                                    panels.AddComponentParameter(176, "AssignTitle", L["Assigned"].Value);
-                                    panels.AddComponentParameter(177, "AvailableTitle", L["Available"].Value);
-                                    panels.AddComponentParameter(178, "AssignedItems", AssignedIdentityResources);
-                                    panels.AddComponentParameter(179, "AssignedItemsChanged", EventCallback.Factory.Create<List<AssignTabPanelItem>>(this, value => { AssignedIdentityResources = value; }));
-                                    panels.AddComponentParameter(180, "AvailableItems", AllIdentityResources);
-                                    panels.AddComponentParameter(181, "AvailableItemsChanged", EventCallback.Factory.Create<List<AssignTabPanelItem>>(this, value => { AllIdentityResources = value; }));
-                                    panels.CloseComponent();
-
-                                    panels.OpenComponent<TabPanel>(182);
-                                    panels.AddComponentParameter(183, "Name", "apiResources");
-                                    panels.AddAttribute(184, "ChildContent", (RenderFragment)(apiResources =>
-                                    {
-                                        apiResources.OpenElement(185, "h2");
-                                        apiResources.AddContent(186, L["ApiResources"].Value);
-                                        apiResources.CloseElement();
-
-                                        apiResources.OpenComponent<Row>(187);
-                                        apiResources.AddAttribute(188, "ChildContent", (RenderFragment)(row =>
-                                        {
-                                            row.OpenComponent<Column>(189);
-                                            row.AddComponentParameter(190, "size", "_6");
-                                            row.AddAttribute(191, "ChildContent", (RenderFragment)(column =>
-                                            {
-                                                column.OpenComponent<Card>(192);
-                                                column.AddAttribute(193, "ChildContent", (RenderFragment)(card =>
-                                                {
-                                                    card.OpenComponent<CardHeader>(194);
-                                                    card.AddAttribute(195, "ChildContent", (RenderFragment)(header => header.AddContent(196, L["Assigned"].Value)));
-                                                    card.CloseComponent();
-
-                                                    card.OpenComponent<CardBody>(197);
-                                                    card.AddComponentParameter(198, "Class", "custom-body");
-                                                    card.AddAttribute(199, "ChildContent", (RenderFragment)(cardBody =>
-                                                    {
-                                                        foreach (var apiResource in AllApiResources)
-                                                        {
-                                                            if (AssignedApiResourceScopes[apiResource.Name].Any())
-                                                            {
-                                                                cardBody.OpenComponent<Dropdown>(200);
-                                                                cardBody.AddAttribute(201, "ChildContent", (RenderFragment)(dropdown =>
-                                                                {
-                                                                    dropdown.OpenComponent<Button>(202);
-                                                                    dropdown.AddComponentParameter(203, "Class", "btn btn-block btn-primary btn-sm mb-2 mt-0 text-truncate text-start");
-                                                                    dropdown.AddComponentParameter(204, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => OnSelectedApiResourceScopesChangedAsync(apiResource.Name, null)));
-                                                                    dropdown.AddAttribute(205, "ChildContent", (RenderFragment)(button =>
-                                                                    {
-                                                                        button.OpenComponent<Icon>(206);
-                                                                        button.AddComponentParameter(207, "Class", "fa-arrow-right");
-                                                                        button.CloseComponent();
-                                                                        button.AddContent(208, " ");
-                                                                        button.AddContent(209, string.IsNullOrEmpty(apiResource.DisplayName) ? apiResource.Name : apiResource.DisplayName);
-                                                                    }));
-                                                                    dropdown.CloseComponent();
-
-                                                                    dropdown.OpenComponent<DropdownToggle>(210);
-                                                                    dropdown.AddComponentParameter(211, "Class", "btn-primary btn-sm mb-2 mt-0");
-                                                                    dropdown.AddComponentParameter(212, "Split", true);
-                                                                    dropdown.CloseComponent();
-
-                                                                    dropdown.OpenComponent<DropdownMenu>(213);
-                                                                    dropdown.AddAttribute(214, "ChildContent", (RenderFragment)(menu =>
-                                                                    {
-                                                                        menu.OpenComponent<Select<string>>(215);
-                                                                        menu.AddComponentParameter(216, "SelectedValues", (IReadOnlyList<string>)AssignedApiResourceScopes[apiResource.Name]);
-                                                                        menu.AddComponentParameter(217, "SelectedValuesChanged", EventCallback.Factory.Create<IReadOnlyList<string>>(this, values => OnSelectedApiResourceScopesChangedAsync(apiResource.Name, values)));
-                                                                        menu.AddComponentParameter(218, "Multiple", true);
-                                                                        menu.AddAttribute(219, "ChildContent", (RenderFragment)(select =>
-                                                                        {
-                                                                            foreach (var scope in apiResource.Scopes)
-                                                                            {
-                                                                                select.OpenComponent<SelectItem<string>>(220);
-                                                                                select.AddComponentParameter(221, "Value", scope.Scope);
-                                                                                select.AddAttribute(222, "ChildContent", (RenderFragment)(option => option.AddContent(223, scope.Scope)));
-                                                                                select.CloseComponent();
-                                                                            }
-                                                                        }));
-                                                                        menu.CloseComponent();
-                                                                    }));
-                                                                    dropdown.CloseComponent();
-                                                                }));
-                                                                cardBody.CloseComponent();
-                                                            }
-                                                        }
-                                                    }));
-                                                    card.CloseComponent();
-                                                }));
-                                                column.CloseComponent();
-                                            }));
-                                            row.CloseComponent();
-
-                                            row.OpenComponent<Column>(224);
-                                            row.AddComponentParameter(225, "size", "_6");
-                                            row.AddAttribute(226, "ChildContent", (RenderFragment)(column =>
-                                            {
-                                                column.OpenComponent<Card>(227);
-                                                column.AddAttribute(228, "ChildContent", (RenderFragment)(card =>
-                                                {
-                                                    card.OpenComponent<CardHeader>(229);
-                                                    card.AddAttribute(230, "ChildContent", (RenderFragment)(header => header.AddContent(231, L["Available"].Value)));
-                                                    card.CloseComponent();
-
-                                                    card.OpenComponent<CardBody>(232);
-                                                    card.AddComponentParameter(233, "Class", "custom-body");
-                                                    card.AddAttribute(234, "ChildContent", (RenderFragment)(cardBody =>
-                                                    {
-                                                        foreach (var apiResource in AllApiResources)
-                                                        {
-                                                            if (!AssignedApiResourceScopes[apiResource.Name].Any())
-                                                            {
-                                                                cardBody.OpenComponent<Button>(235);
-                                                                cardBody.AddComponentParameter(236, "Class", "btn btn-block btn-outline-primary btn-sm mb-2 mt-0 text-truncate text-start");
-                                                                cardBody.AddComponentParameter(237, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => OnSelectedApiResourceScopesChangedAsync(apiResource.Name, apiResource.Scopes.Select(x => x.Scope).ToList())));
-                                                                cardBody.AddAttribute(238, "ChildContent", (RenderFragment)(button =>
-                                                                {
-                                                                    button.OpenComponent<Icon>(239);
-                                                                    button.AddComponentParameter(240, "Class", "fa-arrow-left");
-                                                                    button.CloseComponent();
-                                                                    button.AddContent(241, " ");
-                                                                    button.AddContent(242, string.IsNullOrEmpty(apiResource.DisplayName) ? apiResource.Name : apiResource.DisplayName);
-                                                                }));
-                                                                cardBody.CloseComponent();
-                                                            }
-                                                        }
-                                                    }));
-                                                    card.CloseComponent();
-                                                }));
-                                                column.CloseComponent();
-                                            }));
-                                            row.CloseComponent();
-                                        }));
-                                        apiResources.CloseComponent();
-                                    }));
-                                    panels.CloseComponent();
-                                }));
-                                content.AddComponentReferenceCapture(243, value => { CreateValidationsRef = (Validations)value; });
-                                content.CloseComponent();
-                            }));
-                            body.CloseComponent();
-                        }));
-                        form.CloseComponent();
-
-                        form.OpenComponent<ModalFooter>(244);
-                        form.AddAttribute(245, "ChildContent", new RenderFragment(RenderCreateModalFooter));
-                        form.CloseComponent();
-                    }));
-                    modal.CloseComponent();
-                }));
-                builder.CloseComponent();
-            }
+            EditingClientModelView = new UpdateClientModelView();
         }
+
+        protected string CreateClientSelectedTab = "basic";
+        
+        protected string EditClientSelectedTab = "details";
+
+        protected override async Task OnInitializedAsync()
+        {
+            await base.OnInitializedAsync();
+
+            CreateClientSelectedTab = "basic";
+            EditClientSelectedTab = "details";
+            NewEntity.IdentityClaims = new List<string>();
+            NewEntity.Properties = new List<KeyValueItem>();
+            NewEntity.Claims = new List<KeyValueItem>();
+
+            var identityResourceList =
+                await IdentityResourceAppService.GetAllListAsync().ConfigureAwait(false);
+            AllIdentityResources = identityResourceList.Select(x =>
+                new AssignTabPanelItem(x.Name, x.DisplayName)).ToList();
+
+            var apiResourceList =
+                await ApiResourceAppService.GetAllListAsync().ConfigureAwait(false);
+            AllApiResources = apiResourceList;
+        }
+
+        protected override async Task SetPermissionsAsync()
+        {
+            await base.SetPermissionsAsync();
+            HasManagePermissionsPermission = await AuthorizationService
+                .IsGrantedAsync(ManagePermissionsPolicyName);
+        }
+
+        protected virtual async Task GetAllResources()
+        {
+            var identityResourceList =
+                await IdentityResourceAppService.GetAllListAsync().ConfigureAwait(false);
+            AllIdentityResources = identityResourceList.Select(x =>
+                new AssignTabPanelItem(x.Name, x.DisplayName)).ToList();
+
+            var apiResourceList =
+                await ApiResourceAppService.GetAllListAsync().ConfigureAwait(false);
+            AllApiResources = apiResourceList;
+        }
+
+        protected override async Task OpenCreateModalAsync()
+        {
+            IsCreateModalOpened = true;
+            this.CreateClientSelectedTab = "basic";
+            NewEntity = new CreateClientDto
+            {
+                IdentityClaims = new List<string>(),
+                Properties = new List<KeyValueItem>(),
+                Claims = new List<KeyValueItem>()
+            };
+            if (CreateValidationsRef != null)
+                await CreateValidationsRef.ClearAll().ConfigureAwait(false);
+            ClientSecret = new Client.Dtos.ClientSecretDto(){ Type = SelectSecretTypeItems.First().Value };
+            ClientSecrets.Clear();
+
+            CreateResourcesDropDownState = string.Empty;
+            EditApplicationUrlsDropDownState = string.Empty;
+            EditResourcesDropDownState = string.Empty;
+            EditAdvancedDropDownState = string.Empty;
+
+            await GetAllResources().ConfigureAwait(false);
+            AssignedIdentityResources = AllIdentityResources.Where(x =>
+                NewEntity.IdentityClaims.Contains(x.Name)).ToList();
+            AssignedApiResourceScopes = AllApiResources.ToDictionary(apiResource => apiResource.Name, apiResource => apiResource.Scopes.Select(x => x.Scope).Intersect(NewEntity.Scopes).ToList());
+            AllIdentityResources.RemoveAll(AssignedIdentityResources);
+            await CreateModal.Show().ConfigureAwait(false);
+        }
+
+        protected override async Task OnCreatedEntityAsync()
+        {
+            await GetEntitiesAsync();
+            await CloseCreateModalAsync().ConfigureAwait(false);
+        }
+
+        protected override Task CloseCreateModalAsync()
+        {
+            IsCreateModalOpened = false;
+            return base.CloseCreateModalAsync();
+        }
+
+        protected virtual void OnCreateClientSelectedTabChanged(string name)
+        {
+            CreateClientSelectedTab = name;
+        }
+
+        protected virtual void OnEditClientSelectedTabChanged(string name)
+        {
+            EditClientSelectedTab = name;
+        }
+
+        protected override Task CreateEntityAsync()
+        {
+            var allResource = AssignedIdentityResources.Select(x => x.Name).ToList();
+            allResource.AddRange(AssignedApiResourceScopes.SelectMany(x => x.Value));
+            NewEntity.Scopes = allResource.ToArray();
+            NewEntity.Secrets = ClientSecrets.ToArray();
+            return base.CreateEntityAsync();
+        }
+
+        protected virtual async Task AddClientSecret()
+        {
+            if (ClientSecret.Value.IsNullOrEmpty())
+            {
+                await UiMessageService.Warn(L["MissingRequiredField", L[nameof(ClientSecretDto.Value)].Value]).ConfigureAwait(false);
+                return;
+            }
+            if (ClientSecret.Description.IsNullOrEmpty())
+            {
+                await UiMessageService.Warn(L["MissingRequiredField", L[nameof(ClientSecretDto.Description)].Value]).ConfigureAwait(false);
+                return;
+            }
+            ClientSecrets.AddIfNotContains(
+                secret => secret.Value == ClientSecret.Value && secret.Type == ClientSecret.Type,
+                () =>
+                {
+                    var result = ObjectMapper.Map<ClientSecretDto, ClientSecretDto>(ClientSecret);
+                    ClientSecret = new ClientSecretDto { Type = SelectSecretTypeItems.First().Value };
+                    return result;
+                }
+            );
+        }
+
+        protected virtual void RemoveClientSecret(ClientSecretDto clientSecret)
+        {
+            ClientSecrets.Remove(clientSecret);
+        }
+
+        protected override async Task OpenEditModalAsync(ClientWithDetailsDto entity)
+        {
+            IsEditModalOpened = true;
+            OnEditClientSelectedTabChanged("details");
+            if(EditValidationsRef != null)
+                await EditValidationsRef.ClearAll();
+
+            CreateResourcesDropDownState = string.Empty;
+            EditApplicationUrlsDropDownState = string.Empty;
+            EditResourcesDropDownState = string.Empty;
+            EditAdvancedDropDownState = string.Empty;
+
+            await GetAllResources().ConfigureAwait(false);
+            
+            await CheckUpdatePolicyAsync().ConfigureAwait(false);
+
+            var entityWithDetails = await AppService.GetAsync(entity.Id).ConfigureAwait(false);
+
+            EditingEntityId = entity.Id;
+            EditingEntity = MapToEditingEntity(entityWithDetails);
+            EditingClientModelView = ObjectMapper.Map<UpdateClientDto, UpdateClientModelView>(EditingEntity!);
+            EditingClientModelView.GrantType = SelectGrantTypeItems.First().Value;
+
+            AssignedIdentityResources = AllIdentityResources.Where(x =>
+                EditingEntity.Scopes.Contains(x.Name)).ToList();
+            foreach (var apiResource in AllApiResources)
+            {
+                AssignedApiResourceScopes[apiResource.Name] = apiResource.Scopes.Select(x => x.Scope).Intersect(EditingEntity.Scopes).ToList();
+            }
+            AllIdentityResources.RemoveAll(AssignedIdentityResources);
+            await InvokeAsync(StateHasChanged).ConfigureAwait(false);
+            await EditModal.Show().ConfigureAwait(false);
+        }
+
+        protected override async Task OnUpdatedEntityAsync()
+        {
+            await GetEntitiesAsync();
+            await CloseEditModalAsync().ConfigureAwait(false);
+        }
+
+        protected override Task CloseEditModalAsync()
+        {
+            IsEditModalOpened = false;
+            return base.CloseEditModalAsync();
+        }
+
+        protected virtual void ChangeCreateResourcesDropDownState()
+        {
+            CreateResourcesDropDownState = CreateResourcesDropDownState.IsNullOrEmpty() ? "show" : "";
+        }
+
+        protected virtual void ChangeEditApplicationUrlsDropDownState()
+        {
+            EditApplicationUrlsDropDownState = EditApplicationUrlsDropDownState.IsNullOrEmpty() ? "show" : "";
+        }
+
+        protected virtual void ChangeEditResourcesDropDownState()
+        {
+            EditResourcesDropDownState = EditResourcesDropDownState.IsNullOrEmpty() ? "show" : "";
+        }
+
+        protected virtual void ChangeEditAdvancedDropDownState()
+        {
+            EditAdvancedDropDownState = EditAdvancedDropDownState.IsNullOrEmpty() ? "show" : "";
+        }
+
+        protected virtual async Task AddEditingClientSecret()
+        {
+            if (EditingClientModelView.ClientSecret.Value.IsNullOrEmpty())
+            {
+                await UiMessageService.Warn(L["MissingRequiredField", L[nameof(ClientSecretDto.Value)].Value]).ConfigureAwait(false);
+                return;
+            }
+            if (EditingClientModelView.ClientSecret.Description.IsNullOrEmpty())
+            {
+                await UiMessageService.Warn(L["MissingRequiredField", L[nameof(ClientSecretDto.Description)].Value]).ConfigureAwait(false);
+                return;
+            }
+            EditingClientModelView.ClientSecrets.AddIfNotContains(
+                secret => secret.Type == EditingClientModelView.ClientSecret.Type && secret.Value == EditingClientModelView.ClientSecret.Value,
+                () =>
+                {
+                    var result = ObjectMapper.Map<ClientSecretDto, ClientSecretDto>(EditingClientModelView.ClientSecret);
+                    EditingClientModelView.ClientSecret = new ClientSecretDto { Type = SelectSecretTypeItems.First().Value };
+                    return result;
+                }
+            );
+        }
+
+        protected virtual void RemoveEditingClientSecret(ClientSecretDto clientSecret)
+        {
+            EditingClientModelView.ClientSecrets.Remove(clientSecret);
+        }
+
+        protected virtual Task OnSelectedApiResourceScopesChangedAsync(string apiResourceName, IReadOnlyList<string> scopes)
+        {
+            AssignedApiResourceScopes[apiResourceName] = scopes?.ToList() ?? new List<string>();
+            return Task.CompletedTask;
+        }
+
+        /// <summary>Adds a value to one of the edited client's lists unless it is empty (a warning) or already there; then clears its input.</summary>
+        private async Task AddEditingValueAsync(List<string> values, string value, string fieldName, Action clearInput)
+        {
+            if (value.IsNullOrEmpty())
+            {
+                await UiMessageService.Warn(L["MissingRequiredField", L[fieldName].Value]).ConfigureAwait(false);
+                return;
+            }
+            if (!values.Contains(value))
+            {
+                values.Add(value);
+            }
+            clearInput();
+        }
+
+        protected virtual Task AddEditingRedirectUri() => AddEditingValueAsync(EditingClientModelView.RedirectUris,
+            EditingClientModelView.CallbackUri, "CallbackUrl", () => EditingClientModelView.CallbackUri = null);
+
+        protected virtual void RemoveEditingRedirectUri(string redirectUri) => EditingClientModelView.RedirectUris.Remove(redirectUri);
+
+        protected virtual Task AddEditingSignOutUrl() => AddEditingValueAsync(EditingClientModelView.PostLogoutRedirectUris,
+            EditingClientModelView.PostLogoutRedirectUri, "SignoutUrl", () => EditingClientModelView.PostLogoutRedirectUri = null);
+
+        protected virtual void RemoveEditingSignOutUrl(string signOutUrl) => EditingClientModelView.PostLogoutRedirectUris.Remove(signOutUrl);
+
+        protected virtual Task AddEditingCorsOrigin() => AddEditingValueAsync(EditingClientModelView.AllowedCorsOrigins,
+            EditingClientModelView.CorsOrigin, "CORS", () => EditingClientModelView.CorsOrigin = null);
+
+        protected virtual void RemoveEditingCorsOrigin(string corsOrigin) => EditingClientModelView.AllowedCorsOrigins.Remove(corsOrigin);
+
+        protected virtual Task AddEditingGrantType() => AddEditingValueAsync(EditingClientModelView.AllowedGrantTypes,
+            EditingClientModelView.GrantType == "custom" ? EditingClientModelView.CustomGrantType : EditingClientModelView.GrantType,
+            "GrantTypes", () => EditingClientModelView.CustomGrantType = null);
+
+        protected virtual void RemoveEditingGrantType(string grantType) => EditingClientModelView.AllowedGrantTypes.Remove(grantType);
+
+        protected virtual Task AddEditingRestriction() => AddEditingValueAsync(EditingClientModelView.IdentityProviderRestrictions,
+            EditingClientModelView.Restriction, "Restrictions", () => EditingClientModelView.Restriction = null);
+
+        protected virtual void RemoveEditingRestriction(string restriction) => EditingClientModelView.IdentityProviderRestrictions.Remove(restriction);
+
+        protected virtual async Task AddEditingClientClaim()
+        {
+            if (EditingClientModelView.Claim.Type.IsNullOrEmpty() || EditingClientModelView.Claim.Value.IsNullOrEmpty())
+            {
+                await UiMessageService.Warn(L["MissingRequiredField", L[EditingClientModelView.Claim.Type.IsNullOrEmpty() ? "Type" : "Value"].Value]).ConfigureAwait(false);
+                return;
+            }
+            EditingClientModelView.Claims.AddIfNotContains(
+                claim => claim.Type == EditingClientModelView.Claim.Type && claim.Value == EditingClientModelView.Claim.Value,
+                () =>
+                {
+                    var result = ObjectMapper.Map<ClientClaimDto, ClientClaimDto>(EditingClientModelView.Claim);
+                    EditingClientModelView.Claim = new ClientClaimDto();
+                    return result;
+                }
+            );
+        }
+
+        protected virtual void RemoveEditingClientClaim(ClientClaimDto claim) => EditingClientModelView.Claims.Remove(claim);
+
+        protected virtual async Task AddEditingClientProperty()
+        {
+            if (EditingClientModelView.Property.Key.IsNullOrEmpty() || EditingClientModelView.Property.Value.IsNullOrEmpty())
+            {
+                await UiMessageService.Warn(L["MissingRequiredField", L[EditingClientModelView.Property.Key.IsNullOrEmpty() ? "Key" : "Value"].Value]).ConfigureAwait(false);
+                return;
+            }
+            EditingClientModelView.Properties.AddIfNotContains(
+                property => property.Key == EditingClientModelView.Property.Key && property.Value == EditingClientModelView.Property.Value,
+                () =>
+                {
+                    var result = ObjectMapper.Map<KeyValueItem, KeyValueItem>(EditingClientModelView.Property);
+                    EditingClientModelView.Property = new KeyValueItem();
+                    return result;
+                }
+            );
+        }
+
+        protected virtual void RemoveEditingClientProperty(KeyValueItem property) => EditingClientModelView.Properties.Remove(property);
     }
 }
