@@ -7,4 +7,4 @@ public enum ModalSize { Default, Small, Large, ExtraLarge, Fullscreen }
 public enum ButtonType { Button, Submit, Reset, Link }
 public enum TabsMode { Default, LazyReload }
 public enum AddonType { Body, Start, End }
-public enum HeadingSize { Is1 = 1, Is2, Is3, Is4, Is5, Is6, No3 = 3 }
+public enum HeadingSize { Is1 = 1, Is2, Is3, Is4, Is5, Is6 }

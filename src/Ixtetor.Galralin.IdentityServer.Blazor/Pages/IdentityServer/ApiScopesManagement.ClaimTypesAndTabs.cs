@@ -15,7 +15,7 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
 {
     public partial class ApiScopesManagement : GalralinCrudPageBase<IApiScopeAppService, ApiScopeWithDetailsDto, Guid, GetApiScopeListInput, CreateApiScopeDto, UpdateApiScopeDto>
     {
-        private async Task AddClaimTypeAsync()
+        private async Task PrepareCreateModalAsync()
         {
             IsCreateModalOpened = true;
             OnSelectedTabChanged("info");

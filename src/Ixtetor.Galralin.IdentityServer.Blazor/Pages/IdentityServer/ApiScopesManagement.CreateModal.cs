@@ -32,7 +32,7 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
                     modalBuilder.AddAttribute(57, "ChildContent", (RenderFragment)(formBuilder =>
                     {
                         formBuilder.OpenComponent<ModalHeader>(58);
-                        formBuilder.AddAttribute(59, "ChildContent", new RenderFragment(og));
+                        formBuilder.AddAttribute(59, "ChildContent", new RenderFragment(RenderCreateModalHeader));
                         formBuilder.CloseComponent();
                         formBuilder.AddMarkupContent(66, "\r\n                    ");
                         formBuilder.OpenComponent<ModalBody>(67);
@@ -90,7 +90,7 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
                         formBuilder.CloseComponent();
                         formBuilder.AddMarkupContent(186, "\r\n                    ");
                         formBuilder.OpenComponent<ModalFooter>(187);
-                        formBuilder.AddAttribute(188, "ChildContent", new RenderFragment(ps));
+                        formBuilder.AddAttribute(188, "ChildContent", new RenderFragment(RenderCreateModalFooter));
                         formBuilder.CloseComponent();
                     }));
                     modalBuilder.CloseComponent();
@@ -118,7 +118,7 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
             builder.AddMarkupContent(124, "\r\n                                        ");
             builder.OpenComponent<Validation>(125);
             builder.AddComponentParameter(126, "MessageLocalizer", new Func<string, IEnumerable<string>, string>(LH.Localize));
-            builder.AddAttribute(127, "ChildContent", new RenderFragment(RenderThirdValidation));
+            builder.AddAttribute(127, "ChildContent", new RenderFragment(RenderDescriptionValidation));
             builder.CloseComponent();
             builder.AddMarkupContent(140, "\r\n                                        ");
             builder.OpenComponent<Field>(141);
@@ -202,7 +202,7 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
             NewEntity.DisplayName = value;
         }
 
-        private void RenderThirdValidation(RenderTreeBuilder builder)
+        private void RenderDescriptionValidation(RenderTreeBuilder builder)
         {
             builder.OpenComponent<Field>(128);
             builder.AddAttribute(129, "ChildContent", new RenderFragment(RenderDescriptionField));

@@ -161,7 +161,7 @@ public partial class ApiScopesManagement :
         builder.AddMarkupContent(264, "\r\n                                        ");
         builder.OpenComponent<Validation>(265);
         builder.AddComponentParameter(266, "MessageLocalizer", (Func<string, IEnumerable<string>, string>)LH.Localize);
-        builder.AddAttribute(267, "ChildContent", (RenderFragment)RenderInfoSecondValidation);
+        builder.AddAttribute(267, "ChildContent", (RenderFragment)RenderEditDescriptionValidation);
         builder.CloseComponent();
         builder.AddMarkupContent(280, "\r\n                                        ");
         builder.OpenComponent<Field>(281);
@@ -208,7 +208,7 @@ public partial class ApiScopesManagement :
         EditingEntity.DisplayName = value;
     }
 
-    private void RenderInfoSecondValidation(RenderTreeBuilder builder)
+    private void RenderEditDescriptionValidation(RenderTreeBuilder builder)
     {
         builder.OpenComponent<Field>(268);
         builder.AddAttribute(269, "ChildContent", (RenderFragment)BuildDescriptionField);

@@ -87,7 +87,7 @@ public partial class ApiScopesManagement : GalralinCrudPageBase<IApiScopeAppServ
         }
         
         NewEntity = await MapToNewEntityAsync(new ApiScopeWithDetailsDto());
-        await AddClaimTypeAsync();
+        await PrepareCreateModalAsync();
         
         await OnCreatingEntityAsync();
 
