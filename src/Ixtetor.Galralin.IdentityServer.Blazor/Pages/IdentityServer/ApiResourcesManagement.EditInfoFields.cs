@@ -14,7 +14,7 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer;
 [Authorize("IdentityServer.ApiResource")]
 public partial class ApiResourcesManagement : GalralinCrudPageBase<IApiResourceAppService, ApiResourceWithDetailsDto, Guid, GetApiResourceListInput, CreateApiResourceDto, UpdateApiResourceDto>
 {
-    private readonly RenderFragment DescriptionFeedback = builder =>
+    private readonly RenderFragment ValidationErrorFeedback = builder =>
     {
         builder.OpenComponent<ValidationError>(0);
         builder.CloseComponent();
@@ -30,7 +30,7 @@ public partial class ApiResourcesManagement : GalralinCrudPageBase<IApiResourceA
         builder.AddComponentParameter(287, "Text", EditingEntity.Description);
         builder.AddComponentParameter(288, "TextChanged", EventCallback.Factory.Create<string>(this, OnDescriptionChanged));
         builder.AddComponentParameter(289, "TextExpression", (Expression<Func<string>>)(() => EditingEntity.Description));
-        builder.AddAttribute(290, "Feedback", DescriptionFeedback);
+        builder.AddAttribute(290, "Feedback", ValidationErrorFeedback);
         builder.CloseComponent();
     }
 
@@ -61,7 +61,7 @@ public partial class ApiResourcesManagement : GalralinCrudPageBase<IApiResourceA
         builder.AddComponentParameter(303, "Text", EditingEntity.AllowedAccessTokenSigningAlgorithms);
         builder.AddComponentParameter(304, "TextChanged", EventCallback.Factory.Create<string>(this, OnAllowedAccessTokenSigningAlgorithmsChanged));
         builder.AddComponentParameter(305, "TextExpression", (Expression<Func<string>>)(() => EditingEntity.AllowedAccessTokenSigningAlgorithms));
-        builder.AddAttribute(306, "Feedback", DescriptionFeedback);
+        builder.AddAttribute(306, "Feedback", ValidationErrorFeedback);
         builder.CloseComponent();
     }
 

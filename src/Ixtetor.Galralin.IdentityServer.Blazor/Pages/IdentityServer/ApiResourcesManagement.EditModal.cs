@@ -160,7 +160,7 @@ public partial class ApiResourcesManagement : GalralinCrudPageBase<IApiResourceA
 
         builder.OpenComponent<Validation>(277);
         builder.AddComponentParameter(278, "MessageLocalizer", new Func<string, IEnumerable<string>, string>(LH.Localize));
-        builder.AddAttribute(279, "ChildContent", new RenderFragment(BuildSecondValidatedField));
+        builder.AddAttribute(279, "ChildContent", new RenderFragment(BuildDescriptionValidation));
         builder.CloseComponent();
 
         builder.OpenComponent<Validation>(293);
@@ -229,7 +229,7 @@ public partial class ApiResourcesManagement : GalralinCrudPageBase<IApiResourceA
         builder.AddComponentParameter(271, "Text", EditingEntity.DisplayName);
         builder.AddComponentParameter(272, "TextChanged", EventCallback.Factory.Create<string>(this, SetEditingDisplayName));
         builder.AddComponentParameter(273, "TextExpression", (System.Linq.Expressions.Expression<Func<string>>)(() => EditingEntity.DisplayName));
-        builder.AddAttribute(274, "Feedback", new RenderFragment(DescriptionFeedback));
+        builder.AddAttribute(274, "Feedback", new RenderFragment(ValidationErrorFeedback));
         builder.CloseComponent();
     }
 
@@ -243,7 +243,7 @@ public partial class ApiResourcesManagement : GalralinCrudPageBase<IApiResourceA
         EditingEntity.DisplayName = value;
     }
 
-    private void BuildSecondValidatedField(RenderTreeBuilder builder)
+    private void BuildDescriptionValidation(RenderTreeBuilder builder)
     {
         builder.OpenComponent<Field>(280);
         builder.AddAttribute(281, "ChildContent", new RenderFragment(RenderDescriptionFieldContent));

@@ -153,14 +153,14 @@ public partial class ApiResourcesManagement : GalralinCrudPageBase<IApiResourceA
                 x.Value == EditingApiResourceSecret.Value,
             () =>
             {
-                var claim = ObjectMapper.Map<ApiResourceSecretDto, ApiResourceSecretDto>(EditingApiResourceSecret);
+                var secret = ObjectMapper.Map<ApiResourceSecretDto, ApiResourceSecretDto>(EditingApiResourceSecret);
 
                 EditingApiResourceSecret = new ApiResourceSecretDto
                 {
                     Type = SelectSecretTypeItems.First().Value,
                 };
 
-                return claim;
+                return secret;
             });
     }
 
@@ -187,15 +187,15 @@ public partial class ApiResourcesManagement : GalralinCrudPageBase<IApiResourceA
             property => EditingApiResourceProperty.Key == property.Key && EditingApiResourceProperty.Value == property.Value,
             () =>
             {
-                var claim = ObjectMapper.Map<ApiResourcePropertyDto, ApiResourcePropertyDto>(EditingApiResourceProperty);
+                var property = ObjectMapper.Map<ApiResourcePropertyDto, ApiResourcePropertyDto>(EditingApiResourceProperty);
                 EditingApiResourceProperty = new ApiResourcePropertyDto();
 
-                return claim;
+                return property;
             });
     }
 
-    protected virtual void RemoveEditingApiResourceProperty(ApiResourcePropertyDto identityResourceProperty)
+    protected virtual void RemoveEditingApiResourceProperty(ApiResourcePropertyDto apiResourceProperty)
     {
-        EditingEntity.Properties.Remove(identityResourceProperty);
+        EditingEntity.Properties.Remove(apiResourceProperty);
     }
 }

@@ -23,11 +23,11 @@ public partial class ApiScopesManagement : GalralinCrudPageBase<IApiScopeAppServ
         builder.AddComponentParameter(135, "Text", NewEntity.Description);
         builder.AddComponentParameter(136, "TextChanged", EventCallback.Factory.Create<string>(this, OnDescriptionChanged));
         builder.AddComponentParameter(137, "TextExpression", (Expression<Func<string>>)(() => NewEntity.Description));
-        builder.AddAttribute(138, "Feedback", (RenderFragment)RenderDescriptionFeedback);
+        builder.AddAttribute(138, "Feedback", (RenderFragment)RenderValidationErrorFeedback);
         builder.CloseComponent();
     }
 
-    private void RenderDescriptionFeedback(RenderTreeBuilder builder)
+    private void RenderValidationErrorFeedback(RenderTreeBuilder builder)
     {
         builder.OpenComponent<ValidationError>(139);
         builder.CloseComponent();

@@ -156,7 +156,7 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
             builder.AddComponentParameter(103, "Text", NewEntity.Name);
             builder.AddComponentParameter(104, "TextChanged", EventCallback.Factory.Create<string>(this, new Action<string>(SetNewEntityName)));
             builder.AddComponentParameter(105, "TextExpression", (Expression<Func<string>>)(() => NewEntity.Name));
-            builder.AddAttribute(106, "Feedback", new RenderFragment(RenderDescriptionFeedback));
+            builder.AddAttribute(106, "Feedback", new RenderFragment(RenderValidationErrorFeedback));
             builder.CloseComponent();
         }
 
@@ -188,7 +188,7 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
             builder.AddComponentParameter(119, "Text", NewEntity.DisplayName);
             builder.AddComponentParameter(120, "TextChanged", EventCallback.Factory.Create<string>(this, new Action<string>(SetNewEntityDisplayName)));
             builder.AddComponentParameter(121, "TextExpression", (Expression<Func<string>>)(() => NewEntity.DisplayName));
-            builder.AddAttribute(122, "Feedback", new RenderFragment(RenderDescriptionFeedback));
+            builder.AddAttribute(122, "Feedback", new RenderFragment(RenderValidationErrorFeedback));
             builder.CloseComponent();
         }
 

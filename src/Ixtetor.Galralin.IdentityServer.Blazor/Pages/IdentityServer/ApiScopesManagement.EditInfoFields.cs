@@ -30,7 +30,7 @@ public partial class ApiScopesManagement :
         builder.AddComponentParameter(275, "Text", EditingEntity.Description);
         builder.AddComponentParameter(276, "TextChanged", EventCallback.Factory.Create<string>(this, SetDescription));
         builder.AddComponentParameter(277, "TextExpression", (Expression<Func<string>>)(() => EditingEntity.Description));
-        builder.AddAttribute(278, "Feedback", (RenderFragment)RenderDescriptionFeedback);
+        builder.AddAttribute(278, "Feedback", (RenderFragment)RenderValidationErrorFeedback);
         builder.CloseComponent();
     }
 

@@ -199,7 +199,7 @@ public partial class ApiScopesManagement :
         builder.AddComponentParameter(259, "Text", EditingEntity.DisplayName);
         builder.AddComponentParameter(260, "TextChanged", EventCallback.Factory.Create<string>(this, SetEditingEntityDisplayName));
         builder.AddComponentParameter(261, "TextExpression", (Expression<Func<string>>)(() => EditingEntity.DisplayName));
-        builder.AddAttribute(262, "Feedback", (RenderFragment)RenderDescriptionFeedback);
+        builder.AddAttribute(262, "Feedback", (RenderFragment)RenderValidationErrorFeedback);
         builder.CloseComponent();
     }
 
