@@ -12,7 +12,7 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
 {
     public partial class IdentityResourcesManagement
     {
-        private void RenderEditFourthField(RenderTreeBuilder builder)
+        private void RenderEditEnabledCheck(RenderTreeBuilder builder)
         {
             builder.OpenComponent<Blazorise.Check<bool>>(305);
             builder.AddComponentParameter(306, "Checked", RuntimeHelpers.TypeCheck<bool>(EditingEntity.Enabled));
@@ -25,7 +25,7 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
             builder.CloseComponent();
         }
 
-        private void RenderEditFifthField(RenderTreeBuilder builder)
+        private void RenderEditRequiredCheck(RenderTreeBuilder builder)
         {
             builder.OpenComponent<Blazorise.Check<bool>>(314);
             builder.AddComponentParameter(315, "Checked", RuntimeHelpers.TypeCheck<bool>(EditingEntity.Required));
@@ -38,7 +38,7 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
             builder.CloseComponent();
         }
 
-        private void RenderEditSixthField(RenderTreeBuilder builder)
+        private void RenderEditEmphasizeCheck(RenderTreeBuilder builder)
         {
             builder.OpenComponent<Blazorise.Check<bool>>(323);
             builder.AddComponentParameter(324, "Checked", RuntimeHelpers.TypeCheck<bool>(EditingEntity.Emphasize));
@@ -51,7 +51,7 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
             builder.CloseComponent();
         }
 
-        private void RenderEditSeventhField(RenderTreeBuilder builder)
+        private void RenderEditShowInDiscoveryDocumentCheck(RenderTreeBuilder builder)
         {
             builder.OpenComponent<Blazorise.Check<bool>>(332);
             builder.AddComponentParameter(333, "Checked", RuntimeHelpers.TypeCheck<bool>(EditingEntity.ShowInDiscoveryDocument));

@@ -33,22 +33,22 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
             builder.AddMarkupContent(302, "\r\n                                        ");
 
             builder.OpenComponent<Field>(303);
-            builder.AddAttribute(304, "ChildContent", new RenderFragment(RenderEditFourthField));
+            builder.AddAttribute(304, "ChildContent", new RenderFragment(RenderEditEnabledCheck));
             builder.CloseComponent();
             builder.AddMarkupContent(311, "\r\n                                        ");
 
             builder.OpenComponent<Field>(312);
-            builder.AddAttribute(313, "ChildContent", new RenderFragment(RenderEditFifthField));
+            builder.AddAttribute(313, "ChildContent", new RenderFragment(RenderEditRequiredCheck));
             builder.CloseComponent();
             builder.AddMarkupContent(320, "\r\n                                        ");
 
             builder.OpenComponent<Field>(321);
-            builder.AddAttribute(322, "ChildContent", new RenderFragment(RenderEditSixthField));
+            builder.AddAttribute(322, "ChildContent", new RenderFragment(RenderEditEmphasizeCheck));
             builder.CloseComponent();
             builder.AddMarkupContent(329, "\r\n                                        ");
 
             builder.OpenComponent<Field>(330);
-            builder.AddAttribute(331, "ChildContent", new RenderFragment(RenderEditSeventhField));
+            builder.AddAttribute(331, "ChildContent", new RenderFragment(RenderEditShowInDiscoveryDocumentCheck));
             builder.CloseComponent();
             builder.AddMarkupContent(338, "\r\n                                        ");
 

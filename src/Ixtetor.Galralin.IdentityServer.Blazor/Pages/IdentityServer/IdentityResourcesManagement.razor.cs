@@ -38,9 +38,8 @@ public partial class IdentityResourcesManagement
     
     protected List<TableColumn> IdentityResourceManagementTableColumns => TableColumns.Get<IdentityResourcesManagement>();
 
-    /// <summary>The type whose properties the grid lists; <see cref="grid"/> tells which of them it shows.</summary>
-    protected Type propList => typeof(IdentityResourceWithDetailsDto);
-    protected Type grid => propList;
+    /// <summary>The type whose properties the grid lists as columns; it shows those it can render as text.</summary>
+    protected Type GridEntityType => typeof(IdentityResourceWithDetailsDto);
 
     protected object GetPropertyValue(object entity, System.Reflection.PropertyInfo property) => property.GetValue(entity);
 
