@@ -31,7 +31,7 @@ public partial class ClientManagement
         builder.CloseComponent();
     }
 
-    private void CreateButtonContent(RenderTreeBuilder builder)
+    private void CreateModalTitleContent(RenderTreeBuilder builder)
     {
         builder.AddContent(62, L["Create"].Value);
     }
@@ -55,7 +55,7 @@ public partial class ClientManagement
         builder.AddMarkupContent(168, "\r\n                                        ");
         builder.OpenComponent<Validation>(169);
         builder.AddComponentParameter(170, "MessageLocalizer", new Func<string, IEnumerable<string>, string>(LH.Localize));
-        builder.AddAttribute(171, "ChildContent", new RenderFragment(CreateFourthValidationContent));
+        builder.AddAttribute(171, "ChildContent", new RenderFragment(ClientUriValidationContent));
         builder.CloseComponent();
         builder.AddMarkupContent(184, "\r\n                                        ");
         builder.OpenComponent<Validation>(185);
@@ -170,7 +170,7 @@ public partial class ClientManagement
         NewEntity.Description = value;
     }
 
-    private void CreateFourthValidationContent(RenderTreeBuilder builder)
+    private void ClientUriValidationContent(RenderTreeBuilder builder)
     {
         builder.OpenComponent<Field>(172);
         builder.AddAttribute(173, "ChildContent", new RenderFragment(BuildClientUriFieldContent));

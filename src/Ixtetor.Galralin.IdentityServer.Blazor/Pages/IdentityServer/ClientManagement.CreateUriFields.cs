@@ -102,7 +102,7 @@ public partial class ClientManagement : GalralinCrudPageBase<
         builder.AddMarkupContent(233, "\r\n                                        ");
         builder.OpenComponent<Validation>(234);
         builder.AddComponentParameter(235, "MessageLocalizer", new Func<string, IEnumerable<string>, string>(LH.Localize));
-        builder.AddAttribute(236, "ChildContent", new RenderFragment(BuildNextValidationField));
+        builder.AddAttribute(236, "ChildContent", new RenderFragment(BuildLogoutUrlValidationContent));
         builder.CloseComponent();
     }
 
@@ -137,7 +137,7 @@ public partial class ClientManagement : GalralinCrudPageBase<
         NewEntity.CallbackUrl = value;
     }
 
-    private void BuildNextValidationField(RenderTreeBuilder builder)
+    private void BuildLogoutUrlValidationContent(RenderTreeBuilder builder)
     {
         builder.OpenComponent<Field>(237);
         builder.AddAttribute(238, "ChildContent", new RenderFragment(BuildLogoutUrlField));

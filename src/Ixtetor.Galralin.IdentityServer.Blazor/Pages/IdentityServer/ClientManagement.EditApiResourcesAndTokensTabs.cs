@@ -184,7 +184,7 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
             __builder.AddMarkupContent(1247, "\r\n                                        ");
             __builder.OpenComponent<Blazorise.Validation>(1248);
             __builder.AddComponentParameter(1249, "MessageLocalizer", new Func<string, IEnumerable<string>, string>(LH.Localize));
-            __builder.AddAttribute(1250, "ChildContent", (RenderFragment)RenderNextSettingField);
+            __builder.AddAttribute(1250, "ChildContent", (RenderFragment)RenderUserCodeTypeField);
             __builder.CloseComponent();
             __builder.AddMarkupContent(1263, "\r\n                                        ");
             __builder.OpenComponent<Blazorise.Validation>(1264);

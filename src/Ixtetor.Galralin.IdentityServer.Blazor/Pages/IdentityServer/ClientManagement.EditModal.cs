@@ -5,14 +5,13 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Ixtetor.Galralin.BlazoriseUI;
-using IdentityClientDto = Ixtetor.Galralin.IdentityServer.Client.Dtos.ClientWithDetailsDto;
-using IdentityClientCreateDto = Ixtetor.Galralin.IdentityServer.Client.Dtos.CreateClientDto;
-using IdentityClientUpdateDto = Ixtetor.Galralin.IdentityServer.Client.Dtos.UpdateClientDto;
+using Ixtetor.Galralin.IdentityServer.Client;
+using Ixtetor.Galralin.IdentityServer.Client.Dtos;
 
 
 namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer;
 
-public partial class ClientManagement : GalralinCrudPageBase<Ixtetor.Galralin.IdentityServer.Client.IClientAppService, IdentityClientDto, Guid, Ixtetor.Galralin.IdentityServer.Client.Dtos.GetClientListInput, IdentityClientCreateDto, IdentityClientUpdateDto>
+public partial class ClientManagement : GalralinCrudPageBase<IClientAppService, ClientWithDetailsDto, Guid, GetClientListInput, CreateClientDto, UpdateClientDto>
 {
     private void BuildLogoutUrlField(RenderTreeBuilder builder)
     {

@@ -123,7 +123,7 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
             EditingEntity.UserSsoLifetime = value;
         }
 
-        private void RenderNextSettingField(RenderTreeBuilder builder)
+        private void RenderUserCodeTypeField(RenderTreeBuilder builder)
         {
             builder.OpenComponent<Field>(1251);
             builder.AddAttribute(1252, "ChildContent", (RenderFragment)RenderUserCodeTypeFieldContent);
