@@ -83,7 +83,7 @@ public partial class ApiResourcesManagement : GalralinCrudPageBase<IApiResourceA
                         bodyBuilder.AddAttribute(239, "Content", (RenderFragment)(contentBuilder =>
                         {
                             contentBuilder.OpenComponent<Validations>(240);
-                            contentBuilder.AddComponentParameter(241, "Model", (object)EditingEntity);
+                            contentBuilder.AddComponentParameter(241, "Model", EditingEntity);
                             contentBuilder.AddComponentParameter(242, "ValidateOnLoad", false);
                             contentBuilder.AddAttribute(243, "ChildContent", (RenderFragment)(panelBuilder =>
                             {

@@ -29,9 +29,9 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
             builder.AddMarkupContent(524, "\r\n                                            ");
             builder.OpenComponent<Button>(525);
             builder.AddComponentParameter(526, "Color", Color.Primary);
-            builder.AddComponentParameter(527, "Size", (Size?)Size.Small);
+            builder.AddComponentParameter(527, "Size", Size.Small);
             builder.AddComponentParameter(528, "Class", "float-end mb-2");
-            builder.AddComponentParameter(529, "Clicked", EventCallback.Factory.Create<MouseEventArgs>(this, new Func<Task>(AddEditingApiResourceProperty)));
+            builder.AddComponentParameter(529, "Clicked", EventCallback.Factory.Create<MouseEventArgs>(this, AddEditingApiResourceProperty));
             builder.AddAttribute(530, "ChildContent", (RenderFragment)RenderAddApiResourcePropertyButtonContent);
             builder.CloseComponent();
             builder.CloseElement();

@@ -111,7 +111,7 @@ public partial class ApiResourcesManagement : GalralinCrudPageBase<IApiResourceA
                 cardBody.AddMarkupContent(61, "\r\n");
                 cardBody.OpenComponent<Button>(62);
                 cardBody.AddComponentParameter(63, "Color", Color.Primary);
-                cardBody.AddComponentParameter(64, "Size", (Size?)Size.Small);
+                cardBody.AddComponentParameter(64, "Size", Size.Small);
                 cardBody.AddComponentParameter(65, "Class", "float-end");
                 cardBody.AddComponentParameter(66, "Clicked", EventCallback.Factory.Create<MouseEventArgs>(this, AddEditingSecret));
                 cardBody.AddComponentParameter(67, "ChildContent", (RenderFragment)(button =>

@@ -40,7 +40,7 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
                         {
                             bodyBuilder.OpenComponent<Tabs>(69);
                             bodyBuilder.AddComponentParameter(70, "SelectedTab", SelectedTab);
-                            bodyBuilder.AddComponentParameter(71, "SelectedTabChanged", EventCallback.Factory.Create<string>(this, new Action<string>(OnSelectedTabChanged)));
+                            bodyBuilder.AddComponentParameter(71, "SelectedTabChanged", EventCallback.Factory.Create<string>(this, OnSelectedTabChanged));
                             bodyBuilder.AddComponentParameter(72, "Mode", TabsMode.LazyReload);
                             bodyBuilder.AddAttribute(73, "Items", (RenderFragment)(itemsBuilder =>
                             {

@@ -85,7 +85,7 @@ public partial class ApiScopesManagement :
                 {
                     bodyBuilder.OpenComponent<Tabs>(221);
                     bodyBuilder.AddComponentParameter(222, "SelectedTab", SelectedTab);
-                    bodyBuilder.AddComponentParameter(223, "SelectedTabChanged", EventCallback.Factory.Create<string>(this, new Action<string>(OnSelectedTabChanged)));
+                    bodyBuilder.AddComponentParameter(223, "SelectedTabChanged", EventCallback.Factory.Create<string>(this, OnSelectedTabChanged));
                     bodyBuilder.AddComponentParameter(224, "Mode", TabsMode.LazyReload);
                     bodyBuilder.AddAttribute(225, "Items", (RenderFragment)(itemsBuilder =>
                     {

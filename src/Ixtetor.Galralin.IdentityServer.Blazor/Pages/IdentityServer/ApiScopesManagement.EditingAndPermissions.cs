@@ -50,10 +50,8 @@ public partial class ApiScopesManagement : GalralinCrudPageBase<IApiScopeAppServ
     {
         await base.SetPermissionsAsync();
 
-        var hasPermission = await AuthorizationService.IsGrantedAsync(
+        HasViewChangeHistoryPermission = await AuthorizationService.IsGrantedAsync(
             "AuditLogging.ViewChangeHistory:Ixtetor.Galralin.IdentityServer.ApiScopes.ApiScope"
         );
-
-        HasViewChangeHistoryPermission = hasPermission;
     }
 }

@@ -209,7 +209,7 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
 
                                                 cardBody.OpenComponent<Button>(116);
                                                 cardBody.AddComponentParameter(117, "Color", Color.Primary);
-                                                cardBody.AddComponentParameter(118, "Size", (Size?)Size.Small);
+                                                cardBody.AddComponentParameter(118, "Size", Size.Small);
                                                 cardBody.AddComponentParameter(119, "Class", "float-end");
                                                 cardBody.AddComponentParameter(120, "Clicked", EventCallback.Factory.Create<MouseEventArgs>(this, AddClientSecret));
                                                 cardBody.AddAttribute(121, "ChildContent", (RenderFragment)(button =>

@@ -171,7 +171,7 @@ public partial class ClientManagement : GalralinCrudPageBase<IClientAppService, 
         builder.AddMarkupContent(854, "\r\n                                            ");
         builder.OpenComponent<Button>(855);
         builder.AddComponentParameter(856, "Color", Color.Primary);
-        builder.AddComponentParameter(857, "Size", (Size?)Size.Small);
+        builder.AddComponentParameter(857, "Size", Size.Small);
         builder.AddComponentParameter(858, "Class", "float-end mb-2");
         builder.AddComponentParameter(859, "Clicked", EventCallback.Factory.Create<MouseEventArgs>(this, AddEditingSignOutUrl));
         builder.AddAttribute(860, "ChildContent", new RenderFragment(RenderAddSignOutUrlButtonContent));

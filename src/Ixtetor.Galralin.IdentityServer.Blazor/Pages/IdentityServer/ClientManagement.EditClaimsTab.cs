@@ -35,10 +35,10 @@ public partial class ClientManagement
         builder.AddMarkupContent(1349, "\r\n                                            ");
         builder.OpenComponent<Button>(1350);
         builder.AddComponentParameter(1351, "Color", Color.Primary);
-        builder.AddComponentParameter(1352, "Size", (Size?)Size.Small);
+        builder.AddComponentParameter(1352, "Size", Size.Small);
         builder.AddComponentParameter(1353, "Class", "float-end");
         builder.AddComponentParameter(1354, "Clicked",
-            EventCallback.Factory.Create<MouseEventArgs>(this, new Func<Task>(AddEditingClientClaim)));
+            EventCallback.Factory.Create<MouseEventArgs>(this, AddEditingClientClaim));
         builder.AddAttribute(1355, "ChildContent", new RenderFragment(BuildAddClaimButtonContent));
         builder.CloseComponent();
         builder.CloseElement();

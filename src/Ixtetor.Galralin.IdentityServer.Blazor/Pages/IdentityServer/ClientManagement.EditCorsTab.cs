@@ -74,7 +74,7 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
             builder.AddMarkupContent(910, "\r\n                                            ");
             builder.OpenComponent<Button>(911);
             builder.AddComponentParameter(912, "Color", Color.Primary);
-            builder.AddComponentParameter(913, "Size", (Size?)Size.Small);
+            builder.AddComponentParameter(913, "Size", Size.Small);
             builder.AddComponentParameter(914, "Class", "float-end mb-2");
             builder.AddComponentParameter(915, "Clicked", EventCallback.Factory.Create<MouseEventArgs>(this, AddEditingCorsOrigin));
             builder.AddAttribute(916, "ChildContent", new RenderFragment(buttonBuilder =>

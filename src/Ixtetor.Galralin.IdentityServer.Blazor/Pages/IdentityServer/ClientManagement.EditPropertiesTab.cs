@@ -47,9 +47,9 @@ public partial class ClientManagement :
 
         builder.OpenComponent<Button>(6);
         builder.AddComponentParameter(7, "Color", Color.Primary);
-        builder.AddComponentParameter(8, "Size", (Size?)Size.Small);
+        builder.AddComponentParameter(8, "Size", Size.Small);
         builder.AddComponentParameter(9, "Class", "float-end mb-2");
-        builder.AddComponentParameter(10, "Clicked", EventCallback.Factory.Create<MouseEventArgs>(this, new Func<Task>(AddEditingClientProperty)));
+        builder.AddComponentParameter(10, "Clicked", EventCallback.Factory.Create<MouseEventArgs>(this, AddEditingClientProperty));
         builder.AddAttribute(11, "ChildContent", (RenderFragment)(buttonBuilder =>
         {
             buttonBuilder.OpenComponent<Icon>(0);

@@ -116,7 +116,7 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
                     body.AddMarkupContent(1004, "\r\n                                                            ");
                     body.OpenComponent<Button>(1005);
                     body.AddComponentParameter(1006, "Color", Color.Primary);
-                    body.AddComponentParameter(1007, "Size", (Size?)Size.Small);
+                    body.AddComponentParameter(1007, "Size", Size.Small);
                     body.AddComponentParameter(1008, "Class", "float-end");
                     body.AddComponentParameter(1009, "Clicked", EventCallback.Factory.Create<MouseEventArgs>(this, AddEditingClientSecret));
                     body.AddAttribute(1010, "ChildContent", (RenderFragment)(button =>

@@ -51,8 +51,7 @@ namespace Ixtetor.Galralin.IdentityServer.Blazor.Pages.IdentityServer
 
         private async Task OpenCreateStandardIdentityResourcesAlertAsync(object sender, EventArgs args)
         {
-            var result = await Message.Confirm(L["CreateStandardIdentityResourcesWarningMessage"]);
-            if (result)
+            if (await Message.Confirm(L["CreateStandardIdentityResourcesWarningMessage"]))
             {
                 await AppService.CreateStandardResourcesAsync();
                 await GetEntitiesAsync();
