@@ -182,7 +182,7 @@ namespace Ixtetor.Galralin.BlazoriseUI.Components
 
 namespace Ixtetor.Galralin.BlazoriseUI.Components.ObjectExtending
 {
-    public enum ExtensionPropertyModalType { Create, EditModal, CreateModal = Create, Edit = EditModal }
+    public enum ExtensionPropertyModalType { CreateModal, EditModal }
 
     /// <summary>The inputs of a DTO's extension properties. The module defines none, so there is nothing to render.</summary>
     public class ExtensionProperties<TEntity, TResourceType> : ComponentBase

@@ -155,7 +155,7 @@ public partial class ClientManagement : GalralinCrudPageBase<IClientAppService, 
         builder.OpenComponent<ExtensionProperties<UpdateClientDto, GalralinIdentityServerResource>>(784);
         builder.AddComponentParameter(785, "Entity", EditingEntity);
         builder.AddComponentParameter(786, "LH", LH);
-        builder.AddComponentParameter(787, "ModalType", (ExtensionPropertyModalType?)ExtensionPropertyModalType.Edit);
+        builder.AddComponentParameter(787, "ModalType", (ExtensionPropertyModalType?)ExtensionPropertyModalType.EditModal);
         builder.CloseComponent();
     }
 
